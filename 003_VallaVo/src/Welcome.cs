@@ -1,0 +1,554 @@
+namespace VallaVo
+{
+    using Properties;
+    using System;
+    using System.Collections.Generic;
+    using System.ComponentModel;
+    using System.Diagnostics;
+    using System.Drawing;
+    using System.Linq;
+    using System.Windows.Forms;
+
+    internal class Welcome : Form
+    {
+        private bool FirstRun = true;
+        private bool _Drag = false;
+        private bool _FLForm = false;
+        private int _MouseX = 0;
+        private int _MouseY = 0;
+        private IContainer components = null;
+        private PictureBox CPB;
+
+        private System.Windows.Forms.Label label1;
+
+        private Label label5;
+        private Panel panel1;
+        private Label label4;
+        private PictureBox LeftPicture1;
+        private PictureBox RightPicture1;
+        private Label label3;
+
+        private Label label2;
+        internal Button btnWelcomeEULAYes;
+        private Label label10;
+
+        internal Button btnWelcomeEULANo;
+        private Label label8;
+        private Label label7;
+        private RJToggleButton rjToggleButton1;
+        private Button CPB2;
+
+        private Button CPB3;
+        private Label label6;
+        private RJComboBox rjComboBox1;
+        private PictureBox pictureBox1;
+        private Label label9;
+
+        // Methods
+        internal Welcome(bool firstRun)
+        {
+            this.InitializeComponent();
+            this.FirstRun = firstRun;
+            this.label1.Text = tangibleStringBuilder.toDString(CurrentData.EncString, 7) + CurrentData.CurrentVersionNumber;
+            this.label4.Text = tangibleStringBuilder.toDString(CurrentData.EncString, 8) + Environment.NewLine + Environment.NewLine + tangibleStringBuilder.toDString(CurrentData.EncString, 8) + Environment.NewLine + Environment.NewLine + tangibleStringBuilder.toDString(CurrentData.EncString, 3);
+            if (this.FirstRun)
+            {
+                this.panel3_Paint();
+                return;
+            }
+            this.CPB3.Visible = true;
+            this.CPB2.Visible = true;
+            this.label9.Visible = false;
+            this.rjComboBox1.Visible = false;
+            this.rjToggleButton1.Visible = false;
+            this.label8.Visible = false;
+            this.label5.Visible = false;
+            this.btnWelcomeEULAYes.Visible = false;
+            this.btnWelcomeEULANo.Visible = false;
+            this.label7.Visible = false;
+            int y = this.label4.Top + this.label4.Height + 20;
+            this.panel1.Height = y;
+            int num2 = this.panel1.Top + this.panel1.Height + 20;
+            base.Height = num2;
+            this.panel3_Paint();
+        }
+
+        private void Welcome_Load(object sender, EventArgs e)
+        {
+            this.rjComboBox1.Region = new Region(new Rectangle(1, 1, this.rjComboBox1.Width, this.rjComboBox1.Height - 2));
+            this.CPB2.FlatAppearance.MouseDownBackColor = Colors.SmallPanelColor;
+            this.CPB2.FlatAppearance.MouseOverBackColor = Colors.LargePanelColor;
+            this.CPB3.FlatAppearance.MouseDownBackColor = Colors.SmallPanelColor;
+            this.CPB3.FlatAppearance.MouseOverBackColor = Colors.LargePanelColor;
+            base.Location = new Point((Screen.PrimaryScreen.WorkingArea.Width - base.Width) / 2, (Screen.PrimaryScreen.WorkingArea.Height - base.Height) / 2);
+            this.rjToggleButton1.Checked = StartupManager.IsStartupEnabled();
+            base.BringToFront();
+            base.Activate();
+            base.TopMost = false;
+            this._FLForm = true;
+        }
+
+        private void CPB3_MouseEnter(object sender, EventArgs e)
+        {
+            this.CPB3.Image = Resources.minimizegrey;
+        }
+
+        private void CPB2_Click(object sender, EventArgs e)
+        {
+            base.DialogResult = DialogResult.OK;
+        }
+
+        private void CPB3_MouseLeave(object sender, EventArgs e)
+        {
+            this.CPB3.Image = Resources.minimizelight;
+        }
+
+        private void CPB3_Click(object sender, EventArgs e)
+        {
+            base.WindowState = FormWindowState.Minimized;
+        }
+
+        private void CPB2_MouseEnter(object sender, EventArgs e)
+        {
+            this.CPB2.Image = Resources.closegrey;
+        }
+
+        private void CPB2_MouseLeave(object sender, EventArgs e)
+        {
+            this.CPB2.Image = Resources.closelight;
+        }
+
+        private void btnWelcomeEULAYes_Click(object sender, EventArgs e)
+        {
+            CSM.Get().WriteHKLMRegistryValue(tangibleStringBuilder.toDString(CurrentData.EncString, 8), tangibleStringBuilder.toDString(CurrentData.EncString, 5), CurrentData.Assistant, 4);
+            CSM.Get().WriteHKLMRegistryValue(tangibleStringBuilder.toDString(CurrentData.EncString, 3), tangibleStringBuilder.toDString(CurrentData.EncString, 4), CurrentData.KernelLockdown, 4);
+            CSM.Get().WriteHKLMRegistryValue(tangibleStringBuilder.toDString(CurrentData.EncString, 7), tangibleStringBuilder.toDString(CurrentData.EncString, 6), CurrentData.EmailClientLinks, 4);
+            CSM.Get().WriteHKLMRegistryValue(tangibleStringBuilder.toDString(CurrentData.EncString, 8), tangibleStringBuilder.toDString(CurrentData.EncString, 0), CurrentData.UserSkillLevel, 4);
+            CSM.Get().WriteHKLMRegistryValue(tangibleStringBuilder.toDString(CurrentData.EncString, 6), tangibleStringBuilder.toDString(CurrentData.EncString, 1), CurrentData.AnalysisType, 4);
+            CSM.Get().WriteHKLMRegistryValue(tangibleStringBuilder.toDString(CurrentData.EncString, 1), tangibleStringBuilder.toDString(CurrentData.EncString, 8), CurrentData.PromptMode, 4);
+            CSM.Get().WriteHKLMRegistryValue(tangibleStringBuilder.toDString(CurrentData.EncString, 1), tangibleStringBuilder.toDString(CurrentData.EncString, 7), CurrentData.VerdictType, 4);
+            CSM.Get().WriteHKLMRegistryValue(tangibleStringBuilder.toDString(CurrentData.EncString, 6), tangibleStringBuilder.toDString(CurrentData.EncString, 2), CurrentData.ScheduledScan, 4);
+            CSM.Get().WriteHKLMRegistryValue(tangibleStringBuilder.toDString(CurrentData.EncString, 1), tangibleStringBuilder.toDString(CurrentData.EncString, 6), 0, 4);
+            base.DialogResult = DialogResult.OK;
+        }
+
+        private void btnWelcomeEULANo_Click(object sender, EventArgs e)
+        {
+            base.DialogResult = DialogResult.No;
+        }
+
+        private void label7_MouseEnter(object sender, EventArgs e)
+        {
+            this.label7.Font = new Font(this.label7.Font, FontStyle.Underline);
+        }
+
+        private void label7_MouseLeave(object sender, EventArgs e)
+        {
+            this.label7.Font = new Font(this.label7.Font, FontStyle.Regular);
+        }
+
+        private void label7_Click(object sender, EventArgs e)
+        {
+            Process.Start(tangibleStringBuilder.toDString(CurrentData.EncString, 6));
+        }
+
+        private void EnableStartup(bool bActive)
+        {
+            if (bActive)
+            {
+                this.rjToggleButton1.Checked = false;
+                StartupManager.EnableStartup(false);
+            }
+            else
+            {
+                this.rjToggleButton1.Checked = true;
+                StartupManager.EnableStartup(true);
+            }
+        }
+
+        private void rjComboBox1_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            if (this._FLForm && (this.rjComboBox1.SelectedIndex != -1))
+            {
+                CurrentData.UserSkillLevel = this.rjComboBox1.SelectedIndex;
+                CSM.Get().WriteHKLMRegistryValue(tangibleStringBuilder.toDString(CurrentData.EncString, 1), tangibleStringBuilder.toDString(CurrentData.EncString, 7), CurrentData.UserSkillLevel, 4);
+            }
+        }
+
+        private void rjToggleButton1_Click(object sender, EventArgs e)
+        {
+            this.EnableStartup(!this.rjToggleButton1.Checked);
+        }
+
+        private void rjToggleButton1_Click_1(object sender, EventArgs e)
+        {
+            this.EnableStartup(this.rjToggleButton1.Checked);
+        }
+
+        private IEnumerable<Control> GetAll(Control control, Type type)
+        {
+            return (from ctrl in control.Controls.Cast<Control>().SelectMany<Control, Control>(ctrl => this.GetAll(ctrl, type)).Concat<Control>(control.Controls.Cast<Control>())
+                    where ctrl.GetType() == type
+                    select ctrl);
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (this.components != null))
+            {
+                this.components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        private void InitializeComponent()
+        {
+            ComponentResourceManager manager = new ComponentResourceManager(typeof(Welcome));
+            this.CPB = new PictureBox();
+            this.label1 = new Label();
+            this.panel1 = new Panel();
+            this.label9 = new Label();
+            this.rjComboBox1 = new RJComboBox();
+            this.rjToggleButton1 = new RJToggleButton();
+            this.LeftPicture1 = new PictureBox();
+            this.RightPicture1 = new PictureBox();
+            this.label3 = new Label();
+            this.label2 = new Label();
+            this.label5 = new Label();
+            this.btnWelcomeEULAYes = new Button();
+            this.label4 = new Label();
+            this.btnWelcomeEULANo = new Button();
+            this.label8 = new Label();
+            this.label7 = new Label();
+            this.label10 = new Label();
+            this.CPB2 = new Button();
+            this.CPB3 = new Button();
+            this.pictureBox1 = new PictureBox();
+            this.label6 = new Label();
+            ((System.ComponentModel.ISupportInitialize)this.CPB).BeginInit();
+            this.panel1.SuspendLayout();
+            ((System.ComponentModel.ISupportInitialize)this.LeftPicture1).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)this.RightPicture1).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)this.pictureBox1).BeginInit();
+            base.SuspendLayout();
+            this.CPB.BackColor = Color.Transparent;
+            this.CPB.Image = Resources.logo24;
+            this.CPB.Location = new Point(7, 7);
+            this.CPB.Name = tangibleStringBuilder.toDString(CurrentData.EncString, 4);
+            this.CPB.Size = new Size(0x18, 0x18);
+            this.CPB.TabIndex = 0xd4;
+            this.CPB.TabStop = false;
+            this.CPB.MouseDown += new MouseEventHandler(this.Welcome_MouseDown);
+            this.CPB.MouseMove += new MouseEventHandler(this.Welcome_MouseMove);
+            this.CPB.MouseUp += new MouseEventHandler(this.Welcome_MouseUp);
+            this.label1.AutoSize = true;
+            this.label1.BackColor = Color.Transparent;
+            this.label1.Font = new Font(tangibleStringBuilder.toDString(CurrentData.EncString, 4), 9.75f, FontStyle.Bold, GraphicsUnit.Point, 0);
+            this.label1.ForeColor = Color.White;
+            this.label1.Location = new Point(12, 30);
+            this.label1.Name = tangibleStringBuilder.toDString(CurrentData.EncString, 1);
+            this.label1.Size = new Size(0x37, 0x11);
+            this.label1.TabIndex = 210;
+            this.label1.Text = tangibleStringBuilder.toDString(CurrentData.EncString, 0);
+            this.label1.MouseDown += new MouseEventHandler(this.Welcome_MouseDown);
+            this.label1.MouseMove += new MouseEventHandler(this.Welcome_MouseMove);
+            this.label1.MouseUp += new MouseEventHandler(this.Welcome_MouseUp);
+            this.panel1.BackColor = Color.FromArgb(0x20, 0x22, 0x2e);
+            this.panel1.Controls.Add(this.label6);
+            this.panel1.Controls.Add(this.label9);
+            this.panel1.Controls.Add(this.rjComboBox1);
+            this.panel1.Controls.Add(this.rjToggleButton1);
+            this.panel1.Controls.Add(this.LeftPicture1);
+            this.panel1.Controls.Add(this.RightPicture1);
+            this.panel1.Controls.Add(this.label3);
+            this.panel1.Controls.Add(this.label2);
+            this.panel1.Controls.Add(this.label5);
+            this.panel1.Controls.Add(this.btnWelcomeEULAYes);
+            this.panel1.Controls.Add(this.label4);
+            this.panel1.Controls.Add(this.btnWelcomeEULANo);
+            this.panel1.Controls.Add(this.label8);
+            this.panel1.Controls.Add(this.label7);
+            this.panel1.Location = new Point(20, 0x5f);
+            this.panel1.Name = tangibleStringBuilder.toDString(CurrentData.EncString, 7);
+            this.panel1.Size = new Size(760, 0x201);
+            this.panel1.TabIndex = 0xd5;
+            this.label9.AutoSize = true;
+            this.label9.BackColor = Color.Transparent;
+            this.label9.Font = new Font(tangibleStringBuilder.toDString(CurrentData.EncString, 6), 14.25f, FontStyle.Bold, GraphicsUnit.Point, 0);
+            this.label9.ForeColor = Color.FromArgb(0x39, 0xff, 0xde);
+            this.label9.Location = new Point(250, 0x113);
+            this.label9.Name = tangibleStringBuilder.toDString(CurrentData.EncString, 3);
+            this.label9.Size = new Size(0x103, 0x19);
+            this.label9.TabIndex = 0x144;
+            this.label9.Text = tangibleStringBuilder.toDString(CurrentData.EncString, 4);
+            this.rjComboBox1.BackColor = Color.FromArgb(0x1b, 0x1c, 0x21);
+            this.rjComboBox1.BorderColor = Color.FromArgb(0x1b, 0x1c, 0x21);
+            this.rjComboBox1.BorderSize = 0;
+            this.rjComboBox1.DropDownStyle = ComboBoxStyle.DropDown;
+            this.rjComboBox1.Font = new Font(tangibleStringBuilder.toDString(CurrentData.EncString, 0), 9.75f, FontStyle.Regular, GraphicsUnit.Point, 0);
+            this.rjComboBox1.ForeColor = Color.White;
+            this.rjComboBox1.IconColor = Color.White;
+            this.rjComboBox1.Items.AddRange(new object[] { tangibleStringBuilder.toDString(CurrentData.EncString, 8), tangibleStringBuilder.toDString(CurrentData.EncString, 0), tangibleStringBuilder.toDString(CurrentData.EncString, 3) });
+            this.rjComboBox1.ListBackColor = Color.FromArgb(0x1b, 0x1c, 0x21);
+            this.rjComboBox1.ListTextColor = Color.White;
+            this.rjComboBox1.Location = new Point(0xff, 0x13b);
+            this.rjComboBox1.MinimumSize = new Size(100, 0x17);
+            this.rjComboBox1.Name = tangibleStringBuilder.toDString(CurrentData.EncString, 3);
+            this.rjComboBox1.Size = new Size(0xfa, 0x17);
+            this.rjComboBox1.TabIndex = 0x143;
+            this.rjComboBox1.Texts = tangibleStringBuilder.toDString(CurrentData.EncString, 4);
+            this.rjComboBox1.OnSelectedIndexChanged += new EventHandler(this.rjComboBox1_SelectedIndexChanged);
+            this.rjToggleButton1.AccessibleName = tangibleStringBuilder.toDString(CurrentData.EncString, 4);
+            this.rjToggleButton1.Location = new Point(0x11b, 0x163);
+            this.rjToggleButton1.MinimumSize = new Size(0x2c, 20);
+            this.rjToggleButton1.Name = tangibleStringBuilder.toDString(CurrentData.EncString, 0);
+            this.rjToggleButton1.OffBackColor = Color.FromArgb(0xff, 0xff, 0x80);
+            this.rjToggleButton1.OffToggleColor = Color.FromArgb(0x1b, 0x1c, 0x21);
+            this.rjToggleButton1.OnBackColor = Color.FromArgb(0x4b, 0x91, 0xff);
+            this.rjToggleButton1.OnToggleColor = Color.White;
+            this.rjToggleButton1.Size = new Size(0x2c, 20);
+            this.rjToggleButton1.TabIndex = 0x142;
+            this.rjToggleButton1.UseVisualStyleBackColor = true;
+            this.rjToggleButton1.Visible = false;
+            this.rjToggleButton1.Click += new EventHandler(this.rjToggleButton1_Click);
+            this.LeftPicture1.BorderStyle = BorderStyle.FixedSingle;
+            this.LeftPicture1.Location = new Point(0x1ee, 280);
+            this.LeftPicture1.Name = tangibleStringBuilder.toDString(CurrentData.EncString, 8);
+            this.LeftPicture1.Size = new Size(250, 0x85);
+            this.LeftPicture1.TabIndex = 0x141;
+            this.LeftPicture1.TabStop = false;
+            this.LeftPicture1.Visible = false;
+            this.RightPicture1.BorderStyle = BorderStyle.FixedSingle;
+            this.RightPicture1.Location = new Point(0x1ee, 140);
+            this.RightPicture1.Name = tangibleStringBuilder.toDString(CurrentData.EncString, 2);
+            this.RightPicture1.Size = new Size(250, 0x85);
+            this.RightPicture1.TabIndex = 320;
+            this.RightPicture1.TabStop = false;
+            this.RightPicture1.Visible = false;
+            this.label3.AutoSize = true;
+            this.label3.BackColor = Color.Transparent;
+            this.label3.Font = new Font(tangibleStringBuilder.toDString(CurrentData.EncString, 4), 11.25f, FontStyle.Regular, GraphicsUnit.Point, 0);
+            this.label3.ForeColor = Color.White;
+            this.label3.Location = new Point(10, 170);
+            this.label3.Name = tangibleStringBuilder.toDString(CurrentData.EncString, 0);
+            this.label3.Size = new Size(0x69, 20);
+            this.label3.TabIndex = 0x13f;
+            this.label3.Text = tangibleStringBuilder.toDString(CurrentData.EncString, 8);
+            this.label3.Visible = false;
+            this.label2.AutoSize = true;
+            this.label2.BackColor = Color.Transparent;
+            this.label2.Font = new Font(tangibleStringBuilder.toDString(CurrentData.EncString, 3), 11.25f, FontStyle.Regular, GraphicsUnit.Point, 0);
+            this.label2.ForeColor = Color.White;
+            this.label2.Location = new Point(10, 310);
+            this.label2.Name = tangibleStringBuilder.toDString(CurrentData.EncString, 8);
+            this.label2.Size = new Size(0x69, 20);
+            this.label2.TabIndex = 0x139;
+            this.label2.Text = tangibleStringBuilder.toDString(CurrentData.EncString, 7);
+            this.label2.Visible = false;
+            this.label5.AutoSize = true;
+            this.label5.BackColor = Color.Transparent;
+            this.label5.Font = new Font(tangibleStringBuilder.toDString(CurrentData.EncString, 7), 12f, FontStyle.Bold, GraphicsUnit.Point, 0);
+            this.label5.ForeColor = Color.White;
+            this.label5.Location = new Point(0xd5, 400);
+            this.label5.Name = tangibleStringBuilder.toDString(CurrentData.EncString, 1);
+            this.label5.Size = new Size(0x14f, 0x15);
+            this.label5.TabIndex = 318;
+            this.label5.Text = tangibleStringBuilder.toDString(CurrentData.EncString, 3);
+            this.btnWelcomeEULAYes.AutoSize = true;
+            this.btnWelcomeEULAYes.BackColor = Color.FromArgb(0x2d, 0x37, 80);
+            this.btnWelcomeEULAYes.FlatAppearance.BorderColor = Color.FromArgb(0x2d, 0x37, 80);
+            this.btnWelcomeEULAYes.FlatAppearance.BorderSize = 0;
+            this.btnWelcomeEULAYes.FlatAppearance.CheckedBackColor = Color.FromArgb(0x45, 80, 110);
+            this.btnWelcomeEULAYes.FlatAppearance.MouseDownBackColor = Color.FromArgb(0x45, 80, 110);
+            this.btnWelcomeEULAYes.FlatAppearance.MouseOverBackColor = Color.FromArgb(0x45, 80, 110);
+            this.btnWelcomeEULAYes.FlatStyle = FlatStyle.Flat;
+            this.btnWelcomeEULAYes.Font = new Font(tangibleStringBuilder.toDString(CurrentData.EncString, 0), 8.25f);
+            this.btnWelcomeEULAYes.ForeColor = Color.White;
+            this.btnWelcomeEULAYes.Location = new Point(0x12a, 0x1b5);
+            this.btnWelcomeEULAYes.Margin = new System.Windows.Forms.Padding(2);
+            this.btnWelcomeEULAYes.Name = tangibleStringBuilder.toDString(CurrentData.EncString, 2);
+            this.btnWelcomeEULAYes.Size = new Size(80, 0x17);
+            this.btnWelcomeEULAYes.TabIndex = 0x13c;
+            this.btnWelcomeEULAYes.Text = tangibleStringBuilder.toDString(CurrentData.EncString, 7);
+            this.btnWelcomeEULAYes.UseVisualStyleBackColor = false;
+            this.btnWelcomeEULAYes.Click += new EventHandler(this.btnWelcomeEULAYes_Click);
+            this.label4.AutoSize = true;
+            this.label4.BackColor = Color.Transparent;
+            this.label4.Font = new Font(tangibleStringBuilder.toDString(CurrentData.EncString, 4), 11.25f, FontStyle.Regular, GraphicsUnit.Point, 0);
+            this.label4.ForeColor = Color.White;
+            this.label4.Location = new Point(10, 10);
+            this.label4.MaximumSize = new Size(740, 0);
+            this.label4.Name = tangibleStringBuilder.toDString(CurrentData.EncString, 3);
+            this.label4.Size = new Size(0x69, 20);
+            this.label4.TabIndex = 0x138;
+            this.label4.Text = tangibleStringBuilder.toDString(CurrentData.EncString, 2);
+            this.btnWelcomeEULANo.AutoSize = true;
+            this.btnWelcomeEULANo.BackColor = Color.FromArgb(0x2d, 0x37, 80);
+            this.btnWelcomeEULANo.FlatAppearance.BorderColor = Color.FromArgb(0x2d, 0x37, 80);
+            this.btnWelcomeEULANo.FlatAppearance.BorderSize = 0;
+            this.btnWelcomeEULANo.FlatAppearance.CheckedBackColor = Color.FromArgb(0x45, 80, 110);
+            this.btnWelcomeEULANo.FlatAppearance.MouseDownBackColor = Color.FromArgb(0x45, 80, 110);
+            this.btnWelcomeEULANo.FlatAppearance.MouseOverBackColor = Color.FromArgb(0x45, 80, 110);
+            this.btnWelcomeEULANo.FlatStyle = FlatStyle.Flat;
+            this.btnWelcomeEULANo.Font = new Font(tangibleStringBuilder.toDString(CurrentData.EncString, 5), 8.25f);
+            this.btnWelcomeEULANo.ForeColor = Color.White;
+            this.btnWelcomeEULANo.Location = new Point(0x17e, 0x1b5);
+            this.btnWelcomeEULANo.Margin = new System.Windows.Forms.Padding(2);
+            this.btnWelcomeEULANo.Name = tangibleStringBuilder.toDString(CurrentData.EncString, 8);
+            this.btnWelcomeEULANo.Size = new Size(80, 0x17);
+            this.btnWelcomeEULANo.TabIndex = 0x13d;
+            this.btnWelcomeEULANo.Text = tangibleStringBuilder.toDString(CurrentData.EncString, 2);
+            this.btnWelcomeEULANo.UseVisualStyleBackColor = false;
+            this.btnWelcomeEULANo.Click += new EventHandler(this.btnWelcomeEULANo_Click);
+            this.label8.AutoSize = true;
+            this.label8.BackColor = Color.Transparent;
+            this.label8.Font = new Font(tangibleStringBuilder.toDString(CurrentData.EncString, 4), 12f, FontStyle.Bold, GraphicsUnit.Point, 0);
+            this.label8.ForeColor = Color.White;
+            this.label8.Location = new Point(0x14d, 0x161);
+            this.label8.Name = tangibleStringBuilder.toDString(CurrentData.EncString, 8);
+            this.label8.Size = new Size(0x97, 0x15);
+            this.label8.TabIndex = 0x13a;
+            this.label8.Text = tangibleStringBuilder.toDString(CurrentData.EncString, 1);
+            this.label8.Visible = false;
+            this.label8.Click += new EventHandler(this.rjToggleButton1_Click_1);
+            this.label7.AutoSize = true;
+            this.label7.BackColor = Color.Transparent;
+            this.label7.Font = new Font(tangibleStringBuilder.toDString(CurrentData.EncString, 8), 12f, FontStyle.Bold, GraphicsUnit.Point, 0);
+            this.label7.ForeColor = Color.White;
+            this.label7.Location = new Point(0x13d, 0x1db);
+            this.label7.Name = tangibleStringBuilder.toDString(CurrentData.EncString, 6);
+            this.label7.Size = new Size(0x7e, 0x15);
+            this.label7.TabIndex = 0x13b;
+            this.label7.Text = tangibleStringBuilder.toDString(CurrentData.EncString, 6);
+            this.label7.Click += new EventHandler(this.label7_Click);
+            this.label7.MouseEnter += new EventHandler(this.label7_MouseEnter);
+            this.label7.MouseLeave += new EventHandler(this.label7_MouseLeave);
+            this.label10.AutoSize = true;
+            this.label10.BackColor = Color.Transparent;
+            this.label10.Font = new Font(tangibleStringBuilder.toDString(CurrentData.EncString, 8), 14.25f, FontStyle.Bold, GraphicsUnit.Point, 0);
+            this.label10.ForeColor = Color.FromArgb(0x39, 0xff, 0xde);
+            this.label10.Location = new Point(0x128, 60);
+            this.label10.Name = tangibleStringBuilder.toDString(CurrentData.EncString, 1);
+            this.label10.Size = new Size(0xce, 0x19);
+            this.label10.TabIndex = 0xd6;
+            this.label10.Text = tangibleStringBuilder.toDString(CurrentData.EncString, 6);
+            this.label10.MouseDown += new MouseEventHandler(this.Welcome_MouseDown);
+            this.label10.MouseMove += new MouseEventHandler(this.Welcome_MouseMove);
+            this.label10.MouseUp += new MouseEventHandler(this.Welcome_MouseUp);
+            this.CPB2.BackColor = Color.Transparent;
+            this.CPB2.FlatAppearance.BorderSize = 0;
+            this.CPB2.FlatAppearance.MouseDownBackColor = Color.Transparent;
+            this.CPB2.FlatAppearance.MouseOverBackColor = Color.Transparent;
+            this.CPB2.FlatStyle = FlatStyle.Flat;
+            this.CPB2.Image = Resources.closelight;
+            this.CPB2.Location = new Point(0x307, 7);
+            this.CPB2.Name = tangibleStringBuilder.toDString(CurrentData.EncString, 2);
+            this.CPB2.Size = new Size(0x10, 0x10);
+            this.CPB2.TabIndex = 0xd9;
+            this.CPB2.TabStop = false;
+            this.CPB2.UseVisualStyleBackColor = false;
+            this.CPB2.Visible = false;
+            this.CPB2.Click += new EventHandler(this.CPB2_Click);
+            this.CPB2.MouseEnter += new EventHandler(this.CPB2_MouseEnter);
+            this.CPB2.MouseLeave += new EventHandler(this.CPB2_MouseLeave);
+            this.CPB3.BackColor = Color.Transparent;
+            this.CPB3.FlatAppearance.BorderSize = 0;
+            this.CPB3.FlatAppearance.MouseDownBackColor = Color.Transparent;
+            this.CPB3.FlatAppearance.MouseOverBackColor = Color.Transparent;
+            this.CPB3.FlatStyle = FlatStyle.Flat;
+            this.CPB3.Image = Resources.minimizelight;
+            this.CPB3.Location = new Point(753, 7);
+            this.CPB3.Name = tangibleStringBuilder.toDString(CurrentData.EncString, 8);
+            this.CPB3.Size = new Size(0x10, 0x10);
+            this.CPB3.TabIndex = 0xd8;
+            this.CPB3.TabStop = false;
+            this.CPB3.UseVisualStyleBackColor = false;
+            this.CPB3.Visible = false;
+            this.CPB3.Click += new EventHandler(this.CPB3_Click);
+            this.CPB3.MouseEnter += new EventHandler(this.CPB3_MouseEnter);
+            this.CPB3.MouseLeave += new EventHandler(this.CPB3_MouseLeave);
+            this.pictureBox1.BackColor = Color.Transparent;
+            this.pictureBox1.Image = Resources.DalrilinLogo;
+            this.pictureBox1.Location = new Point(0x24, 9);
+            this.pictureBox1.Name = tangibleStringBuilder.toDString(CurrentData.EncString, 6);
+            this.pictureBox1.Size = new Size(0x70, 20);
+            this.pictureBox1.TabIndex = 0xda;
+            this.pictureBox1.TabStop = false;
+            this.pictureBox1.MouseDown += new MouseEventHandler(this.Welcome_MouseDown);
+            this.pictureBox1.MouseMove += new MouseEventHandler(this.Welcome_MouseMove);
+            this.pictureBox1.MouseUp += new MouseEventHandler(this.Welcome_MouseUp);
+            this.label6.AutoSize = true;
+            this.label6.BackColor = Color.Transparent;
+            this.label6.Font = new Font(tangibleStringBuilder.toDString(CurrentData.EncString, 1), 12f, FontStyle.Bold, GraphicsUnit.Point, 0);
+            this.label6.ForeColor = Color.White;
+            this.label6.Location = new Point(626, 0x1db);
+            this.label6.Name = tangibleStringBuilder.toDString(CurrentData.EncString, 6);
+            this.label6.Size = new Size(0x78, 0x15);
+            this.label6.TabIndex = 0x145;
+            this.label6.Text = tangibleStringBuilder.toDString(CurrentData.EncString, 1);
+            this.label6.TextAlign = ContentAlignment.TopRight;
+            base.AutoScaleDimensions = new SizeF(6f, 13f);
+            base.AutoScaleMode = AutoScaleMode.Font;
+            this.BackColor = Color.FromArgb(0x1b, 0x1c, 0x21);
+            base.ClientSize = new Size(800, 0x274);
+            base.Controls.Add(this.pictureBox1);
+            base.Controls.Add(this.CPB2);
+            base.Controls.Add(this.CPB3);
+            base.Controls.Add(this.label10);
+            base.Controls.Add(this.panel1);
+            base.Controls.Add(this.CPB);
+            base.Controls.Add(this.label1);
+            this.DoubleBuffered = true;
+            base.FormBorderStyle = FormBorderStyle.None;
+            base.Icon = (Icon)manager.GetObject(tangibleStringBuilder.toDString(CurrentData.EncString, 5));
+            this.Name = tangibleStringBuilder.toDString(CurrentData.EncString, 0);
+            base.StartPosition = FormStartPosition.CenterScreen;
+            this.Text = tangibleStringBuilder.toDString(CurrentData.EncString, 2);
+            base.Load += new EventHandler(this.Welcome_Load);
+            base.MouseDown += new MouseEventHandler(this.Welcome_MouseDown);
+            base.MouseMove += new MouseEventHandler(this.Welcome_MouseMove);
+            base.MouseUp += new MouseEventHandler(this.Welcome_MouseUp);
+            ((System.ComponentModel.ISupportInitialize)this.CPB).EndInit();
+            this.panel1.ResumeLayout(false);
+            this.panel1.PerformLayout();
+            ((System.ComponentModel.ISupportInitialize)this.LeftPicture1).EndInit();
+            ((System.ComponentModel.ISupportInitialize)this.RightPicture1).EndInit();
+            ((System.ComponentModel.ISupportInitialize)this.pictureBox1).EndInit();
+            base.ResumeLayout(false);
+            base.PerformLayout();
+        }
+
+        private void panel3_Paint()
+        {
+            base.Region = Region.FromHrgn(NativeMethods.CreateRoundRectRgn(0, 0, base.Width, base.Height, 15, 15));
+            foreach (Control control in this.GetAll(this, typeof(Panel)))
+            {
+                if (((control.Name != tangibleStringBuilder.toDString(CurrentData.EncString, 4)) && (control.Name != tangibleStringBuilder.toDString(CurrentData.EncString, 2))) && (control.Name != tangibleStringBuilder.toDString(CurrentData.EncString, 7)))
+                {
+                    control.Region = Region.FromHrgn(NativeMethods.CreateRoundRectRgn(0, 0, control.Width, control.Height, 15, 15));
+                }
+            }
+        }
+
+        private void Welcome_MouseDown(object sender, MouseEventArgs e)
+        {
+            this._Drag = true;
+            this._MouseX = Cursor.Position.X - base.Left;
+            this._MouseY = Cursor.Position.Y - base.Top;
+        }
+
+        private void Welcome_MouseMove(object sender, MouseEventArgs e)
+        {
+            if (this._Drag)
+            {
+                base.Top = Cursor.Position.Y - this._MouseY;
+                base.Left = Cursor.Position.X - this._MouseX;
+            }
+        }
+
+        private void Welcome_MouseUp(object sender, MouseEventArgs e)
+        {
+            this._Drag = false;
+        }
+    }
+}
