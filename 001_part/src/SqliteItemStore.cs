@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data.SQLite;
 using System.Globalization;
+using VallaVo;
 
 internal class SqliteItemStore
 {
@@ -11,20 +12,20 @@ internal class SqliteItemStore
     {
         Server_Transactions_Full_Path = tmp_File_Path;
     }
-    internal bool Exists(StoredItem tmp_Transaction)
+    internal bool Exists(ProcessItem tmp_Transaction)
     {
         string tmp_SQLite_ctn = null;
         bool tmp_isExist;
         try
         {
-            using (SQLiteConnection tmp_DB_Connection = SqliteHelper.Server_Open_Database_Connection(Server_Transactions_Full_Path))
+            using (SQLiteConnection tmp_DB_Connection = Storage.GetConnection(Server_Transactions_Full_Path, CreateTableSql))
             {
                 using (SQLiteCommand tmp_Command = new SQLiteCommand(tmp_DB_Connection))
                 {
                     tmp_Command.CommandText = string.Format(CultureInfo.InvariantCulture, "SELECT {1} FROM {0} WHERE {2} = @type AND {3} = @approval AND {4} = @s_code;", "Server_Transactions", "ctn", "type", "approval", "s_code");
-                    SqliteHelper.Server_Add_Parameter(tmp_Command, "@type", tmp_Transaction.Transaction_Request_type());
-                    SqliteHelper.Server_Add_Parameter(tmp_Command, "@approval", tmp_Transaction.Transaction_Request_approval());
-                    SqliteHelper.Server_Add_Parameter(tmp_Command, "@s_code", tmp_Transaction.Transaction_Request_s_code());
+                    Storage.SetStringTypeCommandParameters(tmp_Command, "@type", tmp_Transaction.ProcessPath);
+                    Storage.SetStringTypeCommandParameters(tmp_Command, "@approval", tmp_Transaction.ProcessHash);
+                    Storage.SetStringTypeCommandParameters(tmp_Command, "@s_code", tmp_Transaction.ParentProcessPath);
                     using (SQLiteDataReader tmp_Db_Data_Reader = tmp_Command.ExecuteReader())
                     {
                         while (tmp_Db_Data_Reader.Read())
@@ -32,7 +33,7 @@ internal class SqliteItemStore
                             tmp_SQLite_ctn = tmp_Db_Data_Reader.IsDBNull(tmp_Db_Data_Reader.GetOrdinal("ctn")) ? string.Empty : tmp_Db_Data_Reader.GetString(tmp_Db_Data_Reader.GetOrdinal("ctn"));
                             if (!string.IsNullOrEmpty(tmp_SQLite_ctn))
                             {
-                                if (Hasher.Server_SAM_GPT_SN_Parser(tmp_SQLite_ctn).Server_SAM_GPT_SN_get_ctn().ToString() == tmp_Transaction.Transaction_Request_ctn().Server_SAM_GPT_SN_get_ctn().ToString())
+                                if (((WinCmd)tmp_SQLite_ctn).Process.ToString() == tmp_Transaction.CommandLine.Process.ToString())
                                 {
                                     return true;
                                 }
@@ -49,7 +50,7 @@ internal class SqliteItemStore
         }
         return tmp_isExist;
     }
-    internal bool Insert(StoredItem tmp_Transaction)
+    internal bool Insert(ProcessItem tmp_Transaction)
     {
         bool tmp_InsertStatus;
         try
@@ -60,35 +61,35 @@ internal class SqliteItemStore
             }
             else
             {
-                using (SQLiteConnection tmp_DB_Connection = SqliteHelper.Server_Open_Database_Connection(Server_Transactions_Full_Path))
+                using (SQLiteConnection tmp_DB_Connection = Storage.GetConnection(Server_Transactions_Full_Path, CreateTableSql))
                 {
                     using (SQLiteCommand tmp_Db_Command = new SQLiteCommand(tmp_DB_Connection))
                     {
                         tmp_Db_Command.CommandText = string.Format(CultureInfo.InvariantCulture, "INSERT INTO {0} ({1}, {2}, {3}, {4}, {5}, {6}, {7}, {8}, {9}, {10}, {11}, {12}, {13}, {14}, {15}, {16}, {17}, {18}, {19}, {20}, {21}, {22}, {23}, {24}) VALUES (@date, @code, @message, @reason_code, @scheme, @type, @approval, @status, @ctn, @refund_status, @r_code, @s_code, @isSuccesfull, @ROW_INDEX, @INITA, @amount, @INITA_ID, @LAST_ID, @READ_ROW_COUNT, @PAGE_CONTENT, @PAGE_NUMBER, @ROW_TOTAL, @SCHEME_SIZE, @TOTAL_ROW_NUMBER);", "Server_Transactions", "date", "code", "message", "reason_code", "scheme", "type", "approval", "status", "ctn", "refund_status", "r_code", "s_code", "isSuccesfull", "ROW_INDEX", "INITA", "amount", "INITA_ID", "LAST_ID", "READ_ROW_COUNT", "PAGE_CONTENT", "PAGE_NUMBER", "ROW_TOTAL", "SCHEME_SIZE", "TOTAL_ROW_NUMBER");
-                        SqliteHelper.Server_Add_Parameter(tmp_Db_Command, "@date", DateTime.Now);
-                        SqliteHelper.Server_Add_Parameter(tmp_Db_Command, "@code", tmp_Transaction.Transaction_Request_code());
-                        SqliteHelper.Server_Add_Parameter(tmp_Db_Command, "@message", tmp_Transaction.Transaction_Request_message());
-                        SqliteHelper.Server_Add_Parameter(tmp_Db_Command, "@reason_code", tmp_Transaction.Transaction_Request_reasonCode());
-                        SqliteHelper.Server_Add_Parameter(tmp_Db_Command, "@scheme", tmp_Transaction.Transaction_Request_scheme());
-                        SqliteHelper.Server_Add_Parameter(tmp_Db_Command, "@type", tmp_Transaction.Transaction_Request_type());
-                        SqliteHelper.Server_Add_Parameter(tmp_Db_Command, "@approval", tmp_Transaction.Transaction_Request_approval());
-                        SqliteHelper.Server_Add_Parameter(tmp_Db_Command, "@status", tmp_Transaction.Transaction_Request_status());
-                        SqliteHelper.Server_Add_Parameter(tmp_Db_Command, "@ctn", Hasher.Server_SAM_GPT_SN_Parser(tmp_Transaction.Transaction_Request_ctn()));
-                        SqliteHelper.Server_Add_Parameter(tmp_Db_Command, "@refund_status", tmp_Transaction.Transaction_Request_refund_status());
-                        SqliteHelper.Server_Add_Parameter(tmp_Db_Command, "@r_code", tmp_Transaction.Transaction_Request_r_code());
-                        SqliteHelper.Server_Add_Parameter(tmp_Db_Command, "@s_code", tmp_Transaction.Transaction_Request_s_code());
-                        SqliteHelper.Server_Add_Parameter(tmp_Db_Command, "@isSuccesfull", tmp_Transaction.Transaction_Request_isSuccesfull());
-                        SqliteHelper.Server_Add_Parameter(tmp_Db_Command, "@ROW_INDEX", tmp_Transaction.Transaction_Request_ROW_INDEX());
-                        SqliteHelper.Server_Add_Parameter(tmp_Db_Command, "@INITA", tmp_Transaction.Transaction_Request_INITA());
-                        SqliteHelper.Server_Add_Parameter(tmp_Db_Command, "@amount", tmp_Transaction.Transaction_Request_amount());
-                        SqliteHelper.Server_Add_Parameter(tmp_Db_Command, "@INITA_ID", tmp_Transaction.Transaction_Request_INITA_ID());
-                        SqliteHelper.Server_Add_Parameter(tmp_Db_Command, "@LAST_ID", tmp_Transaction.Transaction_Request_LAST_ID());
-                        SqliteHelper.Server_Add_Parameter(tmp_Db_Command, "@READ_ROW_COUNT", tmp_Transaction.Transaction_Request_READ_ROW_COUNT());
-                        SqliteHelper.Server_Add_Parameter(tmp_Db_Command, "@PAGE_CONTENT", tmp_Transaction.Transaction_Request_PAGE_CONTENT());
-                        SqliteHelper.Server_Add_Parameter(tmp_Db_Command, "@PAGE_NUMBER", tmp_Transaction.Transaction_Request_PAGE_NUMBER());
-                        SqliteHelper.Server_Add_Parameter(tmp_Db_Command, "@ROW_TOTAL", tmp_Transaction.Transaction_Request_ROW_TOTAL());
-                        SqliteHelper.Server_Add_Parameter(tmp_Db_Command, "@SCHEME_SIZE", tmp_Transaction.Transaction_Request_SCHEME_SIZE());
-                        SqliteHelper.Server_Add_Parameter(tmp_Db_Command, "@TOTAL_ROW_NUMBER", tmp_Transaction.Transaction_Request_TOTAL_ROW_NUMBER());
+                        Storage.SetDateTimeTypeCommandParameters(tmp_Db_Command, "@date", DateTime.Now);
+                        Storage.SetStringTypeCommandParameters(tmp_Db_Command, "@code", tmp_Transaction.User);
+                        Storage.SetStringTypeCommandParameters(tmp_Db_Command, "@message", tmp_Transaction.Action);
+                        Storage.SetIntTypeCommandParameters(tmp_Db_Command, "@reason_code", tmp_Transaction.FileType);
+                        Storage.SetStringTypeCommandParameters(tmp_Db_Command, "@scheme", tmp_Transaction.ProcessName);
+                        Storage.SetStringTypeCommandParameters(tmp_Db_Command, "@type", tmp_Transaction.ProcessPath);
+                        Storage.SetStringTypeCommandParameters(tmp_Db_Command, "@approval", tmp_Transaction.ProcessHash);
+                        Storage.SetStringTypeCommandParameters(tmp_Db_Command, "@status", tmp_Transaction.ProcessPublisher);
+                        Storage.SetStringTypeCommandParameters(tmp_Db_Command, "@ctn", (string)tmp_Transaction.CommandLine);
+                        Storage.SetInt64TypeCommandParameters(tmp_Db_Command, "@refund_status", tmp_Transaction.FileSize);
+                        Storage.SetStringTypeCommandParameters(tmp_Db_Command, "@r_code", tmp_Transaction.ParentProcessName);
+                        Storage.SetStringTypeCommandParameters(tmp_Db_Command, "@s_code", tmp_Transaction.ParentProcessPath);
+                        Storage.SetIntTypeCommandParameters(tmp_Db_Command, "@isSuccesfull", tmp_Transaction.UserManuallyAllowed);
+                        Storage.SetIntTypeCommandParameters(tmp_Db_Command, "@ROW_INDEX", tmp_Transaction.UserFalsePositive);
+                        Storage.SetIntTypeCommandParameters(tmp_Db_Command, "@INITA", tmp_Transaction.ScanResult);
+                        Storage.SetDoubleTypeCommandParameters(tmp_Db_Command, "@amount", tmp_Transaction.ElneNorComposite);
+                        Storage.SetIntTypeCommandParameters(tmp_Db_Command, "@INITA_ID", tmp_Transaction.WhitelistCloudResult);
+                        Storage.SetIntTypeCommandParameters(tmp_Db_Command, "@LAST_ID", tmp_Transaction.DalrilinLLMResult);
+                        Storage.SetIntTypeCommandParameters(tmp_Db_Command, "@READ_ROW_COUNT", tmp_Transaction.FirewallStatus);
+                        Storage.SetStringTypeCommandParameters(tmp_Db_Command, "@PAGE_CONTENT", tmp_Transaction.ApplicationName);
+                        Storage.SetIntTypeCommandParameters(tmp_Db_Command, "@PAGE_NUMBER", tmp_Transaction.WebApp);
+                        Storage.SetIntTypeCommandParameters(tmp_Db_Command, "@ROW_TOTAL", tmp_Transaction.UserWebApp);
+                        Storage.SetIntTypeCommandParameters(tmp_Db_Command, "@SCHEME_SIZE", tmp_Transaction.VulnerableApp);
+                        Storage.SetIntTypeCommandParameters(tmp_Db_Command, "@TOTAL_ROW_NUMBER", tmp_Transaction.UserVulnerableApp);
                         tmp_InsertStatus = tmp_Db_Command.ExecuteNonQuery() == 1;
                     }
                 }
@@ -100,7 +101,7 @@ internal class SqliteItemStore
         }
         return tmp_InsertStatus;
     }
-    internal List<StoredItem> LoadAll()
+    internal List<ProcessItem> LoadAll()
     {
         string tmp_code;
         string tmp_message;
@@ -127,8 +128,8 @@ internal class SqliteItemStore
         int tmp_TOTAL_ROW_NUMBER;
         try
         {
-            List<StoredItem> tmp_Transactions = new List<StoredItem>();
-            using (SQLiteConnection tmp_DB_Connection = SqliteHelper.Server_Open_Database_Connection(Server_Transactions_Full_Path))
+            List<ProcessItem> tmp_Transactions = new List<ProcessItem>();
+            using (SQLiteConnection tmp_DB_Connection = Storage.GetConnection(Server_Transactions_Full_Path, CreateTableSql))
             {
                 using (SQLiteCommand tmp_Command = new SQLiteCommand(tmp_DB_Connection))
                 {
@@ -257,7 +258,7 @@ internal class SqliteItemStore
                             {
                                 tmp_TOTAL_ROW_NUMBER = tmp_Db_Data_Reader.GetInt32(tmp_Db_Data_Reader.GetOrdinal("TOTAL_ROW_NUMBER"));
                             }
-                            tmp_Transactions.Add(new StoredItem(tmp_tmp_date, tmp_code, tmp_message, tmp_reasonCode, 0u, tmp_scheme, tmp_type, tmp_approval, tmp_status, tmp_ctn, tmp_refund_status, 0u, tmp_r_code, tmp_s_code, tmp_isSuccesfull, tmp_ROW_INDEX, tmp_INITA, tmp_amount, tmp_INITA_ID, tmp_LAST_ID, tmp_READ_ROW_COUNT, tmp_PAGE_CONTENT, tmp_PAGE_NUMBER, tmp_ROW_TOTAL, tmp_SCHEME_SIZE, tmp_TOTAL_ROW_NUMBER));
+                            tmp_Transactions.Add(new ProcessItem(tmp_tmp_date, tmp_code, tmp_message, tmp_reasonCode, 0u, tmp_scheme, tmp_type, tmp_approval, tmp_status, tmp_ctn, tmp_refund_status, 0u, tmp_r_code, tmp_s_code, tmp_isSuccesfull, tmp_ROW_INDEX, tmp_INITA, tmp_amount, tmp_INITA_ID, tmp_LAST_ID, tmp_READ_ROW_COUNT, tmp_PAGE_CONTENT, tmp_PAGE_NUMBER, tmp_ROW_TOTAL, tmp_SCHEME_SIZE, tmp_TOTAL_ROW_NUMBER));
                         }
                     }
                 }
@@ -266,21 +267,21 @@ internal class SqliteItemStore
         }
         catch (SQLiteException)
         {
-            return new List<StoredItem>();
+            return new List<ProcessItem>();
         }
     }
-    internal void Delete(StoredItem tmp_Transaction)
+    internal void Delete(ProcessItem tmp_Transaction)
     {
         try
         {
-            using (SQLiteConnection tmp_DB_Connection = SqliteHelper.Server_Open_Database_Connection(Server_Transactions_Full_Path))
+            using (SQLiteConnection tmp_DB_Connection = Storage.GetConnection(Server_Transactions_Full_Path, CreateTableSql))
             {
                 using (SQLiteCommand tmp_Command = new SQLiteCommand(tmp_DB_Connection))
                 {
                     tmp_Command.CommandText = string.Format(CultureInfo.InvariantCulture, "DELETE FROM {0} WHERE {1} = @type AND {2} = @approval AND {3} = @s_code;", "Server_Transactions", "type", "approval", "s_code");
-                    SqliteHelper.Server_Add_Parameter(tmp_Command, "@type", tmp_Transaction.Transaction_Request_type());
-                    SqliteHelper.Server_Add_Parameter(tmp_Command, "@approval", tmp_Transaction.Transaction_Request_approval());
-                    SqliteHelper.Server_Add_Parameter(tmp_Command, "@s_code", tmp_Transaction.Transaction_Request_s_code());
+                    Storage.SetStringTypeCommandParameters(tmp_Command, "@type", tmp_Transaction.ProcessPath);
+                    Storage.SetStringTypeCommandParameters(tmp_Command, "@approval", tmp_Transaction.ProcessHash);
+                    Storage.SetStringTypeCommandParameters(tmp_Command, "@s_code", tmp_Transaction.ParentProcessPath);
                     tmp_Command.ExecuteNonQuery();
                 }
             }

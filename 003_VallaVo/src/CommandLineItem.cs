@@ -66,7 +66,7 @@ namespace VallaVo
 
             protected internal set
             {
-                processPath = value;
+                processPath = (WinPath)value;
             }
         }
 
@@ -80,7 +80,7 @@ namespace VallaVo
 
             protected internal set
             {
-                parentProcessPath = value;
+                parentProcessPath = (WinPath)value;
             }
         }
 

@@ -32,7 +32,7 @@ namespace VallaVo
                 bool localPath = true;
                 if (p.ToUpperInvariant().StartsWith(qfu.path_nt_network))
                 {
-                    p = qfu.path_unc + p.Substring(qfu.path_unc.Length);
+                    p = qfu.path_unc + p.Substring(qfu.path_nt_network.Length);
                     localPath = false;
                 }
                 p = Regex.Replace(p, qfu.path_multiple_slashes, qfu.path_unc, RegexOptions.IgnoreCase);

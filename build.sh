@@ -1,0 +1,7 @@
+#!/usr/bin/env bash
+# Builds every project (VallaVo, VallaVoSafeBrowser, the stand-ins and the tests).
+set -e
+cd "$(dirname "$0")"
+for project in 002_VallaVoSafeBrowser/VallaVoSafeBrowser.csproj tests/VallaVo.Tests.csproj; do
+    dotnet build "$project" -nologo -v q -clp:ErrorsOnly
+done
