@@ -253,18 +253,14 @@ namespace VallaVo
 					}
 					else
 					{
-						// Fallback: no rows matched (e.g. row stored under a different alias than queried). Force-update by the
-						// requested action rows so DalrilinLLMResult is always persisted.
+						// Fallback: no rows matched, so the command line is new. Insert it so
+						// DalrilinLLMResult is always persisted.
 						using (var cmd = new SQLiteCommand(con))
 						{
-							cmd.CommandText = @"Update " + tableName + " set "
-								+ dalrilinLLMResultColumn + "=@dalrilinLLMResult, "
-								+ normalizedCommandLineColumn + "=@normalized, "
-								+ bucketKeyColumn + "=@bucketKey, "
-								+ canonicalHashColumn + "=@canonicalHash "
-								+ "where " + actionColumn + "=@action"
-								+ " and " + processPathColumn + "=@processPath"
-								+ " and " + parentProcessPathColumn + "=@parentProcessPath;";
+							cmd.CommandText = @"Insert into " + tableName + " ("
+								+ commandLineColumn + ", " + actionColumn + ", " + processPathColumn + ", " + parentProcessPathColumn + ", "
+								+ dalrilinLLMResultColumn + ", " + normalizedCommandLineColumn + ", " + bucketKeyColumn + ", " + canonicalHashColumn + ") "
+								+ "values (@commandLine, @action, @processPath, @parentProcessPath, @dalrilinLLMResult, @normalized, @bucketKey, @canonicalHash);";
 							Storage.SetStringTypeCommandParameters(cmd, "@commandLine", commandLine);
 							Storage.SetStringTypeCommandParameters(cmd, "@action", action);
 							Storage.SetStringTypeCommandParameters(cmd, "@processPath", processPath);
@@ -589,11 +585,12 @@ namespace VallaVo
 						using (var cmd = new SQLiteCommand(con))
 						{
 							// Rows need backfill when NormalizedCommandLine is null, or when it is
-							// non-empty and still equal to the raw CommandLine.
+							// non-empty, still equal to the raw CommandLine and without a canonical hash.
 							cmd.CommandText = @"Select CommandLine, ProcessPath, ParentProcessPath, Action from " + tableName
 								+ @" where (" + normalizedCommandLineColumn + @" is null)"
 								+ @" or (trim(" + normalizedCommandLineColumn + @") != ''"
-								+ @" and trim(" + normalizedCommandLineColumn + @") = trim(CommandLine))"
+								+ @" and trim(" + normalizedCommandLineColumn + @") = trim(CommandLine)"
+								+ @" and ifnull(" + canonicalHashColumn + @", '') = '')"
 								+ @" limit " + batchSize.ToString(System.Globalization.CultureInfo.InvariantCulture) + @";";
 							using (SQLiteDataReader reader = cmd.ExecuteReader())
 							{
@@ -652,6 +649,40 @@ namespace VallaVo
 			{
 			}
 			return updated;
+		}
+
+		/// <summary>
+		/// Fills the dedup columns of rows that lack them and removes rows without a command line.
+		/// </summary>
+		internal void CleanupCommandLines()
+		{
+			BackfillCommandLineDerivedFields();
+			try
+			{
+				using (var con = Storage.GetConnection(dataBasePath))
+				using (var cmd = new SQLiteCommand(@"Delete from " + tableName + @" where trim(ifnull(" + commandLineColumn + @", '')) = '';", con))
+				{
+					cmd.ExecuteNonQuery();
+				}
+			}
+			catch (SQLiteException)
+			{
+			}
+		}
+
+		internal void ClearAll()
+		{
+			try
+			{
+				using (var con = Storage.GetConnection(dataBasePath))
+				using (var cmd = new SQLiteCommand(@"Delete from " + tableName + @";", con))
+				{
+					cmd.ExecuteNonQuery();
+				}
+			}
+			catch (SQLiteException)
+			{
+			}
 		}
 
 		internal void UpdateDatabaseFiles()

@@ -358,6 +358,19 @@ namespace VallaVo
             }
         }
 
+        internal void ClearAll()
+        {
+            try
+            {
+                using var connection = Storage.GetConnection(this.databaseFilePath);
+                using var command = new SQLiteCommand("DELETE FROM " + TableName, connection);
+                command.ExecuteNonQuery();
+            }
+            catch (SQLiteException)
+            {
+            }
+        }
+
         internal void UpdateDatabaseFiles()
         {
             try

@@ -4,6 +4,7 @@ using System.Data.SQLite;
 using System.Globalization;
 using System.Runtime.Serialization;
 using System.Data;
+using VallaVo.Properties;
 
 namespace VallaVo
 {

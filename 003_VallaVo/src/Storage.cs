@@ -29,6 +29,24 @@ namespace VallaVo
             return connection;
         }
 
+        internal static bool InitializeWhitelistFileSchema(string path) => InitializeFileSchema(path, WhitelistStorage.CreateTable);
+        internal static bool InitializeCommandLineFileSchema(string path) => InitializeFileSchema(path, CommandLineStorage.CreateTable);
+        internal static bool InitializeSignersFileSchema(string path) => InitializeFileSchema(path, SignersStorage.CreateTable);
+        internal static bool InitializeQuarantineFileSchema(string path) => InitializeFileSchema(path, QuarantineStorage.CreateTable);
+
+        private static bool InitializeFileSchema(string path, string createTable)
+        {
+            try
+            {
+                using (GetConnection(path, createTable))
+                    return true;
+            }
+            catch (SQLiteException)
+            {
+                return false;
+            }
+        }
+
         internal static void SetStringTypeCommandParameters(SQLiteCommand command, string name, string value) => SetParameter(command, name, DbType.String, value);
         internal static void SetIntTypeCommandParameters(SQLiteCommand command, string name, int value) => SetParameter(command, name, DbType.Int32, value);
         internal static void SetInt64TypeCommandParameters(SQLiteCommand command, string name, long value) => SetParameter(command, name, DbType.Int64, value);

@@ -82,12 +82,12 @@ namespace VallaVo
                     {
                         cmd.CommandText=
                             string.Format(CultureInfo.InvariantCulture,
-                            "Select {0} From {1} Where {2}=:{2} And {3}=:{3}",
-                            CommandLineColumn, TableName, ProcessPathColumn, ProcessHashColumn);
+                            "Select {0} From {1} Where {2}=:{2} And {3}=:{3} And {4}=:{4}",
+                            CommandLineColumn, TableName, ProcessPathColumn, ProcessHashColumn, ParentProcessPathColumn);
 
                         Storage.SetStringTypeCommandParameters(cmd, ProcessPathColumn, item.ProcessPath);
                         Storage.SetStringTypeCommandParameters(cmd, ProcessHashColumn, item.ProcessHash);
-                        Storage.SetStringTypeCommandParameters(cmd, ProcessPathColumn, item.ParentProcessPath);
+                        Storage.SetStringTypeCommandParameters(cmd, ParentProcessPathColumn, item.ParentProcessPath);
 
                         using (var reader=cmd.ExecuteReader())
                         {
@@ -263,6 +263,23 @@ namespace VallaVo
                         Storage.SetStringTypeCommandParameters(cmd, ProcessPathColumn, item.ProcessPath);
                         Storage.SetStringTypeCommandParameters(cmd, ProcessHashColumn, item.ProcessHash);
                         Storage.SetStringTypeCommandParameters(cmd, ParentProcessPathColumn, item.ParentProcessPath);
+                        cmd.ExecuteNonQuery();
+                    }
+                }
+            }
+            catch (SQLiteException)
+            {
+            }
+        }
+
+        internal void ClearAll()
+        {
+            try
+            {
+                using (var conn=Storage.GetConnection(dbPath))
+                {
+                    using (var cmd=new SQLiteCommand("Delete From "+TableName, conn))
+                    {
                         cmd.ExecuteNonQuery();
                     }
                 }
