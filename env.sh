@@ -3,3 +3,6 @@ export USERPROFILE="${USERPROFILE:-$HOME}"
 export ALLUSERSPROFILE="${ALLUSERSPROFILE:-$HOME/.vallavo-allusers}"
 export MONO_IOMAP=all
 mkdir -p "$ALLUSERSPROFILE"
+# The stand-in service's watch folder and log (read by it and by the tests).
+export VALLAVO_WatchFolder="${VALLAVO_WatchFolder:-/tmp/vallavo-watch}"
+export VALLAVO_LogFile="${VALLAVO_LogFile:-/tmp/vallavo-service.log}"

@@ -4,6 +4,7 @@ set -e
 cd "$(dirname "$0")"
 ./build.sh
 . ./env.sh
+./start-service.sh
 runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
 set +e
 xvfb=(); [ -n "$DISPLAY" ] || xvfb=(xvfb-run -a -s "-screen 0 1280x1024x24")

@@ -1,0 +1,48 @@
+// Stand-in for the privileged Windows service NorriRio (contract IVallaVo) and for the kernel
+// driver's communication service (duplex contract IDriverCommunicationService). One console
+// program hosts both with WCF on this machine. See README.md, "Stand-ins".
+using System;
+using System.Configuration;
+using System.IO;
+using System.ServiceModel;
+using System.Threading;
+using VallaVo.DriverCommService;
+using VallaVo.NorriRio;
+
+namespace NorriRioService
+{
+    internal static class Program
+    {
+        private static readonly object logLock = new object();
+
+        internal static string Setting(string name) =>
+            Environment.GetEnvironmentVariable("VALLAVO_" + name) ?? ConfigurationManager.AppSettings[name];
+
+        /// <summary>Prints a line and appends it to the log file.</summary>
+        internal static void Log(string line)
+        {
+            lock (logLock)
+            {
+                Console.WriteLine(line);
+                File.AppendAllText(Setting("LogFile"), DateTime.Now.ToString("s") + " " + line + Environment.NewLine);
+            }
+        }
+
+        private static void Main()
+        {
+            Directory.CreateDirectory(Setting("WatchFolder"));
+            var driver = new DriverCommunicationService(Setting("WatchFolder"));
+            using (var norriRio = new ServiceHost(typeof(VallaVoService)))
+            using (var driverHost = new ServiceHost(driver))
+            {
+                norriRio.AddServiceEndpoint(typeof(IVallaVo), new BasicHttpBinding(), Setting("NorriRioAddress"));
+                driverHost.AddServiceEndpoint(typeof(IDriverCommunicationService), new NetTcpBinding(SecurityMode.None), Setting("DriverCommAddress"));
+                norriRio.Open();
+                driverHost.Open();
+                Log("Listening on " + Setting("NorriRioAddress") + " and " + Setting("DriverCommAddress") + ", watching " + Setting("WatchFolder"));
+                driver.Watch();
+                Thread.Sleep(Timeout.Infinite);
+            }
+        }
+    }
+}
