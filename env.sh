@@ -6,3 +6,5 @@ mkdir -p "$ALLUSERSPROFILE"
 # The stand-in service's watch folder and log (read by it and by the tests).
 export VALLAVO_WatchFolder="${VALLAVO_WatchFolder:-/tmp/vallavo-watch}"
 export VALLAVO_LogFile="${VALLAVO_LogFile:-/tmp/vallavo-service.log}"
+# The Windows drive, which CurrentData reads at start (Mono has no system directory here).
+export SystemDrive="${SystemDrive:-C:}"

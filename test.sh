@@ -3,6 +3,9 @@
 set -e
 cd "$(dirname "$0")"
 ./build.sh
+# The tests keep the program's data folder apart from a started program's.
+export ALLUSERSPROFILE=/tmp/vallavo-test-allusers
+rm -rf "$ALLUSERSPROFILE"
 . ./env.sh
 ./start-service.sh
 runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)

@@ -29,7 +29,7 @@ namespace VallaVo
         internal static AccountData AccountInfo = new AccountData();
         internal static DateTime RegExpires;
         internal static string CurrentUser = Environment.UserName;
-        internal static string WinDrive = System.IO.Path.GetPathRoot(Environment.SystemDirectory).ToLower() + @"Windows";
+        internal static string WinDrive = Environment.GetEnvironmentVariable("SystemDrive").ToLower() + @"\Windows";
         internal static bool DarkMode = true;
 
         internal static string _whitelistFileName = Paths.WhitelistPath;
@@ -61,8 +61,8 @@ namespace VallaVo
         private static readonly string[] webApps = new string[] { "chrome", "firefox", "msedge", "iexplore", "safari", "opera", "brave", "vivaldi", "avast", "avastbrowser", "avastsecurebrowser", "epic", "epicprivacybrowser", "torch", "srware", "comodo", "coccoc", "mozilla", "chromium", "blisk", "qqbrowser", "arc", "yandex", "seamonkey", "nightly", "floorp", "waterfox", "pale moon", "librewolf", "midori", "konqueror", "dillo", "maxthon", "360se", "360chrome", "liebao", "naver", "wyzebrowser", "tor browser", "slimjet", "palemoon", "ucbrowser", "exe", "postman", "node", "java", "python", "cscript", "wscript", "wsl", "mstsc", "mshta", "msiexec" };
         private static readonly string[] vulnerableApps = new string[] { "winword", "excel", "powerpnt", "outlook", "msaccess", "onenote", "mspub", "visio", "winproj", "word", "excel", "powerpoint", "access", "publisher", "project", "visio", "onenote", "onedrive", "dropbox", "googledrive", "box", "owa", "onedrive", "sharepoint", "adobe", "acrobat", "acrord32", "aftereffects", "indesign", "midjourney", "bluebeam", "autocad", "slack", "notion", "teams", "photoshop", "openoffice", "libreoffice", "thunderbird", "wordpad", "inkscape", "gimp", "eudora", "lotus", "netscape", "waterfox", "phoenix", "claws", "forte", "opera mail", "zoho", "windows live", "calibre", "icloud", "peachtree", "quickbooks", "winrar", "winzip", "sevenzip", "mspaint", "officesetup", "include", "exclude", "call", "eval", "idisk", "iwork", "bat", "cmd", "ps1", "jse", "psc1" };
         private static readonly string[] windowsExcludedVulnerableApps = new string[] { "best", "starri", "a1news", "advance", "twain", "agent", "digitizing", "bestrace", "healththeareas", "photoelements", "samplin", "gratisstudi", "handdialler", "dynamic", "reader", "dealsonthisbook", "extraction", "secureplay", "tastedia", "backup", "flip", "superhit", "shadowdefence", "pone", "getfullversion", "content", "downlad", "song", "plugins", "ytmp", "databaseprofessional", "samplesong", "thetubedownloader", "login", "delete", "run", "msa0172040", "translator", "permission", "word-mobile", "customactionexpression", "err.exe", "steam api", "video", "kuaizip", "agentp", "downloader", "oresatfinishtwm", "book", "xboxtv", "databaseutilities", "musicpro", "iconstudiopremium1", "build", "t.d.o.t", "ytsong", "otherformats", "movie", "chatting", "tbo", "icethetubedownloader", "vivi", "tube", "tune", "features", "33280", "activate", "driver", "data", "musicedit", "mp3", "supporter", "caster", "photo", "jss", "alk", "converter", "track", "convert", "instaplayer", "databasedeveloper", "music", "uninst", "combination", "name", "game", "speed", "unlocker" };
-        private static readonly string[] emailClientProcesses = new string[] { "steam", "epicgameslauncher", "discord", "slack", "whatsapp", "teams", "zoom", "signal", "skype", "gog", "galaxyclient", "uplay", "battlenet", "origin" };
-        private static readonly string[] browserChildProcesses = new string[] { "outlook", "thunderbird", "mailspring", "ms-teams", "Slack", "WhatsApp.Root", "discord", "Webex", "Zoom" };
+        private static readonly string[] browserChildProcesses = new string[] { "steam", "epicgameslauncher", "discord", "slack", "whatsapp", "teams", "zoom", "signal", "skype", "gog", "galaxyclient", "uplay", "battlenet", "origin" };
+        private static readonly string[] emailClientProcesses = new string[] { "outlook", "thunderbird", "mailspring", "ms-teams", "Slack", "WhatsApp.Root", "discord", "Webex", "Zoom" };
 
         internal static ConcurrentDictionary<string, ProcessNode> AttackChainNodes = new ConcurrentDictionary<string, ProcessNode>();
 
@@ -157,9 +157,9 @@ namespace VallaVo
 
         internal static bool IsParentEmailClientAndChildWebBrowser(ProcessContainer VC)
         {
-            if (emailClientProcesses.Contains(VC.newProcess.ParentProcessName))
+            if (emailClientProcesses.Contains(System.IO.Path.GetFileNameWithoutExtension(VC.newProcess.ParentProcessName), StringComparer.OrdinalIgnoreCase))
             {
-                if (browserChildProcesses.Contains(VC.newProcess.ProcessName))
+                if (browserChildProcesses.Contains(System.IO.Path.GetFileNameWithoutExtension(VC.newProcess.ProcessName), StringComparer.OrdinalIgnoreCase))
                 {
                     return true;
                 }
@@ -326,13 +326,13 @@ namespace VallaVo
 
         internal static int PromptModeValue()
         {
-            object obj = CSM.Get().ReadHKLMRegistryValue(cUserNotifications, cPromptMode, (int)Microsoft.Win32.RegistryValueKind.DWord);
+            object obj = CSM.Get().ReadHKLMRegistryValue(cInterface, cPromptMode, (int)Microsoft.Win32.RegistryValueKind.DWord);
             return obj is int promptmode ? promptmode : 1;
         }
 
         internal static int VerdictTypeValue()
         {
-            object obj = CSM.Get().ReadHKLMRegistryValue(cInterface, cVerdictType, (int)Microsoft.Win32.RegistryValueKind.DWord);
+            object obj = CSM.Get().ReadHKLMRegistryValue(cVerdictTypeKey, cVerdictType, (int)Microsoft.Win32.RegistryValueKind.DWord);
             return obj is int verdicttype ? verdicttype : 1;
         }
 
@@ -350,7 +350,7 @@ namespace VallaVo
 
         internal static string LanguageValue()
         {
-            return CSM.Get().ReadHKLMRegistryValue(sUserSettings, cUILanguage, (int)Microsoft.Win32.RegistryValueKind.String) is string language ? language : "en-US";
+            return CSM.Get().ReadHKLMRegistryValue(cUILanguageKey, cUILanguage, (int)Microsoft.Win32.RegistryValueKind.String) is string language ? language : "en-US";
         }
 
         internal static string VersionNumberValue()
@@ -366,7 +366,7 @@ namespace VallaVo
 
         internal static int EmailClientLinksValue()
         {
-            object obj = CSM.Get().ReadHKLMRegistryValue(cInterface, cEmailClientLinks, (int)Microsoft.Win32.RegistryValueKind.DWord);
+            object obj = CSM.Get().ReadHKLMRegistryValue(cExecutionControl, cEmailClientLinks, (int)Microsoft.Win32.RegistryValueKind.DWord);
             return obj is int emailclient ? emailclient : 1;
         }
 

@@ -66,11 +66,11 @@ namespace VallaVo
                 progFilesX86 = key?.GetValue("Identifier")?.ToString();
                 if (progFilesX86 != null && progFilesX86.Contains("x86"))
                 {
-                    result = 2; // 64-bit
+                    result = 1; // 32-bit
                 }
                 else
                 {
-                    result = 1; // 32-bit
+                    result = 2; // 64-bit
                 }
                 return result;
             }
@@ -337,7 +337,7 @@ namespace VallaVo
                     isValid = true;
 
                 if (!string.IsNullOrEmpty(thumbprint))
-                    signature = thumbprint + "" + signerName + "" + isValid.ToString() + "" + ValidateDigitalSignature.IsTrusted(processPath) + "" + SQL.IsDigitalSignatureVoodooVerified(signerName).ToString() + "" + counterSignerName;
+                    signature = thumbprint + "|" + signerName + "|" + isValid.ToString() + "|" + ValidateDigitalSignature.IsTrusted(processPath) + "|" + SQL.IsDigitalSignatureVoodooVerified(signerName).ToString() + "|" + counterSignerName;
 
                 return signature;
             }

@@ -1,0 +1,109 @@
+using System;
+using System.IO;
+using Xunit;
+
+namespace VallaVo.Tests
+{
+    public class CoreTests
+    {
+        /// <summary>Writes a setting where the program's settings page writes it, and restores it afterwards.</summary>
+        private static void WithSetting(string key, string name, object value, int kind, Action check)
+        {
+            object before = CSM.Get().ReadHKLMRegistryValue(key, name, kind);
+            Assert.True(CSM.Get().WriteHKLMRegistryValue(key, name, value, kind));
+            try { check(); }
+            finally { if (before != null) CSM.Get().WriteHKLMRegistryValue(key, name, before, kind); }
+        }
+
+        [Fact]
+        public void Settings_AreReadBackFromWhereTheProgramWritesThem()
+        {
+            WithSetting(@"HKEY_LOCAL_MACHINE\SOFTWARE\BrasaVik", "KernelLockdown", 2, 4, () => Assert.Equal(2, CurrentData.KernelLockdownValue()));
+            WithSetting(@"HKEY_LOCAL_MACHINE\SOFTWARE\BrasaVik", "EmailClientLinks", 2, 4, () => Assert.Equal(2, CurrentData.EmailClientLinksValue()));
+            WithSetting(@"HKEY_LOCAL_MACHINE\SOFTWARE\BrasaVik", "ScheduledScan", 0, 4, () => Assert.Equal(0, CurrentData.ScheduledScanValue()));
+            WithSetting(@"HKEY_LOCAL_MACHINE\SOFTWARE\Dalrilin", "UserSkillLevel", 2, 4, () => Assert.Equal(2, CurrentData.UserSkillLevelValue()));
+            WithSetting(@"HKEY_LOCAL_MACHINE\SOFTWARE\Dalrilin", "PromptMode", 0, 4, () => Assert.Equal(0, CurrentData.PromptModeValue()));
+            WithSetting(@"HKEY_CURRENT_USER\SOFTWARE\Dalrilin", "VerdictHandling", 2, 4, () => Assert.Equal(2, CurrentData.VerdictTypeValue()));
+            WithSetting(@"SOFTWARE\DefenderPlus", "Assistant", 1, 4, () => Assert.Equal(1, CurrentData.AssistantValue()));
+            WithSetting(@"Software\CSM", "UILanguage", "de-DE", 1, () => Assert.Equal("de-DE", CurrentData.LanguageValue()));
+        }
+
+        [Fact]
+        public void LocalizedStrings_AreReadFromTheLanguageResource()
+        {
+            Assert.Equal("Allow", CurrentData.RM.GetString("strAllow"));
+            Assert.Equal("Your license is about to expire on:", CurrentData.RM.GetString("Your license is about to expire on:"));
+            Assert.Null(CurrentData.RM.GetString("jkCgrcD"));
+        }
+
+        [Fact]
+        public void FileTypeAndPathRules()
+        {
+            Assert.True(CurrentData.IsScriptExtension(@"c:\users\bob\a.ps1"));
+            Assert.False(CurrentData.IsScriptExtension(@"c:\users\bob\a.txt"));
+            Assert.True(CurrentData.IsHiddenExtension(@"c:\users\bob\invoice.pdf.exe"));
+            Assert.False(CurrentData.IsHiddenExtension(@"c:\users\bob\setup.1.2.exe"));
+            Assert.True(CurrentData.IsProgramFilesProcess(@"c:\program files\app\app.exe"));
+            Assert.False(CurrentData.IsProgramFilesProcess(@"c:\users\bob\downloads\app.exe"));
+            Assert.True(CurrentData.IsSuspiciousCommandLine("powershell -EncodedCommand AAAA"));
+            Assert.False(CurrentData.IsSuspiciousCommandLine("notepad.exe c:\\a.txt"));
+            Assert.True(CurrentData.UsingProductKey("ABCDE-FGHIJ-KLMNO-PQRST-UVWXY"));
+            Assert.False(CurrentData.UsingProductKey("someone@example.com"));
+        }
+
+        [Fact]
+        public void EmailClientStartingABrowserChildIsRecognised()
+        {
+            var vc = new ProcessContainer { newProcess = TestFiles.Item(@"c:\games\steam.exe", "", "steam.exe", @"c:\program files\microsoft office\outlook.exe") };
+            vc.newProcess.ParentProcessName = "OUTLOOK.EXE";
+            Assert.True(CurrentData.IsParentEmailClientAndChildWebBrowser(vc));
+            vc.newProcess.ParentProcessName = "explorer.exe";
+            Assert.False(CurrentData.IsParentEmailClientAndChildWebBrowser(vc));
+        }
+
+        [Fact]
+        public void HandleBlockedFileTypes_RetargetsAScriptNamedInTheCommandLine()
+        {
+            string script = @"c:\users\bob\downloads\evil.bat";
+            var vc = new ProcessContainer { newProcess = TestFiles.Item(@"c:\tools\host.exe", "aa", @"c:\tools\host.exe /c " + script) };
+
+            CurrentData.HandleBlockedFileTypes(vc);
+
+            Assert.Equal(".bat", vc.BlockedFileType);
+            Assert.Equal(script, vc.newProcess.ProcessPath);
+            Assert.Equal("evil.bat", vc.newProcess.ProcessName);
+            Assert.Equal(@"c:\tools\host.exe", vc.newProcess.ParentProcessPath);
+            Assert.Equal(string.Empty, vc.newProcess.ProcessHash);
+            Assert.Equal(script, vc.title);
+
+            var plain = new ProcessContainer { newProcess = TestFiles.Item(@"c:\tools\host.exe", "aa", @"c:\tools\host.exe /c echo") };
+            CurrentData.HandleBlockedFileTypes(plain);
+            Assert.Equal(string.Empty, plain.BlockedFileType);
+            Assert.Equal(@"c:\tools\host.exe", plain.newProcess.ProcessPath);
+        }
+
+        [Fact]
+        public void Crypto_HashesFilesWithAnExtensionOnly()
+        {
+            string file = Path.Combine(TestFiles.NewFolder(), "a.txt");
+            File.WriteAllText(file, "abc");
+            Assert.Equal("ba7816bf8f01cfea414140de5dae2223b00361a396177a9cb410ff61f20015ad", Crypto.GetSHA256("\"" + file + "\""));
+            Assert.Equal(string.Empty, Crypto.GetSHA256(file + ".missing"));
+        }
+
+        [Fact]
+        public void CompareCommandLine_AllowsLearnedLinesOnly()
+        {
+            string line = @"c:\tools\updater.exe /silent /channel stable /target c:\tools\app";
+            Func<string, ProcessContainer> container = commandLine => new ProcessContainer { newProcess = TestFiles.Item(@"c:\tools\updater.exe", "", commandLine, @"c:\tools\launcher.exe") };
+
+            Storage.InitializeCommandLineFileSchema(Paths.CommandLinePath);
+            // The hidden rule texts are placeholders that match no ordinary line.
+            Assert.False(CommandLineHandler.CompareCommandLine(container(line)));
+
+            CurrentData.UpdateCommandLine(line, "Allow", @"c:\tools\updater.exe", @"c:\tools\launcher.exe", 0);
+            Assert.True(CommandLineHandler.CompareCommandLine(container(line.ToUpperInvariant())));
+            Assert.False(CommandLineHandler.CompareCommandLine(container(@"c:\tools\other.exe /delete /all /target c:\windows\system32")));
+        }
+    }
+}
