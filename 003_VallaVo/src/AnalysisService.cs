@@ -1018,6 +1018,18 @@ namespace VallaVo
             internal int ResponseTokens { get; set; }
             internal List<string> Lines { get; set; }
             internal string ErrorMessage { get; set; }
+
+            // The same values under the names the windows read them by.
+            internal string Assessment { get => Verdict; set => Verdict = value; }
+            internal string PatientZeroVerdict => Verdict;
+            internal string Recommendation { get => Verdict; set => Verdict = value; }
+            internal int Score { get => FinalScore; set => FinalScore = value; }
+            internal int Trust => Confidence;
+            internal string Summary { get => AnalysisReport; set => AnalysisReport = value; }
+            internal string Details { get => AnalysisReport; set => AnalysisReport = value; }
+            internal string ModelSum => AnalysisReport;
+            internal object Reasons => MalwareType;
+            internal string Process => FilePublisher;
         }
     }
 }

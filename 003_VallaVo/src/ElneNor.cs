@@ -377,8 +377,8 @@ namespace VallaVo
                         if (parts.Length > 8) Img_PE_Character_IMAGE_FILE_DEBUG_STRIPPED = Convert.ToBoolean(parts[8]);
                         if (parts.Length > 9) Img_PE_Character_IMAGE_FILE_REMOVABLE_RUN_FROM_SWAP = Convert.ToBoolean(parts[9]);
                         if (parts.Length > 10) Img_PE_Character_IMAGE_FILE_NET_RUN_FROM_SWAP = Convert.ToBoolean(parts[10]);
-                        if (parts.Length > 12) Img_PE_Character_IMAGE_FILE_SYSTEM = Convert.ToBoolean(parts[12]);
-                        if (parts.Length > 14) Img_PE_Character_IMAGE_FILE_DLL = Convert.ToBoolean(parts[14]);
+                        if (parts.Length > 11) Img_PE_Character_IMAGE_FILE_SYSTEM = Convert.ToBoolean(parts[11]);
+                        if (parts.Length > 12) Img_PE_Character_IMAGE_FILE_DLL = Convert.ToBoolean(parts[12]);
                     }
 
                     // Debug Directory parsing

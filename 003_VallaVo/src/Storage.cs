@@ -19,7 +19,7 @@ namespace VallaVo
         /// </summary>
         internal static SQLiteConnection GetConnection(string dbFilePath, string createTableSql = null)
         {
-            SQLiteConnection connection = new SQLiteConnection("Data Source=" + dbFilePath + ";Version=3;Pooling=False;");
+            SQLiteConnection connection = new SQLiteConnection("Data Source=" + dbFilePath + ";Version=3;Pooling=False;Enlist=False;");
             connection.Open();
             if (createTableSql != null)
             {
