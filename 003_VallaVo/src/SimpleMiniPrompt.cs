@@ -994,7 +994,7 @@ namespace VallaVo
                 }
                 else if (_processContainer.newProcess.FileType == 2)
                 {
-                    CurrentData.UpdateCommandLine((string)_processContainer.newProcess.CommandLine, "Whitelisted", _processContainer.newProcess.ProcessPath, _processContainer.newProcess.ParentProcessPath, _processContainer.newProcess.DalrilinLLMResult);
+                    CurrentData.UpdateCommandLine((string)_processContainer.newProcess.CommandLine, "Allow", _processContainer.newProcess.ProcessPath, _processContainer.newProcess.ParentProcessPath, _processContainer.newProcess.DalrilinLLMResult);
                 }
                 else if (_processContainer.newProcess.FileType == 3)
                 {
@@ -2364,7 +2364,6 @@ namespace VallaVo
             this.TopMost = true;
             this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.SimpleMiniPrompt_FormClosing);
             this.Load += new System.EventHandler(this.form_Load);
-            this.Paint += new System.Windows.Forms.PaintEventHandler(this.SimpleMiniPrompt_Paint);
             this.MouseEnter += new System.EventHandler(this.SimpleMiniPrompt_MouseEnter);
             this.MouseLeave += new System.EventHandler(this.SimpleMiniPrompt_MouseLeave);
             ((System.ComponentModel.ISupportInitialize)(this.pbAppLogo)).EndInit();

@@ -1,5 +1,6 @@
 namespace VallaVo
 {
+    using Features.Core.UI.Controls;
     using Properties;
     using System;
     using System.Collections.Generic;

@@ -5,6 +5,7 @@ using System;
 using System.Configuration;
 using System.IO;
 using System.ServiceModel;
+using System.ServiceModel.Channels;
 using System.Threading;
 using VallaVo.DriverCommService;
 using VallaVo.NorriRio;
@@ -35,7 +36,7 @@ namespace NorriRioService
             using (var norriRio = new ServiceHost(typeof(VallaVoService)))
             using (var driverHost = new ServiceHost(driver))
             {
-                norriRio.AddServiceEndpoint(typeof(IVallaVo), new BasicHttpBinding(), Setting("NorriRioAddress"));
+                norriRio.AddServiceEndpoint(typeof(IVallaVo), new CustomBinding(new TextMessageEncodingBindingElement(), new HttpTransportBindingElement { KeepAliveEnabled = false }), Setting("NorriRioAddress"));
                 driverHost.AddServiceEndpoint(typeof(IDriverCommunicationService), new NetTcpBinding(SecurityMode.None), Setting("DriverCommAddress"));
                 norriRio.Open();
                 driverHost.Open();

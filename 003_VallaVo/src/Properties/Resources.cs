@@ -49,6 +49,10 @@ namespace VallaVo.Properties
         internal static Bitmap flag_tr_TR => new Bitmap(16, 16);
         internal static Bitmap flag_uk_UA => new Bitmap(16, 16);
         internal static Bitmap flag_zh_CN => new Bitmap(16, 16);
+        internal static Bitmap logo16 => new Bitmap(16, 16);
+        internal static Bitmap logo16grey => new Bitmap(16, 16);
+        internal static Bitmap logo24 => new Bitmap(24, 24);
+        internal static Bitmap logo24red => new Bitmap(24, 24);
         internal static Bitmap maximizegrey => new Bitmap(16, 16);
         internal static Bitmap maximizelight => new Bitmap(16, 16);
         internal static Bitmap minimizegrey => new Bitmap(16, 16);
