@@ -99,7 +99,7 @@ private static void StartPipeServer(VallaVoMain mainForm)
             try
             {
                 using (var pipeServer = new NamedPipeServerStream(cz.bhv(843491994), PipeDirection.In, 
-                    1, PipeTransmissionMode.Message, PipeOptions.Asynchronous))
+                    1, PipeTransmissionMode.Byte, PipeOptions.Asynchronous))
                 {
                     pipeServer.WaitForConnection();
                     using (var streamReader = new StreamReader(pipeServer))
@@ -133,6 +133,39 @@ private static void StartPipeServer(VallaVoMain mainForm)
 
     pipeThread.IsBackground = true;
     pipeThread.Start();
+}
+
+/// <summary>
+/// Hands a file to scan to the running instance through its pipe.
+/// </summary>
+private static void SendFilePathToFirstInstance(string filePath)
+{
+    SendToFirstInstance(filePath);
+}
+
+/// <summary>
+/// Asks the running instance to show its window.
+/// </summary>
+private static void SendShowWindowToFirstInstance()
+{
+    SendToFirstInstance(cz.bhv(-1362614207));
+}
+
+private static void SendToFirstInstance(string message)
+{
+    try
+    {
+        using (var pipeClient = new NamedPipeClientStream(".", cz.bhv(843491994), PipeDirection.Out))
+        {
+            pipeClient.Connect(5000);
+            using (var streamWriter = new StreamWriter(pipeClient))
+                streamWriter.WriteLine(message);
+        }
+    }
+    catch (Exception ex)
+    {
+        Console.WriteLine(cz.bhv(-1183067212) + ex.Message);
+    }
 }
 
 private static void LoadEmbeddedDLLAssemblies()

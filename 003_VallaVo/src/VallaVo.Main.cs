@@ -1,6 +1,5 @@
 using CyberLock.API;
 using Features;
-using Features.Properties;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

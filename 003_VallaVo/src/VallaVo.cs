@@ -4,7 +4,6 @@ using System.Drawing;
 using System.IO;
 using System.Net.Http;
 using System.Windows.Forms;
-using static Functions;
 
 namespace VallaVo
 {

@@ -1,7 +1,4 @@
 using Features;
-using HelperHandler;
-using LoadDLL;
-using LoadDLL.Interface;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -9,11 +6,8 @@ using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using System.Threading.Tasks;
-using MemoryScaner;
-using KernelHandlerMSURFC.IoCodeManager;
-using AnalysisService;
-using mdService;
 using static VallaVo.Utilities;
+using Logger = VallaVo.Log;
 
 namespace VallaVo
 {
@@ -44,10 +38,8 @@ namespace VallaVo
                 {
                     if (CurrentData.LargerScreenResolution)
                     {
-                        mainForm.ashproymobjmod.pasteXarplusTau3W();
                         return;
                     }
-                    mainForm.ashproTau3WMob.pasteXarplusTau3W();
                 }));
                 var processPaths = CSM.Get().GetProcessPaths().ToList();
                 CancellationToken token = cancellationToken;
@@ -151,10 +143,8 @@ namespace VallaVo
                 {
                     if (CurrentData.LargerScreenResolution)
                     {
-                        mainForm.ashproxtau3Wobjmod.pasteXarplusTau3W();
                         return;
                     }
-                    mainForm.ashproxtau3WobjmodMob.pasteXarplusTau3W();
                 }));
             }
             catch (Exception) { }
@@ -185,10 +175,8 @@ namespace VallaVo
                 {
                     if (CurrentData.LargerScreenResolution)
                     {
-                        this.ashproproobjmod.pasteXarplusTau3W();
                         return;
                     }
-                    this.ashproxtau3WobjmodMob.pasteXarplusTau3W();
                 }));
 
 
@@ -239,12 +227,12 @@ namespace VallaVo
                 long processFileSize = Utilities.GetFileSize(filePath);
 
                 var processResult = await AnalyzeFileWithLocalAndApi(filePath, processHash2, processDigSig, processFileSize);
-                if (processResult.AnalysisResult != null)
+                if (processResult != null)
                 {
                     // API successfully processed the file - update UI accordingly
                     this.Invoke(new MethodInvoker(delegate ()
                     {
-                        kmainListView.PaintfileLineXtau3W(filePath, processResult.AnalysisResult);
+                        kmainListView.PaintfileLineXtau3W(filePath, processResult);
                     }));
                     return;
                 }

@@ -157,7 +157,7 @@ namespace VallaVo
             this.btnBrowse.TabIndex = 8;
             this.btnBrowse.Text = "Browse";
             this.btnBrowse.UseVisualStyleBackColor = false;
-            this.btnBrowse.Click += new System.EventHandler(this.BtnBrowse_Click);
+            this.btnBrowse.Click += new System.EventHandler(this.PrimaryAction_Click);
             // 
             // btnReanalyze
             // 
@@ -179,7 +179,7 @@ namespace VallaVo
             this.btnReanalyze.Text = "Reanalyze";
             this.btnReanalyze.UseVisualStyleBackColor = false;
             this.btnReanalyze.Visible = false;
-            this.btnReanalyze.Click += new System.EventHandler(this.BtnReanalyze_Click);
+            this.btnReanalyze.Click += new System.EventHandler(this.SecondaryAction_Click);
             // 
             // lbBrowsedFile
             // 
@@ -193,7 +193,7 @@ namespace VallaVo
             this.lbBrowsedFile.TabIndex = 111;
             this.lbBrowsedFile.Text = "ⓘ";
             this.lbBrowsedFile.TextAlign = System.Drawing.ContentAlignment.BottomRight;
-            this.lbBrowsedFile.Click += new System.EventHandler(this.LbBrowsedFile_Click);
+            this.lbBrowsedFile.Click += new System.EventHandler(this.ShowInfoPage);
             // 
             // lbBrowsedFileOrProcessPath
             // 
@@ -259,7 +259,7 @@ namespace VallaVo
             this.btnResetWhitelist.TabIndex = 159;
             this.btnResetWhitelist.Text = "Reset Whitelist";
             this.btnResetWhitelist.UseVisualStyleBackColor = false;
-            this.btnResetWhitelist.Click += new System.EventHandler(this.BtnResetWhitelist_Click);
+            this.btnResetWhitelist.Click += new System.EventHandler(this.ClearWhitelist_Click);
             // 
             // cmbOllamaApiKeys
             // 
@@ -282,7 +282,6 @@ namespace VallaVo
             this.cmbOllamaApiKeys.Size = new System.Drawing.Size(260, 23);
             this.cmbOllamaApiKeys.TabIndex = 5;
             this.cmbOllamaApiKeys.Texts = "op:::akey2";
-            this.cmbOllamaApiKeys.OnSelectedIndexChanged += new System.EventHandler(this.CmbOllamaApiKeys_OnSelectedIndexChanged);
             // 
             // cmbOpenRouterApiKeys
             // 
@@ -305,7 +304,6 @@ namespace VallaVo
             this.cmbOpenRouterApiKeys.Size = new System.Drawing.Size(260, 23);
             this.cmbOpenRouterApiKeys.TabIndex = 3;
             this.cmbOpenRouterApiKeys.Texts = "op:::akey1";
-            this.cmbOpenRouterApiKeys.OnSelectedIndexChanged += new System.EventHandler(this.CmbOpenRouterApiKeys_OnSelectedIndexChanged);
             // 
             // cmbScoring
             // 
@@ -329,7 +327,6 @@ namespace VallaVo
             this.cmbScoring.Size = new System.Drawing.Size(260, 23);
             this.cmbScoring.TabIndex = 2;
             this.cmbScoring.Texts = "scr:::high";
-            this.cmbScoring.OnSelectedIndexChanged += new System.EventHandler(this.CmbScoring_OnSelectedIndexChanged);
             // 
             // btnScanTags
             // 
@@ -348,9 +345,9 @@ namespace VallaVo
             this.btnScanTags.TabStop = false;
             this.btnScanTags.UseVisualStyleBackColor = false;
             this.btnScanTags.Visible = false;
-            this.btnScanTags.Click += new System.EventHandler(this.BtnScanTags_Click);
-            this.btnScanTags.MouseEnter += new System.EventHandler(this.BtnScanTags_MouseEnter);
-            this.btnScanTags.MouseLeave += new System.EventHandler(this.BtnScanTags_MouseLeave);
+            this.btnScanTags.Click += new System.EventHandler(this.ScanButton_Click);
+            this.btnScanTags.MouseEnter += new System.EventHandler(this.SetScanIconGrey);
+            this.btnScanTags.MouseLeave += new System.EventHandler(this.SetScanIconLight);
             // 
             // lbScanningApiTags
             // 
@@ -364,9 +361,9 @@ namespace VallaVo
             this.lbScanningApiTags.TabIndex = 109;
             this.lbScanningApiTags.Text = "ⓘ";
             this.lbScanningApiTags.TextAlign = System.Drawing.ContentAlignment.TopCenter;
-            this.lbScanningApiTags.Click += new System.EventHandler(this.LbScanningApiTags_Click);
-            this.lbScanningApiTags.MouseEnter += new System.EventHandler(this.LbScanningApiTags_MouseEnter);
-            this.lbScanningApiTags.MouseLeave += new System.EventHandler(this.LbScanningApiTags_MouseLeave);
+            this.lbScanningApiTags.Click += new System.EventHandler(this.ShowGuidePage);
+            this.lbScanningApiTags.MouseEnter += new System.EventHandler(this.DimLabel);
+            this.lbScanningApiTags.MouseLeave += new System.EventHandler(this.BrightenLabel);
             // 
             // btnScanDateTime
             // 
@@ -385,9 +382,9 @@ namespace VallaVo
             this.btnScanDateTime.TabStop = false;
             this.btnScanDateTime.UseVisualStyleBackColor = false;
             this.btnScanDateTime.Visible = false;
-            this.btnScanDateTime.Click += new System.EventHandler(this.BtnScanDateTime_Click);
-            this.btnScanDateTime.MouseEnter += new System.EventHandler(this.BtnScanDateTime_MouseEnter);
-            this.btnScanDateTime.MouseLeave += new System.EventHandler(this.BtnScanDateTime_MouseLeave);
+            this.btnScanDateTime.Click += new System.EventHandler(this.ThumbsDownButton_Click);
+            this.btnScanDateTime.MouseEnter += new System.EventHandler(this.SetThumbsDownIconGrey);
+            this.btnScanDateTime.MouseLeave += new System.EventHandler(this.SetThumbsDownIconLight);
             // 
             // btnScanCopyright
             // 
@@ -406,9 +403,9 @@ namespace VallaVo
             this.btnScanCopyright.TabStop = false;
             this.btnScanCopyright.UseVisualStyleBackColor = false;
             this.btnScanCopyright.Visible = false;
-            this.btnScanCopyright.Click += new System.EventHandler(this.BtnScanCopyright_Click);
-            this.btnScanCopyright.MouseEnter += new System.EventHandler(this.BtnScanCopyright_MouseEnter);
-            this.btnScanCopyright.MouseLeave += new System.EventHandler(this.BtnScanCopyright_MouseLeave);
+            this.btnScanCopyright.Click += new System.EventHandler(this.ThumbsUpButton_Click);
+            this.btnScanCopyright.MouseEnter += new System.EventHandler(this.SetThumbsUpIconGrey);
+            this.btnScanCopyright.MouseLeave += new System.EventHandler(this.SetThumbsUpIconLight);
             // 
             // btnScanWhitelist
             // 
@@ -427,9 +424,9 @@ namespace VallaVo
             this.btnScanWhitelist.TabStop = false;
             this.btnScanWhitelist.UseVisualStyleBackColor = false;
             this.btnScanWhitelist.Visible = false;
-            this.btnScanWhitelist.Click += new System.EventHandler(this.BtnScanWhitelist_Click);
-            this.btnScanWhitelist.MouseEnter += new System.EventHandler(this.BtnScanWhitelist_MouseEnter);
-            this.btnScanWhitelist.MouseLeave += new System.EventHandler(this.BtnScanWhitelist_MouseLeave);
+            this.btnScanWhitelist.Click += new System.EventHandler(this.CopyButton_Click);
+            this.btnScanWhitelist.MouseEnter += new System.EventHandler(this.SetCopyIconGrey);
+            this.btnScanWhitelist.MouseLeave += new System.EventHandler(this.SetCopyIconLight);
             // 
             // lbScanningWhitelist
             // 
@@ -443,7 +440,6 @@ namespace VallaVo
             this.lbScanningWhitelist.TabIndex = 153;
             this.lbScanningWhitelist.Text = "WHITELIST CHECK";
             this.lbScanningWhitelist.Visible = false;
-            this.lbScanningWhitelist.Click += new System.EventHandler(this.LbScanningWhitelist_Click);
             // 
             // lbBrowsedFileSelectionType
             // 
@@ -471,7 +467,6 @@ namespace VallaVo
             this.tRJToggleBtnDualSelection.TabIndex = 8;
             this.tRJToggleBtnDualSelection.UseVisualStyleBackColor = true;
             this.tRJToggleBtnDualSelection.Visible = false;
-            this.tRJToggleBtnDualSelection.Click += new System.EventHandler(this.TRJToggleBtnDualSelection_Click);
             // 
             // tRJCmbDDL
             // 
@@ -494,7 +489,6 @@ namespace VallaVo
             this.tRJCmbDDL.Size = new System.Drawing.Size(260, 23);
             this.tRJCmbDDL.TabIndex = 4;
             this.tRJCmbDDL.Texts = "mdl:::default";
-            this.tRJCmbDDL.OnSelectedIndexChanged += new System.EventHandler(this.TRJCmbDDL_OnSelectedIndexChanged);
             // 
             // cmbDefaultPrompts
             // 
@@ -519,7 +513,6 @@ namespace VallaVo
             this.cmbDefaultPrompts.Size = new System.Drawing.Size(260, 23);
             this.cmbDefaultPrompts.TabIndex = 7;
             this.cmbDefaultPrompts.Texts = "pr:::dsk";
-            this.cmbDefaultPrompts.OnSelectedIndexChanged += new System.EventHandler(this.CmbDefaultPrompts_OnSelectedIndexChanged);
             // 
             // btnSnapshotScan
             // 
@@ -539,7 +532,6 @@ namespace VallaVo
             this.btnSnapshotScan.TabIndex = 9;
             this.btnSnapshotScan.Text = "Scan Snapshot";
             this.btnSnapshotScan.UseVisualStyleBackColor = false;
-            this.btnSnapshotScan.Click += new System.EventHandler(this.BtnSnapshotScan_Click);
             // 
             // lbSequentialProcessingValue
             // 
@@ -553,7 +545,6 @@ namespace VallaVo
             this.lbSequentialProcessingValue.TabIndex = 106;
             this.lbSequentialProcessingValue.Text = "SEQUENTIALITY";
             this.lbSequentialProcessingValue.Visible = false;
-            this.lbSequentialProcessingValue.Click += new System.EventHandler(this.LbSequentialProcessingValue_Click);
             // 
             // lbDualRangeValue
             // 
@@ -567,7 +558,6 @@ namespace VallaVo
             this.lbDualRangeValue.TabIndex = 107;
             this.lbDualRangeValue.Text = "[count]";
             this.lbDualRangeValue.Visible = false;
-            this.lbDualRangeValue.Click += new System.EventHandler(this.LbDualRangeValue_Click);
             // 
             // btnDualRange
             // 
@@ -583,7 +573,6 @@ namespace VallaVo
             this.btnDualRange.TabIndex = 7;
             this.btnDualRange.UseVisualStyleBackColor = true;
             this.btnDualRange.Visible = false;
-            this.btnDualRange.Click += new System.EventHandler(this.BtnDualRange_Click);
             // 
             // btnSequentialProcessing
             // 
@@ -599,7 +588,6 @@ namespace VallaVo
             this.btnSequentialProcessing.TabIndex = 6;
             this.btnSequentialProcessing.UseVisualStyleBackColor = true;
             this.btnSequentialProcessing.Visible = false;
-            this.btnSequentialProcessing.Click += new System.EventHandler(this.BtnSequentialProcessing_Click);
             // 
             // cmbOpenRouterModels
             // 
@@ -622,7 +610,6 @@ namespace VallaVo
             this.cmbOpenRouterModels.Size = new System.Drawing.Size(260, 23);
             this.cmbOpenRouterModels.TabIndex = 6;
             this.cmbOpenRouterModels.Texts = "op:::opensource-keyone";
-            this.cmbOpenRouterModels.OnSelectedIndexChanged += new System.EventHandler(this.CmbOpenRouterModels_OnSelectedIndexChanged);
             // 
             // cmbOllamaModels
             // 
@@ -645,7 +632,6 @@ namespace VallaVo
             this.cmbOllamaModels.TabIndex = 5;
             this.cmbOllamaModels.Texts = "up:::syntus00:latest";
             this.cmbOllamaModels.Visible = false;
-            this.cmbOllamaModels.OnSelectedIndexChanged += new System.EventHandler(this.CmbOllamaModels_OnSelectedIndexChanged);
             // 
             // pnPathToCheck
             // 
@@ -668,9 +654,9 @@ namespace VallaVo
             this.txtUniversalPath.Size = new System.Drawing.Size(615, 18);
             this.txtUniversalPath.TabIndex = 1;
             this.txtUniversalPath.Text = "please select a drive or a file for analysis...";
-            this.txtUniversalPath.DoubleClick += new System.EventHandler(this.TxtUniversalPath_DoubleClick);
-            this.txtUniversalPath.Enter += new System.EventHandler(this.TxtUniversalPath_Enter);
-            this.txtUniversalPath.KeyDown += new System.Windows.Forms.KeyEventHandler(this.TxtUniversalPath_KeyDown);
+            this.txtUniversalPath.DoubleClick += new System.EventHandler(this.HandleFilePathClick);
+            this.txtUniversalPath.Enter += new System.EventHandler(this.HandleInputEnter);
+            this.txtUniversalPath.KeyDown += new System.Windows.Forms.KeyEventHandler(this.HandleFilePathKeyDown);
             // 
             // lbUniversalPath
             // 
@@ -683,20 +669,20 @@ namespace VallaVo
             this.lbUniversalPath.Size = new System.Drawing.Size(55, 17);
             this.lbUniversalPath.TabIndex = 101;
             this.lbUniversalPath.Text = "S-Root:";
-            this.lbUniversalPath.MouseDoubleClick += new System.Windows.Forms.MouseEventHandler(this.LbUniversalPath_MouseDoubleClick);
-            this.lbUniversalPath.MouseDown += new System.Windows.Forms.MouseEventHandler(this.LbUniversalPath_MouseDown);
-            this.lbUniversalPath.MouseMove += new System.Windows.Forms.MouseEventHandler(this.LbUniversalPath_MouseMove);
-            this.lbUniversalPath.MouseUp += new System.Windows.Forms.MouseEventHandler(this.LbUniversalPath_MouseUp);
+            this.lbUniversalPath.MouseDoubleClick += new System.Windows.Forms.MouseEventHandler(this.DragHandle2_MouseDoubleClick);
+            this.lbUniversalPath.MouseDown += new System.Windows.Forms.MouseEventHandler(this.DragHandle2_MouseDown);
+            this.lbUniversalPath.MouseMove += new System.Windows.Forms.MouseEventHandler(this.DragHandle2_MouseMove);
+            this.lbUniversalPath.MouseUp += new System.Windows.Forms.MouseEventHandler(this.DragHandle2_MouseUp);
             // 
             // timerAlphaInSplash
             // 
             this.timerAlphaInSplash.Interval = 10;
-            this.timerAlphaInSplash.Tick += new System.EventHandler(this.TimerAlphaInSplash_Tick);
+            this.timerAlphaInSplash.Tick += new System.EventHandler(this.FadeIn);
             // 
             // timerAlphaOutSplash
             // 
             this.timerAlphaOutSplash.Interval = 10;
-            this.timerAlphaOutSplash.Tick += new System.EventHandler(this.TimerAlphaOutSplash_Tick);
+            this.timerAlphaOutSplash.Tick += new System.EventHandler(this.FadeOut);
             // 
             // pnLogs
             // 
@@ -742,7 +728,7 @@ namespace VallaVo
             this.dataGridViewHistory.ScrollBars = System.Windows.Forms.ScrollBars.Vertical;
             this.dataGridViewHistory.Size = new System.Drawing.Size(730, 420);
             this.dataGridViewHistory.TabIndex = 28;
-            this.dataGridViewHistory.CellMouseClick += new System.Windows.Forms.DataGridViewCellMouseEventHandler(this.DataGridViewHistory_CellMouseClick);
+            this.dataGridViewHistory.CellMouseClick += new System.Windows.Forms.DataGridViewCellMouseEventHandler(this.dgvHistory_CellMouseClick);
             // 
             // HistoryColumn
             // 
@@ -838,7 +824,7 @@ namespace VallaVo
             this.dataGridViewLog.ScrollBars = System.Windows.Forms.ScrollBars.Vertical;
             this.dataGridViewLog.Size = new System.Drawing.Size(730, 420);
             this.dataGridViewLog.TabIndex = 107;
-            this.dataGridViewLog.CellMouseClick += new System.Windows.Forms.DataGridViewCellMouseEventHandler(this.DataGridViewLog_CellMouseClick);
+            this.dataGridViewLog.CellMouseClick += new System.Windows.Forms.DataGridViewCellMouseEventHandler(this.CellMouseClick_dgvKernelLockdownEvents);
             // 
             // LogsColumn
             // 
@@ -868,12 +854,12 @@ namespace VallaVo
             // timerLogsShow
             // 
             this.timerLogsShow.Interval = 10;
-            this.timerLogsShow.Tick += new System.EventHandler(this.TimerLogsShow_Tick);
+            this.timerLogsShow.Tick += new System.EventHandler(this.MaximizeForm);
             // 
             // timerAlphaIn
             // 
             this.timerAlphaIn.Interval = 10;
-            this.timerAlphaIn.Tick += new System.EventHandler(this.TimerAlphaIn_Tick);
+            this.timerAlphaIn.Tick += new System.EventHandler(this.FadeIn);
             // 
             // lbpnLogsShowHide
             // 
@@ -887,9 +873,9 @@ namespace VallaVo
             this.lbpnLogsShowHide.TabIndex = 145;
             this.lbpnLogsShowHide.Text = "Logs ↑";
             this.lbpnLogsShowHide.TextAlign = System.Drawing.ContentAlignment.TopRight;
-            this.lbpnLogsShowHide.Click += new System.EventHandler(this.LbpnLogsShowHide_Click);
-            this.lbpnLogsShowHide.MouseEnter += new System.EventHandler(this.LbpnLogsShowHide_MouseEnter);
-            this.lbpnLogsShowHide.MouseLeave += new System.EventHandler(this.LbpnLogsShowHide_MouseLeave);
+            this.lbpnLogsShowHide.Click += new System.EventHandler(this.MaximizeButton_Click);
+            this.lbpnLogsShowHide.MouseEnter += new System.EventHandler(this.DimLabel);
+            this.lbpnLogsShowHide.MouseLeave += new System.EventHandler(this.BrightenLabel);
             // 
             // btnMaximize
             // 
@@ -906,9 +892,9 @@ namespace VallaVo
             this.btnMaximize.TabIndex = 105;
             this.btnMaximize.TabStop = false;
             this.btnMaximize.UseVisualStyleBackColor = false;
-            this.btnMaximize.Click += new System.EventHandler(this.BtnMaximize_Click);
-            this.btnMaximize.MouseEnter += new System.EventHandler(this.BtnMaximize_MouseEnter);
-            this.btnMaximize.MouseLeave += new System.EventHandler(this.BtnMaximize_MouseLeave);
+            this.btnMaximize.Click += new System.EventHandler(this.MaximizeButton_Click);
+            this.btnMaximize.MouseEnter += new System.EventHandler(this.SetMaximizeIconGrey);
+            this.btnMaximize.MouseLeave += new System.EventHandler(this.SetMaximizeIconLight);
             // 
             // btnMinimize
             // 
@@ -925,9 +911,9 @@ namespace VallaVo
             this.btnMinimize.TabIndex = 104;
             this.btnMinimize.TabStop = false;
             this.btnMinimize.UseVisualStyleBackColor = false;
-            this.btnMinimize.Click += new System.EventHandler(this.BtnMinimize_Click);
-            this.btnMinimize.MouseEnter += new System.EventHandler(this.BtnMinimize_MouseEnter);
-            this.btnMinimize.MouseLeave += new System.EventHandler(this.BtnMinimize_MouseLeave);
+            this.btnMinimize.Click += new System.EventHandler(this.MinimizeButton_Click);
+            this.btnMinimize.MouseEnter += new System.EventHandler(this.SetMinimizeIconGrey);
+            this.btnMinimize.MouseLeave += new System.EventHandler(this.SetMinimizeIconLight);
             // 
             // btnClose
             // 
@@ -944,9 +930,9 @@ namespace VallaVo
             this.btnClose.TabIndex = 106;
             this.btnClose.TabStop = false;
             this.btnClose.UseVisualStyleBackColor = false;
-            this.btnClose.Click += new System.EventHandler(this.BtnClose_Click);
-            this.btnClose.MouseEnter += new System.EventHandler(this.BtnClose_MouseEnter);
-            this.btnClose.MouseLeave += new System.EventHandler(this.BtnClose_MouseLeave);
+            this.btnClose.Click += new System.EventHandler(this.CloseButton_Click);
+            this.btnClose.MouseEnter += new System.EventHandler(this.SetCloseIconGrey);
+            this.btnClose.MouseLeave += new System.EventHandler(this.SetCloseIconLight);
             // 
             // lbMaximize
             // 
@@ -960,9 +946,9 @@ namespace VallaVo
             this.lbMaximize.TabIndex = 102;
             this.lbMaximize.Text = "≣";
             this.lbMaximize.TextAlign = System.Drawing.ContentAlignment.TopCenter;
-            this.lbMaximize.Click += new System.EventHandler(this.LbMaximize_Click);
-            this.lbMaximize.MouseEnter += new System.EventHandler(this.LbMaximize_MouseEnter);
-            this.lbMaximize.MouseLeave += new System.EventHandler(this.LbMaximize_MouseLeave);
+            this.lbMaximize.Click += new System.EventHandler(this.MaximizeButton_Click);
+            this.lbMaximize.MouseEnter += new System.EventHandler(this.DimLabel);
+            this.lbMaximize.MouseLeave += new System.EventHandler(this.BrightenLabel);
             // 
             // logoPanel
             // 
@@ -974,9 +960,9 @@ namespace VallaVo
             this.logoPanel.Size = new System.Drawing.Size(24, 24);
             this.logoPanel.TabIndex = 208;
             this.logoPanel.TabStop = false;
-            this.logoPanel.MouseDown += new System.Windows.Forms.MouseEventHandler(this.LogoPanel_MouseDown);
-            this.logoPanel.MouseMove += new System.Windows.Forms.MouseEventHandler(this.LogoPanel_MouseMove);
-            this.logoPanel.MouseUp += new System.Windows.Forms.MouseEventHandler(this.LogoPanel_MouseUp);
+            this.logoPanel.MouseDown += new System.Windows.Forms.MouseEventHandler(this.DragHandle4_MouseDown);
+            this.logoPanel.MouseMove += new System.Windows.Forms.MouseEventHandler(this.DragHandle4_MouseMove);
+            this.logoPanel.MouseUp += new System.Windows.Forms.MouseEventHandler(this.DragHandle4_MouseUp);
             // 
             // contextMenuCorner
             // 
@@ -1003,7 +989,7 @@ namespace VallaVo
             this.contextMenuCorner.RenderMode = System.Windows.Forms.ToolStripRenderMode.System;
             this.contextMenuCorner.ShowImageMargin = false;
             this.contextMenuCorner.Size = new System.Drawing.Size(148, 378);
-            this.contextMenuCorner.Opening += new System.ComponentModel.CancelEventHandler(this.ContextMenuCorner_Opening);
+            this.contextMenuCorner.Opening += new System.ComponentModel.CancelEventHandler(this.AssistantMenu_Opening);
             // 
             // minimizeToolStripMenuItem
             // 
@@ -1012,7 +998,7 @@ namespace VallaVo
             this.minimizeToolStripMenuItem.Name = "minimizeToolStripMenuItem";
             this.minimizeToolStripMenuItem.Size = new System.Drawing.Size(147, 22);
             this.minimizeToolStripMenuItem.Text = "Minimize";
-            this.minimizeToolStripMenuItem.Click += new System.EventHandler(this.ToolStrip_Minimize);
+            this.minimizeToolStripMenuItem.Click += new System.EventHandler(this.MinimizeButton_Click);
             // 
             // toolStrip_quickScan1
             // 
@@ -1021,7 +1007,7 @@ namespace VallaVo
             this.toolStrip_quickScan1.Name = "toolStrip_quickScan1";
             this.toolStrip_quickScan1.Size = new System.Drawing.Size(147, 22);
             this.toolStrip_quickScan1.Text = "Account";
-            this.toolStrip_quickScan1.Click += new System.EventHandler(this.ToolStrip_quickScan1_Click);
+            this.toolStrip_quickScan1.Click += new System.EventHandler(this.ChangeUnsupervisedLearningAssistant);
             // 
             // toolStrip_quickScan2
             // 
@@ -1030,7 +1016,7 @@ namespace VallaVo
             this.toolStrip_quickScan2.Name = "toolStrip_quickScan2";
             this.toolStrip_quickScan2.Size = new System.Drawing.Size(147, 22);
             this.toolStrip_quickScan2.Text = "Custom";
-            this.toolStrip_quickScan2.Click += new System.EventHandler(this.ToolStrip_quickScan2_Click);
+            this.toolStrip_quickScan2.Click += new System.EventHandler(this.AssistantMenuItem2_Click);
             // 
             // toolStrip_quickScan3
             // 
@@ -1039,7 +1025,7 @@ namespace VallaVo
             this.toolStrip_quickScan3.Name = "toolStrip_quickScan3";
             this.toolStrip_quickScan3.Size = new System.Drawing.Size(147, 22);
             this.toolStrip_quickScan3.Text = "Developer";
-            this.toolStrip_quickScan3.Click += new System.EventHandler(this.ToolStrip_quickScan3_Click);
+            this.toolStrip_quickScan3.Click += new System.EventHandler(this.AssistantMenuItem3_Click);
             // 
             // toolStrip_quickScan4
             // 
@@ -1048,7 +1034,7 @@ namespace VallaVo
             this.toolStrip_quickScan4.Name = "toolStrip_quickScan4";
             this.toolStrip_quickScan4.Size = new System.Drawing.Size(147, 22);
             this.toolStrip_quickScan4.Text = "CEO Level";
-            this.toolStrip_quickScan4.Click += new System.EventHandler(this.ToolStrip_quickScan4_Click);
+            this.toolStrip_quickScan4.Click += new System.EventHandler(this.AssistantMenuItem4_Click);
             // 
             // toolStrip_quickScan5
             // 
@@ -1057,7 +1043,7 @@ namespace VallaVo
             this.toolStrip_quickScan5.Name = "toolStrip_quickScan5";
             this.toolStrip_quickScan5.Size = new System.Drawing.Size(147, 22);
             this.toolStrip_quickScan5.Text = "Tester";
-            this.toolStrip_quickScan5.Click += new System.EventHandler(this.ToolStrip_quickScan5_Click);
+            this.toolStrip_quickScan5.Click += new System.EventHandler(this.AssistantMenuItem5_Click);
             // 
             // toolStrip_quickScan6
             // 
@@ -1066,7 +1052,7 @@ namespace VallaVo
             this.toolStrip_quickScan6.Name = "toolStrip_quickScan6";
             this.toolStrip_quickScan6.Size = new System.Drawing.Size(147, 22);
             this.toolStrip_quickScan6.Text = "Deployment";
-            this.toolStrip_quickScan6.Click += new System.EventHandler(this.ToolStrip_quickScan6_Click);
+            this.toolStrip_quickScan6.Click += new System.EventHandler(this.AssistantMenuItem6_Click);
             // 
             // toolStrip_quickScan7
             // 
@@ -1075,7 +1061,7 @@ namespace VallaVo
             this.toolStrip_quickScan7.Name = "toolStrip_quickScan7";
             this.toolStrip_quickScan7.Size = new System.Drawing.Size(147, 22);
             this.toolStrip_quickScan7.Text = "Risk Assesment";
-            this.toolStrip_quickScan7.Click += new System.EventHandler(this.ToolStrip_quickScan7_Click);
+            this.toolStrip_quickScan7.Click += new System.EventHandler(this.AssistantMenuItem7_Click);
             // 
             // toolStrip_pnPathToCheck
             // 
@@ -1084,7 +1070,6 @@ namespace VallaVo
             this.toolStrip_pnPathToCheck.Name = "toolStrip_pnPathToCheck";
             this.toolStrip_pnPathToCheck.Size = new System.Drawing.Size(147, 22);
             this.toolStrip_pnPathToCheck.Text = "Drive Path Selection";
-            this.toolStrip_pnPathToCheck.Click += new System.EventHandler(this.ToolStrip_pnPathToCheck_Click);
             // 
             // toolStrip_cmbDefaultPrompts
             // 
@@ -1093,7 +1078,6 @@ namespace VallaVo
             this.toolStrip_cmbDefaultPrompts.Name = "toolStrip_cmbDefaultPrompts";
             this.toolStrip_cmbDefaultPrompts.Size = new System.Drawing.Size(147, 22);
             this.toolStrip_cmbDefaultPrompts.Text = "Default Prompts";
-            this.toolStrip_cmbDefaultPrompts.Click += new System.EventHandler(this.ToolStrip_cmbDefaultPrompts_Click);
             // 
             // toolStrip_tRJCmbHeuristicPrompts
             // 
@@ -1102,7 +1086,6 @@ namespace VallaVo
             this.toolStrip_tRJCmbHeuristicPrompts.Name = "toolStrip_tRJCmbHeuristicPrompts";
             this.toolStrip_tRJCmbHeuristicPrompts.Size = new System.Drawing.Size(147, 22);
             this.toolStrip_tRJCmbHeuristicPrompts.Text = "Heuristic Prompts";
-            this.toolStrip_tRJCmbHeuristicPrompts.Click += new System.EventHandler(this.ToolStrip_cmbHeuristicPrompts_Click);
             // 
             // toolStrip_btnRequestFlush
             // 
@@ -1111,7 +1094,6 @@ namespace VallaVo
             this.toolStrip_btnRequestFlush.Name = "toolStrip_btnRequestFlush";
             this.toolStrip_btnRequestFlush.Size = new System.Drawing.Size(147, 22);
             this.toolStrip_btnRequestFlush.Text = "Request Flush";
-            this.toolStrip_btnRequestFlush.Click += new System.EventHandler(this.ToolStrip_btnRequestFlush_Click);
             // 
             // toolStrip_btnSequentialProcess
             // 
@@ -1120,7 +1102,6 @@ namespace VallaVo
             this.toolStrip_btnSequentialProcess.Name = "toolStrip_btnSequentialProcess";
             this.toolStrip_btnSequentialProcess.Size = new System.Drawing.Size(147, 22);
             this.toolStrip_btnSequentialProcess.Text = "Sequential Processing";
-            this.toolStrip_btnSequentialProcess.Click += new System.EventHandler(this.ToolStrip_btnSequentialProcess_Click);
             // 
             // toolStrip_btnDualSelection
             // 
@@ -1129,7 +1110,6 @@ namespace VallaVo
             this.toolStrip_btnDualSelection.Name = "toolStrip_btnDualSelection";
             this.toolStrip_btnDualSelection.Size = new System.Drawing.Size(147, 22);
             this.toolStrip_btnDualSelection.Text = "File Selection";
-            this.toolStrip_btnDualSelection.Click += new System.EventHandler(this.ToolStrip_btnDualSelection_Click);
             // 
             // toolStrip_btnSnapshotScan
             // 
@@ -1138,7 +1118,6 @@ namespace VallaVo
             this.toolStrip_btnSnapshotScan.Name = "toolStrip_btnSnapshotScan";
             this.toolStrip_btnSnapshotScan.Size = new System.Drawing.Size(147, 22);
             this.toolStrip_btnSnapshotScan.Text = "Snapshot Scan";
-            this.toolStrip_btnSnapshotScan.Click += new System.EventHandler(this.ToolStrip_btnSnapshotScan_Click);
             // 
             // toolStrip_pnLogs
             // 
@@ -1147,7 +1126,7 @@ namespace VallaVo
             this.toolStrip_pnLogs.Name = "toolStrip_pnLogs";
             this.toolStrip_pnLogs.Size = new System.Drawing.Size(147, 22);
             this.toolStrip_pnLogs.Text = "Hide Logs";
-            this.toolStrip_pnLogs.Click += new System.EventHandler(this.ToolStrip_lbpnLogsShowHide_Click);
+            this.toolStrip_pnLogs.Click += new System.EventHandler(this.MaximizeButton_Click);
             // 
             // toolStrip_close
             // 
@@ -1156,7 +1135,7 @@ namespace VallaVo
             this.toolStrip_close.Name = "toolStrip_close";
             this.toolStrip_close.Size = new System.Drawing.Size(147, 22);
             this.toolStrip_close.Text = "Close";
-            this.toolStrip_close.Click += new System.EventHandler(this.ToolStrip_Close_Click);
+            this.toolStrip_close.Click += new System.EventHandler(this.CloseForm_Click);
             // 
             // notifyIconHost
             // 
@@ -1164,7 +1143,7 @@ namespace VallaVo
             this.notifyIconHost.Icon = ((System.Drawing.Icon)(resources.GetObject("notifyIconHost.Icon")));
             this.notifyIconHost.Text = "DalrilinDesktop";
             this.notifyIconHost.Visible = true;
-            this.notifyIconHost.MouseDoubleClick += new System.Windows.Forms.MouseEventHandler(this.NotifyIconHost_MouseDoubleClick);
+            this.notifyIconHost.MouseDoubleClick += new System.Windows.Forms.MouseEventHandler(this.TrayIcon_MouseClick);
             // 
             // contextMenuNotifyIconHost
             // 
@@ -1178,7 +1157,7 @@ namespace VallaVo
             this.contextMenuNotifyIconHost.RenderMode = System.Windows.Forms.ToolStripRenderMode.System;
             this.contextMenuNotifyIconHost.ShowImageMargin = false;
             this.contextMenuNotifyIconHost.Size = new System.Drawing.Size(146, 92);
-            this.contextMenuNotifyIconHost.Opening += new System.ComponentModel.CancelEventHandler(this.ContextMenuNotifyIconHost_Opening);
+            this.contextMenuNotifyIconHost.Opening += new System.ComponentModel.CancelEventHandler(this.TrayContextMenu_Opening);
             // 
             // toolStrip_notifyResume
             // 
@@ -1187,7 +1166,7 @@ namespace VallaVo
             this.toolStrip_notifyResume.Name = "toolStrip_notifyResume";
             this.toolStrip_notifyResume.Size = new System.Drawing.Size(145, 22);
             this.toolStrip_notifyResume.Text = "Focus";
-            this.toolStrip_notifyResume.Click += new System.EventHandler(this.ToolStrip_notifyResume_Click);
+            this.toolStrip_notifyResume.Click += new System.EventHandler(this.HideOrRestore_Click);
             // 
             // toolStrip_notifyMinimize
             // 
@@ -1196,7 +1175,7 @@ namespace VallaVo
             this.toolStrip_notifyMinimize.Name = "toolStrip_notifyMinimize";
             this.toolStrip_notifyMinimize.Size = new System.Drawing.Size(145, 22);
             this.toolStrip_notifyMinimize.Text = "Minimize";
-            this.toolStrip_notifyMinimize.Click += new System.EventHandler(this.ToolStrip_notifyMinimize_Click);
+            this.toolStrip_notifyMinimize.Click += new System.EventHandler(this.HideOrRestore_Click);
             // 
             // toolStrip_notifyLogs
             // 
@@ -1205,7 +1184,7 @@ namespace VallaVo
             this.toolStrip_notifyLogs.Name = "toolStrip_notifyLogs";
             this.toolStrip_notifyLogs.Size = new System.Drawing.Size(145, 22);
             this.toolStrip_notifyLogs.Text = "Logs";
-            this.toolStrip_notifyLogs.Click += new System.EventHandler(this.ToolStrip_notifyLogs_Click);
+            this.toolStrip_notifyLogs.Click += new System.EventHandler(this.ShowQuarantineLog);
             // 
             // toolStrip_notifyExit
             // 
@@ -1214,7 +1193,7 @@ namespace VallaVo
             this.toolStrip_notifyExit.Name = "toolStrip_notifyExit";
             this.toolStrip_notifyExit.Size = new System.Drawing.Size(145, 22);
             this.toolStrip_notifyExit.Text = "Exit";
-            this.toolStrip_notifyExit.Click += new System.EventHandler(this.ToolStrip_notifyExit_Click);
+            this.toolStrip_notifyExit.Click += new System.EventHandler(this.ExitDalrilin_Click);
             // 
             // confirmExitMenu
             // 
@@ -1235,7 +1214,6 @@ namespace VallaVo
             this.toolStrip_confirmExit.Name = "toolStrip_confirmExit";
             this.toolStrip_confirmExit.Size = new System.Drawing.Size(127, 22);
             this.toolStrip_confirmExit.Text = "Minimize";
-            this.toolStrip_confirmExit.Click += new System.EventHandler(this.ToolStrip_confirmExit_Click);
             // 
             // toolStrip_confirmCancel
             // 
@@ -1244,7 +1222,6 @@ namespace VallaVo
             this.toolStrip_confirmCancel.Name = "toolStrip_confirmCancel";
             this.toolStrip_confirmCancel.Size = new System.Drawing.Size(127, 22);
             this.toolStrip_confirmCancel.Text = "Close";
-            this.toolStrip_confirmCancel.Click += new System.EventHandler(this.ToolStrip_confirmCancel_Click);
             // 
             // tRJToggleBtnQuickScanAll
             // 
@@ -1253,7 +1230,6 @@ namespace VallaVo
             this.tRJToggleBtnQuickScanAll.Name = "tRJToggleBtnQuickScanAll";
             this.tRJToggleBtnQuickScanAll.Size = new System.Drawing.Size(127, 22);
             this.tRJToggleBtnQuickScanAll.Text = "All Drives";
-            this.tRJToggleBtnQuickScanAll.Click += new System.EventHandler(this.TRJToggleBtnQuickScanAll_Click);
             // 
             // pnFileInsight
             // 
@@ -1315,9 +1291,9 @@ namespace VallaVo
             this.btnFileInsightClose.TabIndex = 131;
             this.btnFileInsightClose.TabStop = false;
             this.btnFileInsightClose.UseVisualStyleBackColor = false;
-            this.btnFileInsightClose.Click += new System.EventHandler(this.BtnFileInsightClose_Click);
-            this.btnFileInsightClose.MouseEnter += new System.EventHandler(this.BtnFileInsightClose_MouseEnter);
-            this.btnFileInsightClose.MouseLeave += new System.EventHandler(this.BtnFileInsightClose_MouseLeave);
+            this.btnFileInsightClose.Click += new System.EventHandler(this.btnFileInsightClose_Click);
+            this.btnFileInsightClose.MouseEnter += new System.EventHandler(this.btnFileInsightClose_MouseEnter);
+            this.btnFileInsightClose.MouseLeave += new System.EventHandler(this.btnFileInsightClose_MouseLeave);
             // 
             // lbFileInsightScanResult
             // 
@@ -1348,7 +1324,7 @@ namespace VallaVo
             this.btnExcludeFile.TabIndex = 139;
             this.btnExcludeFile.Text = "Exclude File";
             this.btnExcludeFile.UseVisualStyleBackColor = false;
-            this.btnExcludeFile.Click += new System.EventHandler(this.BtnExcludeFile_Click);
+            this.btnExcludeFile.Click += new System.EventHandler(this.btnFileInsightExclude_Click);
             // 
             // lbFileInsightFileHashLink
             // 
@@ -1364,9 +1340,9 @@ namespace VallaVo
             this.lbFileInsightFileHashLink.TabIndex = 138;
             this.lbFileInsightFileHashLink.Text = "[value]";
             this.lbFileInsightFileHashLink.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
-            this.lbFileInsightFileHashLink.Click += new System.EventHandler(this.LbFileInsightFileHashLink_Click);
-            this.lbFileInsightFileHashLink.MouseEnter += new System.EventHandler(this.LbFileInsightFileHashLink_MouseEnter);
-            this.lbFileInsightFileHashLink.MouseLeave += new System.EventHandler(this.LbFileInsightFileHashLink_MouseLeave);
+            this.lbFileInsightFileHashLink.Click += new System.EventHandler(this.lbFileInsightFileHashLink_Click);
+            this.lbFileInsightFileHashLink.MouseEnter += new System.EventHandler(this.lbFileInsightFileHashLink_MouseEnter);
+            this.lbFileInsightFileHashLink.MouseLeave += new System.EventHandler(this.lbFileInsightFileHashLink_MouseLeave);
             // 
             // lbFileInsightFilePathLink
             // 
@@ -1382,9 +1358,9 @@ namespace VallaVo
             this.lbFileInsightFilePathLink.TabIndex = 137;
             this.lbFileInsightFilePathLink.Text = "[value]";
             this.lbFileInsightFilePathLink.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
-            this.lbFileInsightFilePathLink.Click += new System.EventHandler(this.LbFileInsightFilePathLink_Click);
-            this.lbFileInsightFilePathLink.MouseEnter += new System.EventHandler(this.LbFileInsightFilePathLink_MouseEnter);
-            this.lbFileInsightFilePathLink.MouseLeave += new System.EventHandler(this.LbFileInsightFilePathLink_MouseLeave);
+            this.lbFileInsightFilePathLink.Click += new System.EventHandler(this.lbFileInsightFilePathLink_Click);
+            this.lbFileInsightFilePathLink.MouseEnter += new System.EventHandler(this.lbFileInsightFilePathLink_MouseEnter);
+            this.lbFileInsightFilePathLink.MouseLeave += new System.EventHandler(this.lbFileInsightFilePathLink_MouseLeave);
             // 
             // lbFileInsightDigitalSignatureVerifiedResult
             // 
@@ -1539,8 +1515,8 @@ namespace VallaVo
             this.btnQurantine.TabStop = false;
             this.btnQurantine.UseVisualStyleBackColor = false;
             this.btnQurantine.Visible = false;
-            this.btnQurantine.MouseEnter += new System.EventHandler(this.BtnQuarantine_MouseEnter);
-            this.btnQurantine.MouseLeave += new System.EventHandler(this.BtnQuarantine_MouseLeave);
+            this.btnQurantine.MouseEnter += new System.EventHandler(this.SetTrashIconGrey);
+            this.btnQurantine.MouseLeave += new System.EventHandler(this.SetTrashIconLight);
             // 
             // tbBottomTitle
             // 
@@ -1552,9 +1528,8 @@ namespace VallaVo
             this.tbBottomTitle.Size = new System.Drawing.Size(475, 17);
             this.tbBottomTitle.TabIndex = 211;
             this.tbBottomTitle.Text = "RTP: 2026-05-01 04:45:08";
-            this.tbBottomTitle.Click += new System.EventHandler(this.TbBottomTitle_Click);
-            this.tbBottomTitle.MouseEnter += new System.EventHandler(this.TbBottomTitle_MouseEnter);
-            this.tbBottomTitle.MouseLeave += new System.EventHandler(this.TbBottomTitle_MouseLeave);
+            this.tbBottomTitle.MouseEnter += new System.EventHandler(this.DimLabel);
+            this.tbBottomTitle.MouseLeave += new System.EventHandler(this.BrightenLabel);
             // 
             // tbTopTitle
             // 
@@ -1566,10 +1541,10 @@ namespace VallaVo
             this.tbTopTitle.Size = new System.Drawing.Size(112, 20);
             this.tbTopTitle.TabIndex = 212;
             this.tbTopTitle.TabStop = false;
-            this.tbTopTitle.MouseDoubleClick += new System.Windows.Forms.MouseEventHandler(this.TbTopTitle_MouseDoubleClick);
-            this.tbTopTitle.MouseDown += new System.Windows.Forms.MouseEventHandler(this.TbTopTitle_MouseDown);
-            this.tbTopTitle.MouseMove += new System.Windows.Forms.MouseEventHandler(this.TbTopTitle_MouseMove);
-            this.tbTopTitle.MouseUp += new System.Windows.Forms.MouseEventHandler(this.TbTopTitle_MouseUp);
+            this.tbTopTitle.MouseDoubleClick += new System.Windows.Forms.MouseEventHandler(this.DragHandle3_MouseDoubleClick);
+            this.tbTopTitle.MouseDown += new System.Windows.Forms.MouseEventHandler(this.DragHandle3_MouseDown);
+            this.tbTopTitle.MouseMove += new System.Windows.Forms.MouseEventHandler(this.DragHandle3_MouseMove);
+            this.tbTopTitle.MouseUp += new System.Windows.Forms.MouseEventHandler(this.DragHandle3_MouseUp);
             // 
             // btnApiRetry
             // 
@@ -1588,9 +1563,9 @@ namespace VallaVo
             this.btnApiRetry.TabStop = false;
             this.btnApiRetry.UseVisualStyleBackColor = false;
             this.btnApiRetry.Visible = false;
-            this.btnApiRetry.Click += new System.EventHandler(this.BtnApiRetry_Click);
-            this.btnApiRetry.MouseEnter += new System.EventHandler(this.BtnApiRetry_MouseEnter);
-            this.btnApiRetry.MouseLeave += new System.EventHandler(this.BtnApiRetry_MouseLeave);
+            this.btnApiRetry.Click += new System.EventHandler(this.RefreshButton_Click);
+            this.btnApiRetry.MouseEnter += new System.EventHandler(this.SetRefreshIconGrey);
+            this.btnApiRetry.MouseLeave += new System.EventHandler(this.SetRefreshIconLight);
             // 
             // btnOpenQuarantine
             // 
@@ -1608,9 +1583,9 @@ namespace VallaVo
             this.btnOpenQuarantine.TabStop = false;
             this.btnOpenQuarantine.UseVisualStyleBackColor = false;
             this.btnOpenQuarantine.Visible = false;
-            this.btnOpenQuarantine.Click += new System.EventHandler(this.BtnOpenQuarantine_Click);
-            this.btnOpenQuarantine.MouseEnter += new System.EventHandler(this.BtnOpenQuarantine_MouseEnter);
-            this.btnOpenQuarantine.MouseLeave += new System.EventHandler(this.BtnOpenQuarantine_MouseLeave);
+            this.btnOpenQuarantine.Click += new System.EventHandler(this.ShowQuarantineLog);
+            this.btnOpenQuarantine.MouseEnter += new System.EventHandler(this.SetQuarantineIconGrey);
+            this.btnOpenQuarantine.MouseLeave += new System.EventHandler(this.SetQuarantineIconLight);
             // 
             // cmOllama
             // 
@@ -1631,7 +1606,6 @@ namespace VallaVo
             this.toolStrip_cmOllama_uscan.Name = "toolStrip_cmOllama_uscan";
             this.toolStrip_cmOllama_uscan.Size = new System.Drawing.Size(99, 22);
             this.toolStrip_cmOllama_uscan.Text = "Autoscan";
-            this.toolStrip_cmOllama_uscan.Click += new System.EventHandler(this.ToolStrip_cmOllama_uscan_Click);
             // 
             // toolStrip_cmOllama_flushModels
             // 
@@ -1640,7 +1614,6 @@ namespace VallaVo
             this.toolStrip_cmOllama_flushModels.Name = "toolStrip_cmOllama_flushModels";
             this.toolStrip_cmOllama_flushModels.Size = new System.Drawing.Size(99, 22);
             this.toolStrip_cmOllama_flushModels.Text = "Reset";
-            this.toolStrip_cmOllama_flushModels.Click += new System.EventHandler(this.ToolStrip_cmOllama_flushModels_Click);
             // 
             // toolStrip_cmOllama_dalrilinDefault
             // 
@@ -1649,7 +1622,6 @@ namespace VallaVo
             this.toolStrip_cmOllama_dalrilinDefault.Name = "toolStrip_cmOllama_dalrilinDefault";
             this.toolStrip_cmOllama_dalrilinDefault.Size = new System.Drawing.Size(99, 22);
             this.toolStrip_cmOllama_dalrilinDefault.Text = "Default";
-            this.toolStrip_cmOllama_dalrilinDefault.Click += new System.EventHandler(this.ToolStrip_cmOllama_dalrilinDefault_Click);
             // 
             // cmbQuarantineName
             // 
@@ -1669,12 +1641,11 @@ namespace VallaVo
             this.cmbQuarantineName.TabIndex = 11;
             this.cmbQuarantineName.Texts = "Enter Quarantine Name";
             this.cmbQuarantineName.Visible = false;
-            this.cmbQuarantineName.OnSelectedIndexChanged += new System.EventHandler(this.CmbQuarantineName_OnSelectedIndexChanged);
             // 
             // bgWorkerHelper
             // 
             this.bgWorkerHelper.WorkerSupportsCancellation = true;
-            this.bgWorkerHelper.DoWork += new System.ComponentModel.DoWorkEventHandler(this.BgWorkerHelper_DoWork);
+            this.bgWorkerHelper.DoWork += new System.ComponentModel.DoWorkEventHandler(this.OnBackgroundWorkerUpdateCheckDoWork);
             // 
             // tbScanStatus
             // 
@@ -1686,9 +1657,8 @@ namespace VallaVo
             this.tbScanStatus.Size = new System.Drawing.Size(475, 17);
             this.tbScanStatus.TabIndex = 215;
             this.tbScanStatus.Text = "Target Path: CPU(0.00 %) RAM(0.00 % [0.00 MB])";
-            this.tbScanStatus.Click += new System.EventHandler(this.TbScanStatus_Click);
-            this.tbScanStatus.MouseEnter += new System.EventHandler(this.TbScanStatus_MouseEnter);
-            this.tbScanStatus.MouseLeave += new System.EventHandler(this.TbScanStatus_MouseLeave);
+            this.tbScanStatus.MouseEnter += new System.EventHandler(this.DimLabel);
+            this.tbScanStatus.MouseLeave += new System.EventHandler(this.BrightenLabel);
             // 
             // tbTopTitleSub
             // 
@@ -1701,9 +1671,8 @@ namespace VallaVo
             this.tbTopTitleSub.TabIndex = 216;
             this.tbTopTitleSub.Text = "#OperationBlindspot";
             this.tbTopTitleSub.Visible = false;
-            this.tbTopTitleSub.Click += new System.EventHandler(this.TbTopTitleSub_Click);
-            this.tbTopTitleSub.MouseEnter += new System.EventHandler(this.TbTopTitleSub_MouseEnter);
-            this.tbTopTitleSub.MouseLeave += new System.EventHandler(this.TbTopTitleSub_MouseLeave);
+            this.tbTopTitleSub.MouseEnter += new System.EventHandler(this.DimLabel);
+            this.tbTopTitleSub.MouseLeave += new System.EventHandler(this.BrightenLabel);
             // 
             // VallaVoMain
             // 
@@ -1741,14 +1710,13 @@ namespace VallaVo
             this.Text = "Dalrilin";
             this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.VallaVoMain_FormClosing);
             this.Load += new System.EventHandler(this.VallaVoMain_Load);
-            this.Shown += new System.EventHandler(this.VallaVoMain_Shown);
-            this.DragDrop += new System.Windows.Forms.DragEventHandler(this.VallaVoMain_DragDrop);
-            this.DragEnter += new System.Windows.Forms.DragEventHandler(this.VallaVoMain_DragEnter);
-            this.MouseDoubleClick += new System.Windows.Forms.MouseEventHandler(this.VallaVoMain_MouseDoubleClick);
-            this.MouseDown += new System.Windows.Forms.MouseEventHandler(this.VallaVoMain_MouseDown);
-            this.MouseLeave += new System.EventHandler(this.VallaVoMain_MouseLeave);
-            this.MouseMove += new System.Windows.Forms.MouseEventHandler(this.VallaVoMain_MouseMove);
-            this.MouseUp += new System.Windows.Forms.MouseEventHandler(this.VallaVoMain_MouseUp);
+            this.Shown += new System.EventHandler(this.Main_Shown);
+            this.DragDrop += new System.Windows.Forms.DragEventHandler(this.FilePath_DragDrop);
+            this.DragEnter += new System.Windows.Forms.DragEventHandler(this.FilePath_DragEnter);
+            this.MouseDoubleClick += new System.Windows.Forms.MouseEventHandler(this.DragHandle1_MouseDoubleClick);
+            this.MouseDown += new System.Windows.Forms.MouseEventHandler(this.DragHandle1_MouseDown);
+            this.MouseMove += new System.Windows.Forms.MouseEventHandler(this.DragHandle1_MouseMove);
+            this.MouseUp += new System.Windows.Forms.MouseEventHandler(this.DragHandle1_MouseUp);
             this.pnControlPanel.ResumeLayout(false);
             this.pnControlPanel.PerformLayout();
             this.pnPathToCheck.ResumeLayout(false);

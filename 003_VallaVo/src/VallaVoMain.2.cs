@@ -371,7 +371,6 @@ internal partial class VallaVoMain : Form
 		aiThinkingControl.ContextMenuStrip = contextMenuStripForSystemTray;
 		
 		aiThinkingControl.MouseDown += Tray_MouseDown;
-		TextBox_Header.MouseDown += Header_MouseDown;
 		
 		// Adds this control as a child control of the main form...
 		Controls.Add(aiThinkingControl);

@@ -1,6 +1,7 @@
 namespace VallaVo
 {
     using CyberLock.API;
+    using Features;
     using Microsoft.Win32;
     using System;
     using System.Diagnostics;

@@ -1,4 +1,3 @@
-using Features.Enums;
 using Features;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -373,7 +372,6 @@ namespace VallaVo
             {
                 amm.Icon = Properties.Resources.logored;
 
-                Task.Run(StartDalrilinAsync);
             }
             else
             {
@@ -569,7 +567,6 @@ namespace VallaVo
                 amm.Icon = Properties.Resources.logored;
 
                 aod.Texts = aod.Items[0].ToString();
-                Task.Run(StartDalrilinAsync);
             }
             else if (registryValue is int)
             {

@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Forms;
 using System.Security.Principal;
 using VallaVo.Properties;
-using VallaVo.Services;
 using CyberLock.API;
 
 namespace VallaVo

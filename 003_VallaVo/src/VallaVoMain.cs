@@ -10,7 +10,7 @@ using System.Windows.Forms;
 using System.Reflection;
 using System.IO.Compression;
 using Newtonsoft.Json;
-using Bravelio.API;
+using Features.Core.UI.Controls;
 
 namespace VallaVo
 {
