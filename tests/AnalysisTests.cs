@@ -21,7 +21,7 @@ namespace VallaVo.Tests
             uint entryPoint = BitConverter.ToUInt32(file, optional + 16), sizeOfImage = BitConverter.ToUInt32(file, optional + 56);
             string imphash;
             using (var md5 = MD5.Create())
-                imphash = BitConverter.ToString(md5.ComputeHash(Encoding.ASCII.GetBytes("mscoree._cordllmain"))).Replace("-", "").ToLowerInvariant();
+                imphash = BitConverter.ToString(md5.ComputeHash(Encoding.ASCII.GetBytes("mscoree._corexemain"))).Replace("-", "").ToLowerInvariant();
 
             using (var engine = new ElneNor(PeFilePath, "hash", file.Length, 1, 0, 1))
             {
@@ -33,7 +33,7 @@ namespace VallaVo.Tests
                 Assert.Contains(" " + sizeOfImage, lines);
                 Assert.Contains(" " + sections, lines);
                 Assert.Contains(string.Format(" 0x{0:x}", characteristics), lines);
-                Assert.Contains("_CorDllMain", lines);
+                Assert.Contains("_CorExeMain", lines);
             }
             Assert.Empty(new ElneNor(Path.Combine(TestFiles.NewFolder(), "missing.exe"), "", 10, 1, 0, 1).ReturnLines());
         }

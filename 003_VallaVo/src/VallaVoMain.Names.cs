@@ -312,6 +312,14 @@ namespace VallaVo
             ComboBox_ScheduledScan = Combo("Scheduled Scan", comboScheduledScan_SelectedIndexChanged);
             ComboBox_AnalysisType = Combo("Analysis Type", null);
             ComboBox_Assistant = Combo("Assistant", null);
+            // The combos' indexes are the settings' values.
+            ComboBox_KernelLockdown.Items.AddRange(new object[] { "Disabled", "Smart", "Always On" });
+            ComboBox_EmailClientLinks.Items.AddRange(new object[] { "Disabled", "Prompt", "Open in Windows Sandbox" });
+            ComboBox_SkillLevel.Items.AddRange(new object[] { "Beginner", "Intermediate", "Expert" });
+            ComboBox_PromptMode.Items.AddRange(new object[] { "Notify Only", "Allow or Block" });
+            ComboBox_Verdict.Items.AddRange(new object[] { "Simple", "Advanced", "Expert" });
+            ComboBox_ScheduledScan.Items.AddRange(new object[] { "Off", "Every Hour", "Every 4 Hours", "Every 12 Hours", "Every Day" });
+            ComboBox_AnalysisType.Items.AddRange(new object[] { "Quick", "Standard", "Deep" });
             Label_OnlineInfo = Caption(string.Empty);
             aot = Caption("Upgrade");
             aot.Click += lblLogout_Click;
@@ -345,22 +353,9 @@ namespace VallaVo
             RestoreWindowPosition();
         }
 
-        /// <summary>Fills the settings combos with their choices (their indexes are the settings' values).</summary>
+        /// <summary>Shows the loaded settings that the startup does not put into their combos.</summary>
         private void PopulateForm()
         {
-            ComboBox_KernelLockdown.Items.AddRange(new object[] { "Disabled", "Smart", "Always On" });
-            ComboBox_EmailClientLinks.Items.AddRange(new object[] { "Disabled", "Prompt", "Open in Windows Sandbox" });
-            ComboBox_SkillLevel.Items.AddRange(new object[] { "Beginner", "Intermediate", "Expert" });
-            ComboBox_PromptMode.Items.AddRange(new object[] { "Notify Only", "Allow or Block" });
-            ComboBox_Verdict.Items.AddRange(new object[] { "Simple", "Advanced", "Expert" });
-            ComboBox_ScheduledScan.Items.AddRange(new object[] { "Off", "Every Hour", "Every 4 Hours", "Every 12 Hours", "Every Day" });
-            ComboBox_AnalysisType.Items.AddRange(new object[] { "Quick", "Standard", "Deep" });
-            ComboBox_KernelLockdown.SelectedIndex = CurrentData.KernelLockdown;
-            ComboBox_EmailClientLinks.SelectedIndex = CurrentData.EmailClientLinks;
-            ComboBox_SkillLevel.SelectedIndex = CurrentData.UserSkillLevel;
-            ComboBox_PromptMode.SelectedIndex = CurrentData.PromptMode;
-            ComboBox_Verdict.SelectedIndex = CurrentData.VerdictType;
-            ComboBox_ScheduledScan.SelectedIndex = CurrentData.ScheduledScan;
             ComboBox_AnalysisType.SelectedIndex = CurrentData.AnalysisType;
         }
 

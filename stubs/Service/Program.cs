@@ -31,6 +31,10 @@ namespace NorriRioService
 
         private static void Main()
         {
+            // Windows keeps the machine's identity in its registry; Mono's registry starts without it.
+            using (var key = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Microsoft\Cryptography"))
+                if (key.GetValue("MachineGuid") == null)
+                    key.SetValue("MachineGuid", new Guid(File.ReadAllText("/etc/machine-id").Trim()).ToString());
             Directory.CreateDirectory(Setting("WatchFolder"));
             var driver = new DriverCommunicationService(Setting("WatchFolder"));
             using (var norriRio = new ServiceHost(typeof(VallaVoService)))
