@@ -257,7 +257,7 @@ internal partial class VallaVoMain : Form
 			// Reset databases if they are too large (Data is not auto-logged, let the user control what they want to keep...)
 			CommandLineStorage.ResetCommandLineDatabaseIfTooLarge(CurrentData._commandlineFileName, 250);
 			
-			CSM.Get().WriteHKLMRegistryValue(this.Name, this.Name, CurrentData.CurrentVersionNumber, 1);
+			CSM.Get().WriteHKLMRegistryValue(CurrentData.cExecutionControl, CurrentData.cVersionNumber, CurrentData.CurrentVersionNumber, 1);
 		}
 
 		// Always do this...
