@@ -12,7 +12,18 @@ namespace VallaVo.Tests
             object before = CSM.Get().ReadHKLMRegistryValue(key, name, kind);
             Assert.True(CSM.Get().WriteHKLMRegistryValue(key, name, value, kind));
             try { check(); }
-            finally { if (before != null) CSM.Get().WriteHKLMRegistryValue(key, name, before, kind); }
+            finally { Restore(key, name, before, kind); }
+        }
+
+        /// <summary>Puts a setting back as it was; one that was not there is removed from the registry the service keeps.</summary>
+        internal static void Restore(string key, string name, object before, int kind)
+        {
+            if (before != null)
+                CSM.Get().WriteHKLMRegistryValue(key, name, before, kind);
+            else
+                using (var hive = key.StartsWith(@"HKEY_CURRENT_USER\") ? Microsoft.Win32.Registry.CurrentUser.OpenSubKey(key.Substring(18), true)
+                    : Microsoft.Win32.Registry.LocalMachine.OpenSubKey(key.Replace(@"HKEY_LOCAL_MACHINE\", ""), true))
+                    hive?.DeleteValue(name, false);
         }
 
         [Fact]

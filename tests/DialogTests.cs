@@ -121,6 +121,7 @@ namespace VallaVo.Tests
         {
             OnUiThread(() =>
             {
+                object before = CSM.Get().ReadHKLMRegistryValue(CurrentData.sUserSettings, CurrentData.cFirstRun, 4);
                 try
                 {
                     using (var welcome = new Welcome(true))
@@ -134,7 +135,7 @@ namespace VallaVo.Tests
                 }
                 finally
                 {
-                    CSM.Get().WriteHKLMRegistryValue(CurrentData.sUserSettings, CurrentData.cFirstRun, 1, 4);
+                    CoreTests.Restore(CurrentData.sUserSettings, CurrentData.cFirstRun, before, 4);
                 }
             });
         }

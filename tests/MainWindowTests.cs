@@ -16,6 +16,7 @@ namespace VallaVo.Tests
         {
             DialogTests.OnUiThread(() =>
             {
+                object stored = CSM.Get().ReadHKLMRegistryValue(CurrentData.cExecutionControl, CurrentData.cKernelLockdown, 4);
                 int before = CurrentData.KernelLockdownValue();
                 using (var window = new VallaVoMain())
                 {
@@ -25,7 +26,7 @@ namespace VallaVo.Tests
                     Assert.Equal(combo.SelectedIndex, CurrentData.KernelLockdown);
                     Assert.Equal(combo.SelectedIndex, CurrentData.KernelLockdownValue());
                 }
-                CSM.Get().WriteHKLMRegistryValue(CurrentData.cExecutionControl, CurrentData.cKernelLockdown, before, 4);
+                CoreTests.Restore(CurrentData.cExecutionControl, CurrentData.cKernelLockdown, stored, 4);
             });
         }
 

@@ -170,6 +170,10 @@ internal partial class VallaVoMain : Form
 		{
 			alk.Dispose();
 		}
+		if (disposing)
+		{
+			DisposeServiceConnector();
+		}
 		base.Dispose(disposing);
 	}
 }
