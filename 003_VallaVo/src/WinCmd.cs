@@ -19,7 +19,7 @@ namespace VallaVo
         {
             try
             {
-                Match p = Regex.Match(cmd, @"^\s*""?(?<path>.*?)""?(?<args>\s+\/.*)?$");
+                Match p = Regex.Match(cmd, @"^\s*(?:""(?<path>[^""]*)""(?<args>\s+.*)?|(?<path>.*?)""?(?<args>\s+\/.*)?)$");
                 if (!p.Success)
                     return;
 

@@ -57,7 +57,7 @@ namespace NorriRioService
                     if (program == null || (seen.TryGetValue(pid, out string known) && known == program))
                         continue;
                     seen[pid] = program;
-                    if (!first && (info.ProcessPath.StartsWith(watchFolder) || info.CommandLine.Split(' ').Any(a => a.StartsWith(watchFolder))))
+                    if (!first && (info.ProcessPath.StartsWith(watchFolder) || info.CommandLine.Split(' ').Any(a => a.Trim('"').StartsWith(watchFolder))))
                         Report(info);
                 }
                 first = false;
@@ -87,7 +87,9 @@ namespace NorriRioService
             try
             {
                 string path = VallaVoService.ProcessPath(pid);
-                string commandLine = string.Join(" ", File.ReadAllText("/proc/" + pid + "/cmdline").Split(new[] { '\0' }, StringSplitOptions.RemoveEmptyEntries));
+                // As on Windows, the program's path leads the command line in quotes.
+                string[] argv = File.ReadAllText("/proc/" + pid + "/cmdline").Split(new[] { '\0' }, StringSplitOptions.RemoveEmptyEntries);
+                string commandLine = argv.Length == 0 ? string.Empty : "\"" + argv[0] + "\"" + string.Concat(argv.Skip(1).Select(a => " " + a));
                 string stat = File.ReadAllText("/proc/" + pid + "/stat");
                 string parent = stat.Substring(stat.LastIndexOf(')') + 2).Split(' ')[1];
                 string parentPath = VallaVoService.ProcessPath(parent) ?? string.Empty;
