@@ -100,9 +100,6 @@ namespace VallaVo
         private System.ComponentModel.BackgroundWorker bgWorkerHelper;
         private System.Windows.Forms.Label tbScanStatus;
         private System.Windows.Forms.Label tbTopTitleSub;
-        private System.Drawing.SizeF AutoScaleDimensions;
-        private System.Drawing.Size ClientSize;
-        private System.Drawing.Font Font;
         #endregion
 
         #region Controls the parts use that no designer creates (made in InitializeFormState)
