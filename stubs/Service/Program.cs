@@ -34,7 +34,7 @@ namespace NorriRioService
             // Windows keeps the machine's identity in its registry; Mono's registry starts without it.
             using (var key = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Microsoft\Cryptography"))
                 if (key.GetValue("MachineGuid") == null)
-                    key.SetValue("MachineGuid", new Guid(File.ReadAllText("/etc/machine-id").Trim()).ToString());
+                    key.SetValue("MachineGuid", (Guid.TryParse(File.Exists("/etc/machine-id") ? File.ReadAllText("/etc/machine-id").Trim() : "", out Guid id) ? id : Guid.NewGuid()).ToString());
             Directory.CreateDirectory(Setting("WatchFolder"));
             var driver = new DriverCommunicationService(Setting("WatchFolder"));
             using (var norriRio = new ServiceHost(typeof(VallaVoService)))
