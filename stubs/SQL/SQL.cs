@@ -1,5 +1,5 @@
 // Stand-in for the vendor's remote database behind the static class SQL. The trial is always
-// expired and no trial can be created; the token balance is 0 unless a test's own call sets it;
+// expired and no trial can be created; the token balance is 0 and nothing here raises it;
 // the verdict caches (one for files, one for command lines), thumbs and signer list are kept for
 // real in memory while the program runs.
 using System;
@@ -22,9 +22,6 @@ namespace VallaVo
 
         internal static DateTime CheckTrial(string machineName, string machineGuid) => DateTime.MinValue;
         internal static void CreateTrial(string machineName, string machineGuid) { }
-
-        /// <summary>Sets a machine's token balance; only tests call it.</summary>
-        internal static void SetTokensForTest(Guid machineId, int balance) => tokens[machineId] = balance;
 
         internal static bool CheckOrRegisterUser(Guid machineId, string email, out int currentTokens, out string error)
         {

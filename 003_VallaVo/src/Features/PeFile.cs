@@ -63,16 +63,20 @@ namespace Features
         {
             try
             {
-                byte[] buff = File.ReadAllBytes(path);
-                if (buff.Length < 64 || buff[0] != 'M' || buff[1] != 'Z')
-                    return false;
-                uint peOffset = BitConverter.ToUInt32(buff, 60);
-                return peOffset + 4 <= buff.Length && BitConverter.ToUInt32(buff, (int)peOffset) == 0x00004550;
+                return HasPESignature(File.ReadAllBytes(path));
             }
             catch (Exception)
             {
                 return false;
             }
+        }
+
+        internal static bool HasPESignature(byte[] buff)
+        {
+            if (buff.Length < 64 || buff[0] != 'M' || buff[1] != 'Z')
+                return false;
+            uint peOffset = BitConverter.ToUInt32(buff, 60);
+            return peOffset + 4 <= buff.Length && BitConverter.ToUInt32(buff, (int)peOffset) == 0x00004550;
         }
 
         /// <summary>

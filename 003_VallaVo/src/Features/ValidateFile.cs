@@ -12,10 +12,10 @@ namespace Features
         {
             try
             {
-                if (!PeFile.IsPEFile(path))
-                    return false;
                 using (var pe = new PeFile(path))
                 {
+                    if (!PeFile.HasPESignature(pe.Buff))
+                        return false;
                     foreach (var section in pe.ImageSectionHeaders)
                         if ((ulong)section.PointerToRawData + section.SizeOfRawData > (ulong)pe.Buff.Length)
                             return false;
