@@ -348,6 +348,10 @@ namespace VallaVo
             contextMenuNotifyIconHost.Items.Insert(0, aof);
 
             RestoreWindowPosition();
+            // Mono raises Load inside the creation of a visible window, and Load's ShowWindow recreates the
+            // handle there (ShowInTaskbar), which leaves the first X window on screen over the form: create
+            // the window before it is shown.
+            CreateHandle();
         }
 
         /// <summary>Shows the loaded settings that the startup does not put into their combos.</summary>
