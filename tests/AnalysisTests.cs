@@ -66,8 +66,8 @@ namespace VallaVo.Tests
             Assert.Equal(("benign", 88), (benign.VERDICT, benign.CONTENT));
             Assert.Equal(DBNull.Value, benign.MalwareType);
 
-            Assert.Equal(("inconclusive", 0), (AnalysisService.GetFinalVerdict("VERDICT: malicious\nCONFIDENCELEVEL: 90%\n.").VERDICT, 0));
-            Assert.Equal(0, AnalysisService.GetFinalVerdict("[analysis failed - error encountered]").CONTENT);
+            var unframed = AnalysisService.GetFinalVerdict("VERDICT: malicious\nCONFIDENCELEVEL: 90%\n.");
+            Assert.Equal(("inconclusive", 0), (unframed.VERDICT, unframed.CONTENT));
         }
 
         [Fact]

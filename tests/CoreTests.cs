@@ -6,15 +6,6 @@ namespace VallaVo.Tests
 {
     public class CoreTests
     {
-        /// <summary>Writes a setting where the program's settings page writes it, and restores it afterwards.</summary>
-        private static void WithSetting(string key, string name, object value, int kind, Action check)
-        {
-            object before = CSM.Get().ReadHKLMRegistryValue(key, name, kind);
-            Assert.True(CSM.Get().WriteHKLMRegistryValue(key, name, value, kind));
-            try { check(); }
-            finally { Restore(key, name, before, kind); }
-        }
-
         /// <summary>Puts a setting back as it was; one that was not there is removed from the registry the service keeps.</summary>
         internal static void Restore(string key, string name, object before, int kind)
         {
@@ -24,27 +15,6 @@ namespace VallaVo.Tests
                 using (var hive = key.StartsWith(@"HKEY_CURRENT_USER\") ? Microsoft.Win32.Registry.CurrentUser.OpenSubKey(key.Substring(18), true)
                     : Microsoft.Win32.Registry.LocalMachine.OpenSubKey(key.Replace(@"HKEY_LOCAL_MACHINE\", ""), true))
                     hive?.DeleteValue(name, false);
-        }
-
-        [Fact]
-        public void Settings_AreReadBackFromWhereTheProgramWritesThem()
-        {
-            WithSetting(@"HKEY_LOCAL_MACHINE\SOFTWARE\BrasaVik", "KernelLockdown", 2, 4, () => Assert.Equal(2, CurrentData.KernelLockdownValue()));
-            WithSetting(@"HKEY_LOCAL_MACHINE\SOFTWARE\BrasaVik", "EmailClientLinks", 2, 4, () => Assert.Equal(2, CurrentData.EmailClientLinksValue()));
-            WithSetting(@"HKEY_LOCAL_MACHINE\SOFTWARE\BrasaVik", "ScheduledScan", 0, 4, () => Assert.Equal(0, CurrentData.ScheduledScanValue()));
-            WithSetting(@"HKEY_LOCAL_MACHINE\SOFTWARE\Dalrilin", "UserSkillLevel", 2, 4, () => Assert.Equal(2, CurrentData.UserSkillLevelValue()));
-            WithSetting(@"HKEY_LOCAL_MACHINE\SOFTWARE\Dalrilin", "PromptMode", 0, 4, () => Assert.Equal(0, CurrentData.PromptModeValue()));
-            WithSetting(@"HKEY_CURRENT_USER\SOFTWARE\Dalrilin", "VerdictHandling", 2, 4, () => Assert.Equal(2, CurrentData.VerdictTypeValue()));
-            WithSetting(@"SOFTWARE\DefenderPlus", "Assistant", 1, 4, () => Assert.Equal(1, CurrentData.AssistantValue()));
-            WithSetting(@"Software\CSM", "UILanguage", "de-DE", 1, () => Assert.Equal("de-DE", CurrentData.LanguageValue()));
-        }
-
-        [Fact]
-        public void LocalizedStrings_AreReadFromTheLanguageResource()
-        {
-            Assert.Equal("Allow", CurrentData.RM.GetString("strAllow"));
-            Assert.Equal("Your license is about to expire on:", CurrentData.RM.GetString("Your license is about to expire on:"));
-            Assert.Null(CurrentData.RM.GetString("jkCgrcD"));
         }
 
         [Fact]

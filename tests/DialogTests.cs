@@ -66,6 +66,8 @@ namespace VallaVo.Tests
                 {
                     prompt.Show();
                     Application.DoEvents();
+                    // The texts come from the language resource.
+                    Assert.Equal(("Malicious", "Allow"), (prompt.lbVerdict.Text, prompt.lbAllow.Text));
                     Click(prompt, "lbBlock_Click");
                     Assert.False(prompt.AllowsValue);
                     Assert.Equal(DialogResult.Cancel, prompt.DialogResult);

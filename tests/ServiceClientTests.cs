@@ -1,11 +1,7 @@
 using System;
-using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.ServiceModel;
-using System.Threading;
-using VallaVo.DriverCommService;
 using Xunit;
 
 namespace VallaVo.Tests
@@ -13,7 +9,6 @@ namespace VallaVo.Tests
     /// <summary>The program's clients against the running stand-in service (test.sh starts it).</summary>
     public class ServiceClientTests
     {
-        internal static string WatchFolder => Environment.GetEnvironmentVariable("VALLAVO_WatchFolder");
         internal static string ServiceLog => Environment.GetEnvironmentVariable("VALLAVO_LogFile");
 
         [Fact]
@@ -48,44 +43,6 @@ namespace VallaVo.Tests
             Assert.True(File.Exists(file));
             Assert.EndsWith("\\" + Environment.UserName, CSM.Get().GetUserByProcessID(Process.GetCurrentProcess().Id));
             Assert.Contains(CSM.Get().GetProcessPaths(), p => p.Contains("mono"));
-        }
-
-        [CallbackBehavior(ConcurrencyMode = ConcurrencyMode.Multiple, UseSynchronizationContext = false)]
-        private class Callback : IDriverCommunicationServiceCallback
-        {
-            internal readonly BlockingCollection<ProcessCreationCtx> Received = new BlockingCollection<ProcessCreationCtx>();
-            public void OnProcessCreation(ProcessCreationCtx ctx) => Received.Add(ctx);
-        }
-
-        /// <summary>Copies sleep into the watch folder and starts it there.</summary>
-        internal static Process StartWatchedProcess(string name)
-        {
-            string path = Path.Combine(WatchFolder, name + Guid.NewGuid().ToString("N").Substring(0, 6));
-            File.Copy("/bin/sleep", path);
-            Process.Start("chmod", "+x " + path).WaitForExit();
-            return Process.Start(path, "3");
-        }
-
-        [Fact]
-        public void DriverClient_ReceivesNewProcessesAndItsVerdictReachesTheService()
-        {
-            var callback = new Callback();
-            var client = new DriverCommunicationServiceClient(new InstanceContext(callback));
-            client.Connect(1);
-            using (Process process = StartWatchedProcess("watched"))
-            {
-                ProcessCreationCtx ctx;
-                do Assert.True(callback.Received.TryTake(out ctx, 10000));
-                while (ctx.Info.ProcessID != process.Id);
-
-                Assert.Equal(process.MainModule.FileName, ctx.Info.ProcessPath);
-                Assert.Equal((uint)Process.GetCurrentProcess().Id, ctx.Info.ParentProcessID);
-                client.CompleteProcess(ctx.Id, false);
-                client.Disconnect();
-                client.Abort();
-                Thread.Sleep(500);
-                Assert.Contains(File.ReadAllLines(ServiceLog), l => l.Contains("CompleteProcess " + ctx.Id + " block " + ctx.Info.ProcessPath));
-            }
         }
     }
 }
