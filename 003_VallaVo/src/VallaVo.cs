@@ -164,6 +164,7 @@ namespace VallaVo
                             TotalTokens = TotalTokens,
                             ModelSum = bestResult.ModelSum
                         });
+                        DisplayResults(filePath, bestResult, TotalTokens);
                     }));
                 }
                 catch (Exception ex)

@@ -532,6 +532,7 @@ namespace VallaVo
             this.btnSnapshotScan.TabIndex = 9;
             this.btnSnapshotScan.Text = "Scan Snapshot";
             this.btnSnapshotScan.UseVisualStyleBackColor = false;
+            this.btnSnapshotScan.Click += new System.EventHandler(this.BtnSnapshotScan_Click);
             // 
             // lbSequentialProcessingValue
             // 
@@ -1118,6 +1119,7 @@ namespace VallaVo
             this.toolStrip_btnSnapshotScan.Name = "toolStrip_btnSnapshotScan";
             this.toolStrip_btnSnapshotScan.Size = new System.Drawing.Size(147, 22);
             this.toolStrip_btnSnapshotScan.Text = "Snapshot Scan";
+            this.toolStrip_btnSnapshotScan.Click += new System.EventHandler(this.ToolStrip_btnSnapshotScan_Click);
             // 
             // toolStrip_pnLogs
             // 

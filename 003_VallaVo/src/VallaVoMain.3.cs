@@ -124,6 +124,7 @@ namespace VallaVo
             alb = new TimersTimer();
             alb.AutoReset = true;
             alb.Elapsed += ScheduledScanTimer_Elapsed;
+            alb.Elapsed += AutomaticScanTimer_Tick;
 
             EnsureCancellationSource();
             ConfigureScheduledScanTimer();
@@ -488,6 +489,7 @@ namespace VallaVo
                 if (string.IsNullOrEmpty(droppedPath) || !File.Exists(droppedPath)) { return; }
                 ami.Text = droppedPath;
                 aou(ami.Text);
+                OnFileDrop(droppedPath);
             }
         }
 

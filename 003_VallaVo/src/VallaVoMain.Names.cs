@@ -427,12 +427,22 @@ namespace VallaVo
             apn();
         }
 
-        /// <summary>Writes one scanned file and its verdict as a line of the results.</summary>
+        /// <summary>Shows one scanned file and its verdict as a row of the history grid; a file already listed takes the new verdict.</summary>
         private void PaintfileLineXtau3W(string filePath, AnalysisService.AnalysisResult result, bool unidentified = false)
         {
-            alz.AppendTextWithHeader(filePath + " - " + (result == null ? CurrentData.RM.GetString("strUnknown") : result.Verdict + " [" + result.Confidence + "%]"),
-                result == null ? Colors.GreyTextColor : result.FinalScore > 0 ? Colors.RedTextColor : Colors.GreenColor, alz.Font.Size);
+            DataGridViewRow row = null;
+            foreach (DataGridViewRow listed in alx.Rows)
+                if (string.Equals(listed.Cells[0].Value as string, filePath, StringComparison.OrdinalIgnoreCase))
+                    row = listed;
+            row = row ?? alx.Rows[alx.Rows.Add(filePath, null)];
+            bool known = result != null && result.AnalysisSuccessful;
+            row.Cells[1].Value = known ? result.Verdict : CurrentData.RM.GetString("strUnknown");
+            row.DefaultCellStyle.ForeColor = !known ? Colors.GreyTextColor
+                : Array.Exists(new[] { "malware", "malicious", "1" }, threat => threat.Equals(result.Verdict, StringComparison.OrdinalIgnoreCase)) ? Colors.RedTextColor : Colors.BlueTextColor;
         }
+
+        private async void BtnSnapshotScan_Click(object sender, EventArgs e) => await StartNormalScan();
+        private async void ToolStrip_btnSnapshotScan_Click(object sender, EventArgs e) => await StartNormalScan();
         #endregion
     }
 }
