@@ -66,6 +66,95 @@ namespace VallaVo.Tests
             });
         }
 
+        /// <summary>Starts a scan in the running main window and waits for the scan's own offline message (no network here).</summary>
+        private static void ExpectOfflineScanMessage(Action<VallaVoMain> start)
+        {
+            bool shown = false;
+            RealTimeTests.WithMainWindow(form =>
+            {
+                if (form.GetType().Name == "MessageBoxForm" && form.Text == Misc.GetAtString(AtStringConstants.HardcodedString, 10))
+                {
+                    shown = true;
+                    form.Close();
+                }
+            }, window =>
+            {
+                start(window);
+                Until(() => shown);
+            });
+        }
+
+        [Fact]
+        public void SnapshotScanButton_RunsTheScan() =>
+            ExpectOfflineScanMessage(window => window.BeginInvoke(new Action(window.btnSnapshotScan.PerformClick)));
+
+        [Fact]
+        public void ScheduledScanTimer_RunsTheScan()
+        {
+            System.Timers.Timer schedule = null;
+            VallaVoMain window = null;
+            ExpectOfflineScanMessage(main =>
+            {
+                window = main;
+                schedule = (System.Timers.Timer)typeof(VallaVoMain).GetField("rateLimitTimer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(main);
+                schedule.AutoReset = false;
+                schedule.Interval = 100;
+                schedule.Start();
+            });
+            schedule.Stop();
+            schedule.AutoReset = true;
+            typeof(VallaVoMain).GetMethod("ConfigureScheduledScanTimer", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window, null);
+        }
+
+        [Fact]
+        public void DroppedFile_OfAnUnsupportedTypeIsRefused()
+        {
+            string file = Path.Combine(TestFiles.NewFolder(), "notes.txt");
+            File.WriteAllText(file, "text");
+            DialogTests.OnUiThread(() =>
+            {
+                using (var window = new VallaVoMain())
+                {
+                    var drop = new DragEventArgs(new DataObject(DataFormats.FileDrop, new[] { file }), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy);
+                    typeof(VallaVoMain).GetMethod("FilePath_DragDrop", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window, new object[] { window, drop });
+                    Assert.Contains("File type not supported", ((RichTextBox)Member(window, "rtbLogs")).Text);
+                }
+            });
+        }
+
+        [Fact]
+        public void HistoryGrid_ListsEachScannedFileOnceByVerdictAndOpensItsInsight()
+        {
+            string file = Path.Combine(TestFiles.NewFolder(), "tool.exe");
+            File.WriteAllText(file, "not really a program");
+            DialogTests.OnUiThread(() =>
+            {
+                using (var window = new VallaVoMain())
+                {
+                    var grid = (DataGridView)Member(window, "dataGridViewHistory");
+                    Assert.NotEqual(IntPtr.Zero, grid.Handle); // on screen, as when a person clicks a row
+                    Action<string, AnalysisService.AnalysisResult> scanned = (path, result) =>
+                        typeof(VallaVoMain).GetMethod("PaintfileLineXtau3W", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window, new object[] { path, result, false });
+
+                    // As VerifyScan reports a file: first without a result, then with it.
+                    scanned(file, null);
+                    Assert.Equal("Unknown", grid.Rows[0].Cells[1].Value);
+                    scanned(file, new AnalysisService.AnalysisResult { Verdict = "Legit", Confidence = 100, FinalScore = 100, AnalysisSuccessful = true });
+                    scanned(@"c:\users\bob\evil.exe", new AnalysisService.AnalysisResult { Verdict = "malware", Confidence = 95, FinalScore = 95, AnalysisSuccessful = true });
+                    Assert.Equal(2, grid.Rows.Count);
+                    Assert.Equal(("Legit", Colors.BlueTextColor), (grid.Rows[0].Cells[1].Value, grid.Rows[0].DefaultCellStyle.ForeColor));
+                    Assert.Equal(Colors.RedTextColor, grid.Rows[1].DefaultCellStyle.ForeColor);
+
+                    // A click on the row opens its menu; its first item is the file insight.
+                    typeof(VallaVoMain).GetMethod("dgvHistory_CellMouseClick", BindingFlags.NonPublic | BindingFlags.Instance)
+                        .Invoke(window, new object[] { grid, new DataGridViewCellMouseEventArgs(0, 0, 0, 0, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0)) });
+                    ((ContextMenuStrip)Member(window, "ams")).Items[0].PerformClick();
+                    Assert.EndsWith("tool.exe", ((Label)Member(window, "lbFileInsightFileName")).Text);
+                    Assert.Equal(Crypto.GetSHA256(file), ((Label)Member(window, "lbFileInsightFileHashLink")).Text);
+                }
+            });
+        }
+
         internal static void Until(Func<bool> condition)
         {
             for (int i = 0; i < 200 && !condition(); i++)
