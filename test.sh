@@ -10,8 +10,8 @@ rm -rf "$ALLUSERSPROFILE"
 ./start-service.sh
 runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
 set +e
-xvfb=(); [ -n "$DISPLAY" ] || xvfb=(xvfb-run -a -s "-screen 0 1280x1024x24")
-"${xvfb[@]}" mono "$runner" tests/bin/Debug/net48/VallaVo.Tests.dll -noshadow -xml /tmp/vallavo-tests.xml
+xvfb=(); [ -n "$DISPLAY" ] || xvfb=(xvfb-run -a -s "-screen 0 1280x1024x24 -ac")
+timeout 900 "${xvfb[@]}" mono "$runner" tests/bin/Debug/net48/VallaVo.Tests.dll -noshadow -xml /tmp/vallavo-tests.xml
 code=$?
 set -e
 python3 - <<'PY'

@@ -14,16 +14,39 @@ namespace VallaVo.Tests
         internal static void Click(Form form, string handler) =>
             form.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { form, EventArgs.Empty });
 
-        /// <summary>Runs the action on a thread of its own, as the program's UI thread (the test runner's synchronization context would hold up the service calls).</summary>
+        private static Control uiThread;
+
+        /// <summary>
+        /// Runs the action on the one thread that shows every form of the tests, as the program's UI thread (the test runner's synchronization
+        /// context would hold up the service calls; Mono's drawing crashes when two threads draw at once).
+        /// </summary>
         internal static void OnUiThread(Action action)
         {
             Exception failure = null;
-            var thread = new Thread(() => { try { action(); } catch (Exception ex) { failure = ex; } });
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.Start();
-            thread.Join();
+            UiThread().Invoke(new Action(() => { try { action(); } catch (Exception ex) { failure = ex; } }));
             if (failure != null)
                 throw new Exception(failure.Message, failure);
+        }
+
+        internal static Control UiThread()
+        {
+            lock (typeof(DialogTests))
+                if (uiThread == null)
+                {
+                    var ready = new ManualResetEventSlim();
+                    var thread = new Thread(() =>
+                    {
+                        var control = new Control();
+                        IntPtr handle = control.Handle; // Invoke needs it
+                        uiThread = control;
+                        ready.Set();
+                        Application.Run();
+                    }) { IsBackground = true };
+                    thread.SetApartmentState(ApartmentState.STA);
+                    thread.Start();
+                    ready.Wait();
+                }
+            return uiThread;
         }
 
         /// <summary>Closes each message box the action shows, as a person dismissing it would.</summary>
