@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Xunit;
 
 namespace VallaVo.Tests
@@ -26,6 +27,9 @@ namespace VallaVo.Tests
             Assert.False(CurrentData.IsHiddenExtension(@"c:\users\bob\setup.1.2.exe"));
             Assert.True(CurrentData.IsProgramFilesProcess(@"c:\program files\app\app.exe"));
             Assert.False(CurrentData.IsProgramFilesProcess(@"c:\users\bob\downloads\app.exe"));
+            Assert.False(CurrentData.IsProgramFilesProcess(@"c:\users\bob\downloads\program files\app.exe"));
+            CurrentData.BuildWebAppsAndVulnerableAppsLists();
+            Assert.Equal(-2, CurrentData.IsVulnerableApp(@"c:\windows\system32\reader.exe"));
             Assert.True(CurrentData.IsSuspiciousCommandLine("powershell -EncodedCommand AAAA"));
             Assert.False(CurrentData.IsSuspiciousCommandLine("notepad.exe c:\\a.txt"));
             Assert.True(CurrentData.UsingProductKey("ABCDE-FGHIJ-KLMNO-PQRST-UVWXY"));
@@ -33,9 +37,30 @@ namespace VallaVo.Tests
         }
 
         [Fact]
+        public void SystemArchitecture_ComesFromTheProcessorIdentifier()
+        {
+            using (var key = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(@"Hardware\Description\System\CentralProcessor\0"))
+            {
+                object before = key.GetValue("Identifier");
+                try
+                {
+                    key.SetValue("Identifier", "x86 Family 6 Model 142 Stepping 10");
+                    Assert.Equal(1, Utilities.GetSystemArchitecture());
+                    key.SetValue("Identifier", "Intel64 Family 6 Model 142 Stepping 10");
+                    Assert.Equal(2, Utilities.GetSystemArchitecture());
+                }
+                finally
+                {
+                    if (before != null) key.SetValue("Identifier", before); else key.DeleteValue("Identifier", false);
+                }
+            }
+        }
+
+        [Fact]
         public void EmailClientStartingABrowserChildIsRecognised()
         {
-            var vc = new ProcessContainer { newProcess = TestFiles.Item(@"c:\games\steam.exe", "", "steam.exe", @"c:\program files\microsoft office\outlook.exe") };
+            CurrentData.BuildWebAppsAndVulnerableAppsLists();
+            var vc = new ProcessContainer { newProcess = TestFiles.Item(@"c:\program files\google\chrome\application\chrome.exe", "", "chrome.exe https://example.com/", @"c:\program files\microsoft office\outlook.exe") };
             vc.newProcess.ParentProcessName = "OUTLOOK.EXE";
             Assert.True(CurrentData.IsParentEmailClientAndChildWebBrowser(vc));
             vc.newProcess.ParentProcessName = "explorer.exe";
@@ -85,6 +110,16 @@ namespace VallaVo.Tests
             CurrentData.UpdateCommandLine(line, "Allow", @"c:\tools\updater.exe", @"c:\tools\launcher.exe", 0);
             Assert.True(CommandLineHandler.CompareCommandLine(container(line.ToUpperInvariant())));
             Assert.False(CommandLineHandler.CompareCommandLine(container(@"c:\tools\other.exe /delete /all /target c:\windows\system32")));
+
+            // A line that names an excluded word, and one that only contains what a wildcard rule matches, are learned too.
+            CurrentData.BuildWebAppsAndVulnerableAppsLists();
+            string named = @"c:\tools\updater.exe /run /data", wrapped = @"c:\tools\wrapper.exe c:\tools\updater.exe /silent now";
+            CurrentData.UpdateCommandLine(@"c:\tools\updater.exe /silent *", "Allow", @"c:\tools\updater.exe", @"c:\tools\launcher.exe", 0);
+            CurrentData.UpdateCommandLine(named, "Allow", @"c:\tools\updater.exe", @"c:\tools\launcher.exe", 0);
+            CurrentData.UpdateCommandLine(wrapped, "Allow", @"c:\tools\wrapper.exe", @"c:\tools\launcher.exe", 0);
+            var learned = CurrentData._commandlineStorage.GetAllCommandLines().Select(i => i.CommandLine).ToList();
+            Assert.Contains(named, learned);
+            Assert.Contains(wrapped, learned);
         }
     }
 }

@@ -159,7 +159,7 @@ namespace VallaVo
         {
             if (emailClientProcesses.Contains(System.IO.Path.GetFileNameWithoutExtension(VC.newProcess.ParentProcessName), StringComparer.OrdinalIgnoreCase))
             {
-                if (browserChildProcesses.Contains(System.IO.Path.GetFileNameWithoutExtension(VC.newProcess.ProcessName), StringComparer.OrdinalIgnoreCase))
+                if (IsWebApp(VC.newProcess.ProcessName) == 1)
                 {
                     return true;
                 }
@@ -189,7 +189,7 @@ namespace VallaVo
             }
             else if (ProcessPath.StartsWith(@"c:\windows"))
             {
-                if (WindowsExludedVulnerableAppsList.Contains(ProcessPath.ToLower()))
+                if (WindowsExludedVulnerableAppsList.Contains(System.IO.Path.GetFileNameWithoutExtension(ProcessPath).ToLower()))
                 {
                     return -2;
                 }
@@ -422,14 +422,14 @@ namespace VallaVo
         }
 
         /// <summary>
-        /// Determines whether a process file path resides in a Program Files directory or matches a known program path pattern.
+        /// Determines whether a process file path resides in a Program Files directory or in a known program folder at the root of a drive or of the user's profile.
         /// </summary>
         /// <remarks>
         /// This method normalizes the provided path to a full path and returns false if any underlying exception occurs 
         /// during path resolution or evaluation.
         /// </remarks>
         /// <param name="filePath">The file path of the process to evaluate.</param>
-        /// <returns>True if the path is in a Program Files directory or contains a known program path pattern; otherwise, false.</returns>
+        /// <returns>True if the path is in a Program Files directory or in a known program folder at its usual root; otherwise, false.</returns>
         internal static bool IsProgramFilesProcess(string filePath)
         {
             if (string.IsNullOrWhiteSpace(filePath))
@@ -451,7 +451,9 @@ namespace VallaVo
                 for (int i = 0; i < patterns.Length; i++)
                 {
                     var chemicalElement = patterns[i];
-                    if (normalizedPath.Contains(chemicalElement))
+                    // Program Files and WindowsApps sit at the root of a drive, AppData\Local\Programs at the root of the user's profile.
+                    string anchor = chemicalElement.StartsWith(@"\appdata\") ? userProfile : ":";
+                    if (normalizedPath.Contains(anchor + chemicalElement))
                     {
                         return true;
                     }
@@ -1325,7 +1327,7 @@ namespace VallaVo
                 {
                     foreach (string app in WindowsExludedVulnerableAppsList)
                     {
-                        if (!string.IsNullOrEmpty(app) && CommandLine.Contains(app))
+                        if (!string.IsNullOrEmpty(app) && System.IO.Path.GetFileNameWithoutExtension(ProcessPath).Equals(app, StringComparison.OrdinalIgnoreCase))
                         {
                             return;
                         }
