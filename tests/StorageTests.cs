@@ -70,9 +70,10 @@ namespace VallaVo.Tests
 
             // The same line again updates its row; another action moves the row over.
             Assert.True(store.UpdateCommandLine(Line("CMD.exe  /c echo one", "Allow")));
-            Assert.True(store.UpdateCommandLine(Line("cmd.exe /c echo one", "Block")));
+            Assert.True(store.UpdateCommandLine(new CommandLineItem("cmd.exe /c echo one", "Block", @"c:\windows\system32\cmd.exe", @"c:\windows\explorer.exe", 7, "", "", "")));
             var all = store.GetAllCommandLines();
             Assert.Equal(2, all.Count);
+            Assert.Equal(7, all.Single(i => i.Action == "Block").DalrilinLLMResult);
             Assert.Equal(new[] { "cmd.exe /c echo two" }, store.GetAllowCommandLinesOnly());
             Assert.False(store.UpdateCommandLine(Line(" ", "Allow")));
 
@@ -88,13 +89,13 @@ namespace VallaVo.Tests
             string path = NewFile(Storage.InitializeCommandLineFileSchema, "c.db");
             using (var con = Storage.GetConnection(path))
             using (var cmd = new SQLiteCommand("insert into CommandLine (CommandLine, Action, ProcessPath, ParentProcessPath, NormalizedCommandLine) values " +
-                "('cmd.exe /c dir', 'Allow', 'p', 'q', 'cmd.exe /c dir'), ('cmd.exe /c ver', 'Allow', 'p', 'q', null), ('  ', 'Allow', 'p', 'q', null)", con))
+                "('cmd.exe /c dir', 'Allow', 'p', 'q', 'cmd.exe /c dir'), ('cmd.exe /c ver', 'Allow', 'p', 'q', null), ('cmd.exe /c vol', 'Allow', null, 'q', null), ('  ', 'Allow', 'p', 'q', null)", con))
                 cmd.ExecuteNonQuery();
             var store = new CommandLineStorage(path);
 
             Assert.True(Task.Run(() => store.CleanupCommandLines()).Wait(TimeSpan.FromSeconds(20)));
             var all = store.GetAllCommandLines();
-            Assert.Equal(2, all.Count);
+            Assert.Equal(3, all.Count);
             Assert.All(all, i => Assert.Equal(CommandLineDeduper.Normalize(i.CommandLine).CanonicalHash, i.CanonicalHash));
         }
 

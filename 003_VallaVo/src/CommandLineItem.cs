@@ -147,7 +147,7 @@ namespace VallaVo
 
         internal bool IsWildcardMatch(string command)
         {
-            string pattern = Regex.Escape(commandLine).Replace("\\*", ".*").Replace("\\?", ".");
+            string pattern = "^" + Regex.Escape(commandLine).Replace("\\*", ".*").Replace("\\?", ".") + "$";
             return Regex.IsMatch(command, pattern);
         }
 

@@ -207,7 +207,7 @@ namespace VallaVo
 						}
 					}
 					// If no row matched the requested Action, look up the Action stored for the same
-					// command line and process pair and move that row over to the requested Action.
+					// command line and process pair, move that row over to the requested Action and store this item on it.
 					string stored = null;
 					if (!string.IsNullOrEmpty(canonicalHash))
 					{
@@ -249,7 +249,8 @@ namespace VallaVo
 					}
 					if (stored != null && !string.Equals(stored, action, StringComparison.Ordinal))
 					{
-						success = UpdateAction(new CommandLineItem(commandLine, stored, processPath, parentProcessPath, item.DalrilinLLMResult, string.Empty, string.Empty, string.Empty), action);
+						success = UpdateAction(new CommandLineItem(commandLine, stored, processPath, parentProcessPath, item.DalrilinLLMResult, string.Empty, string.Empty, string.Empty), action)
+							&& UpdateCommandLine(item);
 					}
 					else
 					{
@@ -627,9 +628,9 @@ namespace VallaVo
 										+ bucketKeyColumn + "=@bucketKey, "
 										+ canonicalHashColumn + "=@canonicalHash "
 										+ "where " + commandLineColumn + "=@commandLine"
-										+ " and " + processPathColumn + "=@processPath"
-										+ " and " + parentProcessPathColumn + "=@parentProcessPath"
-										+ " and " + actionColumn + "=@action;";
+										+ " and ifnull(" + processPathColumn + ", '')=@processPath"
+										+ " and ifnull(" + parentProcessPathColumn + ", '')=@parentProcessPath"
+										+ " and ifnull(" + actionColumn + ", '')=@action;";
 									Storage.SetStringTypeCommandParameters(up, "@normalizedForBucket", n.Canonical ?? string.Empty);
 									Storage.SetStringTypeCommandParameters(up, "@bucketKey", n.BucketKey ?? string.Empty);
 									Storage.SetStringTypeCommandParameters(up, "@canonicalHash", n.CanonicalHash ?? string.Empty);
