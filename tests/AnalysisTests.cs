@@ -36,6 +36,12 @@ namespace VallaVo.Tests
                 Assert.Contains("_CorExeMain", lines);
             }
             Assert.Empty(new ElneNor(Path.Combine(TestFiles.NewFolder(), "missing.exe"), "", 10, 1, 0, 1).ReturnLines());
+
+            // A file cut short inside its last section is still reported.
+            string truncated = Path.Combine(TestFiles.NewFolder(), "truncated.exe");
+            File.WriteAllBytes(truncated, file.Take(file.Length - 100).ToArray());
+            using (var engine = new ElneNor(truncated, "hash", file.Length - 100, 1, 1, 1)) // with the strings of its sections
+                Assert.Contains(" PE32 (32 bit)", engine.ReturnLines());
         }
 
         [Fact]
@@ -61,6 +67,7 @@ namespace VallaVo.Tests
             Assert.Equal("malicious", malicious.VERDICT);
             Assert.Equal(97, malicious.CONTENT);
             Assert.Equal("Trojan", malicious.MalwareType);
+            Assert.Equal("Trojan", malicious.MalwareName);
 
             var benign = AnalysisService.GetFinalVerdict("ANALYSISRESULT\nVERDICT: benign (none)\nCONFIDENCELEVEL: 88%\n.");
             Assert.Equal(("benign", 88), (benign.VERDICT, benign.CONTENT));

@@ -910,9 +910,9 @@ namespace VallaVo
                         string tempMalwareType = match.Groups[2].Value.Trim().Replace("@", "");
                         malwareType = tempMalwareType.Length > 100 ? tempMalwareType.Substring(0, 100) : tempMalwareType;
                     }
-                    if (match.Groups[3].Success)
+                    if (match.Groups[2].Success)
                     {
-                        string tempMalwareName = match.Groups[3].Value.Trim().Replace("@", "");
+                        string tempMalwareName = match.Groups[2].Value.Trim().Replace("@", "");
                         malwareName = tempMalwareName.Length > 100 ? tempMalwareName.Substring(0, 100) : tempMalwareName;
                     }
                 }

@@ -1502,8 +1502,15 @@ namespace VallaVo
                     continue;
                 }
 
-                var bytes = new byte[section.SizeOfRawData];
-                Array.Copy(pe.Buff, (long)section.PointerToRawData, bytes, 0, (long)section.SizeOfRawData);
+                // A truncated file holds only part of its last section.
+                long length = Math.Min((long)section.SizeOfRawData, pe.Buff.LongLength - (long)section.PointerToRawData);
+                if (length <= 0)
+                {
+                    continue;
+                }
+
+                var bytes = new byte[length];
+                Array.Copy(pe.Buff, (long)section.PointerToRawData, bytes, 0, length);
 
                 Utilities.ExtractAsciiStrings(bytes, exports, seen);
                 Utilities.ExtractUnicodeStrings(bytes, exports, seen);
