@@ -278,11 +278,30 @@ internal class SqliteItemStore
             {
                 using (SQLiteCommand tmp_Command = new SQLiteCommand(tmp_DB_Connection))
                 {
-                    tmp_Command.CommandText = string.Format(CultureInfo.InvariantCulture, "DELETE FROM {0} WHERE {1} = @type AND {2} = @approval AND {3} = @s_code;", "Server_Transactions", "type", "approval", "s_code");
+                    // Only the rows whose ctn names the same program, as Exists matches them.
+                    tmp_Command.CommandText = string.Format(CultureInfo.InvariantCulture, "SELECT id, {1} FROM {0} WHERE {2} = @type AND {3} = @approval AND {4} = @s_code;", "Server_Transactions", "ctn", "type", "approval", "s_code");
                     Storage.SetStringTypeCommandParameters(tmp_Command, "@type", tmp_Transaction.ProcessPath);
                     Storage.SetStringTypeCommandParameters(tmp_Command, "@approval", tmp_Transaction.ProcessHash);
                     Storage.SetStringTypeCommandParameters(tmp_Command, "@s_code", tmp_Transaction.ParentProcessPath);
-                    tmp_Command.ExecuteNonQuery();
+                    List<long> tmp_Ids = new List<long>();
+                    using (SQLiteDataReader tmp_Db_Data_Reader = tmp_Command.ExecuteReader())
+                    {
+                        while (tmp_Db_Data_Reader.Read())
+                        {
+                            string tmp_SQLite_ctn = tmp_Db_Data_Reader.IsDBNull(1) ? string.Empty : tmp_Db_Data_Reader.GetString(1);
+                            if (!string.IsNullOrEmpty(tmp_SQLite_ctn) && ((WinCmd)tmp_SQLite_ctn).Process.ToString() == tmp_Transaction.CommandLine.Process.ToString())
+                            {
+                                tmp_Ids.Add(tmp_Db_Data_Reader.GetInt64(0));
+                            }
+                        }
+                    }
+                    tmp_Command.CommandText = string.Format(CultureInfo.InvariantCulture, "DELETE FROM {0} WHERE id = @id;", "Server_Transactions");
+                    foreach (long tmp_Id in tmp_Ids)
+                    {
+                        tmp_Command.Parameters.Clear();
+                        Storage.SetInt64TypeCommandParameters(tmp_Command, "@id", tmp_Id);
+                        tmp_Command.ExecuteNonQuery();
+                    }
                 }
             }
         }

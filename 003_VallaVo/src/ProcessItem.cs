@@ -41,7 +41,8 @@ namespace VallaVo
             protected internal set
             {
                 processPath = (WinPath)value;
-                ProcessName = System.IO.Path.GetFileName((string)processPath);
+                if (!string.IsNullOrEmpty((string)processPath))
+                    ProcessName = System.IO.Path.GetFileName((string)processPath);
             }
         }
 
