@@ -90,11 +90,30 @@ namespace VallaVo.Tests
                     prompt.Show();
                     Application.DoEvents();
                     // The texts come from the language resource.
-                    Assert.Equal(("Malicious", "Allow"), (prompt.lbVerdict.Text, prompt.lbAllow.Text));
+                    Assert.Equal(("Malicious", "Allow", "Block"), (prompt.lbVerdict.Text, prompt.lbAllow.Text, prompt.lbBlock.Text));
                     Click(prompt, "lbBlock_Click");
                     Assert.False(prompt.AllowsValue);
                     Assert.Equal(DialogResult.Cancel, prompt.DialogResult);
                     Assert.Equal("Block", blocked.newProcess.Action);
+                }
+            });
+        }
+
+        [Fact]
+        public void SimpleMiniPrompt_ShowsAStoredPositiveVerdictAsBenign()
+        {
+            OnUiThread(() =>
+            {
+                var known = Blocked(@"c:\users\bob\downloads\known.exe");
+                known.DalrilinFileType = known.InternetIsActive = true;
+                known.newProcess.DalrilinLLMResult = 95;
+                using (var prompt = new SimpleMiniPrompt(known))
+                {
+                    prompt.Show();
+                    Application.DoEvents();
+                    var report = (RichTextBox)typeof(SimpleMiniPrompt).GetField("mbComponents", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(prompt);
+                    Assert.Equal("Benign", prompt.lbVerdict.Text);
+                    Assert.Contains("Verdict: Benign", report.Text);
                 }
             });
         }

@@ -237,8 +237,8 @@ namespace VallaVo
                             var malwareResult = new AnalysisResult
                             {
                                 FinalScore = _processContainer.newProcess.DalrilinLLMResult,
-                                Verdict = _processContainer.newProcess.DalrilinLLMResult > 0 ? CurrentData.RM.GetString("strMalicious") :
-                _processContainer.newProcess.DalrilinLLMResult < 0 ? CurrentData.RM.GetString("strUnknown") : CurrentData.RM.GetString("strBenign"),
+                                Verdict = _processContainer.newProcess.DalrilinLLMResult > 0 ? CurrentData.RM.GetString("strBenign") :
+                _processContainer.newProcess.DalrilinLLMResult < 0 ? CurrentData.RM.GetString("strMalicious") : CurrentData.RM.GetString("strUnknown"),
                                 Confidence = Math.Abs(_processContainer.newProcess.DalrilinLLMResult),
                                 MalwareType = ReferenceEquals(malwareType, DBNull.Value) ? CurrentData.RM.GetString("strUnknown") : malwareType,
                                 MalwareName = ReferenceEquals(malwareName, DBNull.Value) ? CurrentData.RM.GetString("strBlank") : malwareName,
@@ -491,13 +491,13 @@ namespace VallaVo
                         {
                             _processContainer.newProcess.DalrilinLLMResult = -1;
                             _resultReceived = true;
-                            LoadSandbox(null);
+                            LoadSandbox(new AnalysisResult { FinalScore = -2500 });
                         }));
                     else if (!IsDisposed)
                     {
                         _processContainer.newProcess.DalrilinLLMResult = -1;
                         _resultReceived = true;
-                        LoadSandbox(null);
+                        LoadSandbox(new AnalysisResult { FinalScore = -2500 });
                     }
                 }
             });
@@ -1600,7 +1600,7 @@ namespace VallaVo
                     lbMessage.Text = CurrentData.RM.GetString("strAnalyzing");
                     lbMoreInfo.Text = CurrentData.RM.GetString("strLessInfo");
                     lbAllow.Text = CurrentData.RM.GetString("strAllow");
-                    lbBlock.Text = CurrentData.RM.GetString("strAnalyzing");
+                    lbBlock.Text = CurrentData.RM.GetString("strBlock");
                     lbQuarantine.Text = CurrentData.RM.GetString("strQuarantine");
                     lbProcessPath.Text = CurrentData.RM.GetString("strCheckLocation");
                     lbProcessHash.Text = CurrentData.RM.GetString("strChecksum");
