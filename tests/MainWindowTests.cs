@@ -56,6 +56,24 @@ namespace VallaVo.Tests
         }
 
         [Fact]
+        public void StartWithWindowsToggle_UncheckingRemovesTheStartupEntry()
+        {
+            DialogTests.OnUiThread(() =>
+            {
+                using (var run = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(@"Software\Microsoft\Windows\CurrentVersion\Run"))
+                using (var window = new VallaVoMain())
+                {
+                    var toggle = (CheckBox)Member(window, "tglStartWithWindows");
+                    run.SetValue("VallaVo", "VallaVo.exe");
+                    toggle.Checked = false; // as the person's click left it
+                    DialogTests.Click(window, "togStartWithWindows_UncheckBootManager");
+                    Assert.False(toggle.Checked);
+                    Assert.Null(run.GetValue("VallaVo"));
+                }
+            });
+        }
+
+        [Fact]
         public void DragEnd_SavesThePositionThroughTheHiddenFormat()
         {
             // The saved position is string.Format over a hidden format string: it must not throw.

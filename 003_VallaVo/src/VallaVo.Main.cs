@@ -278,7 +278,7 @@ namespace VallaVo
                                     this.amm.Visible = false;
                                 }
 
-                                this.CloseMyself();
+                                this.Invoke(new Action(this.CloseMyself));
                                 Environment.Exit(-1);
                             }
                             else if (dialogResult == DialogResult.Ignore)
@@ -306,7 +306,7 @@ namespace VallaVo
                                 this.amm.Visible = false;
                             }
 
-                            this.CloseMyself();
+                            this.Invoke(new Action(this.CloseMyself));
                             Environment.Exit(-1);
                         }
                         

@@ -125,6 +125,8 @@ namespace VallaVo
                             long fileSize = Utilities.GetFileSize(filePath);
                             fixedAnalysisResult = await mainForm.AnalyzeFileWithLocalAndApi(filePath, processHash, digSig, fileSize);
                         }
+                        if (IsThreat(fixedAnalysisResult))
+                            threatsFound++;
                         mainForm.Invoke(new MethodInvoker(delegate ()
                         {
                             mainForm.kmainListView.PaintfileLineXtau3W(filePath, fixedAnalysisResult, false);
@@ -147,7 +149,11 @@ namespace VallaVo
                     }
                 }));
             }
-            catch (Exception) { }
+            catch (OperationCanceledException) { }
+            catch (Exception ex)
+            {
+                mainForm.Invoke(new MethodInvoker(delegate () { mainForm.DisplayScanError(ex); }));
+            }
             finally
             {
                 bool showScanResults = threatsFound > 0;

@@ -462,7 +462,7 @@ namespace VallaVo
         }
         private void togStartWithWindows_UncheckBootManager(object sender, EventArgs e)
         {
-            ToggleBootManager(ame.Checked);
+            ToggleBootManager(!ame.Checked);
         }
         private void ToggleBootManager(bool disable)
         {

@@ -437,9 +437,12 @@ namespace VallaVo
             row = row ?? alx.Rows[alx.Rows.Add(filePath, null)];
             bool known = result != null && result.AnalysisSuccessful;
             row.Cells[1].Value = known ? result.Verdict : CurrentData.RM.GetString("strUnknown");
-            row.DefaultCellStyle.ForeColor = !known ? Colors.GreyTextColor
-                : Array.Exists(new[] { "malware", "malicious", "1" }, threat => threat.Equals(result.Verdict, StringComparison.OrdinalIgnoreCase)) ? Colors.RedTextColor : Colors.BlueTextColor;
+            row.DefaultCellStyle.ForeColor = !known ? Colors.GreyTextColor : IsThreat(result) ? Colors.RedTextColor : Colors.BlueTextColor;
         }
+
+        /// <summary>Whether a successful result's verdict names a threat.</summary>
+        private static bool IsThreat(AnalysisService.AnalysisResult result) => result != null && result.AnalysisSuccessful
+            && Array.Exists(new[] { "malware", "malicious", "1" }, threat => threat.Equals(result.Verdict, StringComparison.OrdinalIgnoreCase));
 
         private async void BtnSnapshotScan_Click(object sender, EventArgs e) => await StartNormalScan();
         private async void ToolStrip_btnSnapshotScan_Click(object sender, EventArgs e) => await StartNormalScan();
