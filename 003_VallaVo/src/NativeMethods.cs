@@ -59,6 +59,9 @@ namespace VallaVo
         [DllImport("kernel32.dll", CharSet = CharSet.Unicode, ExactSpelling = true)]
         internal static extern bool FindNextStreamW(IntPtr hFindStream, out WIN32_FIND_STREAM_DATA lpFindStreamData);
 
+        [DllImport("kernel32.dll")]
+        internal static extern bool FindClose(IntPtr hFindFile);
+
         [DllImport("kernel32.dll", CharSet = CharSet.Unicode)]
         internal static extern bool DeleteFile(string lpFileName);
     }

@@ -12,6 +12,7 @@ namespace VallaVo
         private static DateTime lastUrlTime = DateTime.MinValue;
         private static readonly object lastUrlLock = new object();
         private static readonly IntPtr INVALID_HANDLE_VALUE = new IntPtr(-1);
+        private static string ConfigPath => Path.Combine(Paths.UtilityPath, "Config.wsb");
 
         internal static bool isWindowsSandboxInstalled()
         {
@@ -41,6 +42,8 @@ namespace VallaVo
                 for (int i = 0; i < files.Length; i++)
                 {
                     FileInfo file = files[i];
+                    if (file.Name.Equals("GPT.py", StringComparison.OrdinalIgnoreCase))
+                        continue; // the helper script that opens a URL inside the sandbox
                     try
                     {
                         FileInfo fileInfo = new FileInfo(file.FullName);
@@ -61,7 +64,8 @@ namespace VallaVo
                 Directory.CreateDirectory(folder);
             }
 
-            WriteWSBX(VC, URL);
+            if (!WriteWSBX(VC, URL))
+                return;
 
             if (string.IsNullOrEmpty(URL))
             {
@@ -76,7 +80,7 @@ namespace VallaVo
             {
                 System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo
                 {
-                    FileName = "C:/Sandbox",
+                    FileName = ConfigPath,
                 });
             }
             catch (System.Exception)
@@ -180,7 +184,7 @@ namespace VallaVo
         {
             try
             {
-                string filename = (@"S:\!! Everything\C#\VallaVo\VallaVo\bin\Release\Tools\x64\Config.wsb");
+                string filename = ConfigPath;
                 // If file found, delete it    
                 if (File.Exists(filename))
                     File.Delete(filename);
@@ -238,6 +242,7 @@ namespace VallaVo
                     if (sd.StreamName != ":$DATA")
                         NativeMethods.DeleteFile(fileName + sd.StreamName);
                 } while (NativeMethods.FindNextStreamW(h, out sd));
+                NativeMethods.FindClose(h);
             }
             catch (Exception)
             {

@@ -44,6 +44,7 @@ BOOL InternetGetConnectedState(int32_t *flags, int reserved) { *flags = 0; retur
 #define INVALID_HANDLE_VALUE ((void *)(intptr_t)-1)
 void *FindFirstStreamW(const WCHAR *name, void *level, void *data, int flags) { return INVALID_HANDLE_VALUE; }
 BOOL FindNextStreamW(void *handle, void *data) { return 0; }
+BOOL FindClose(void *handle) { return 1; }
 void *CreateFile(const WCHAR *name, uint32_t access, uint32_t share, void *security, uint32_t disposition, uint32_t flags, void *templ) { return INVALID_HANDLE_VALUE; }
 BOOL CloseHandle(void *handle) { return 1; }
 
