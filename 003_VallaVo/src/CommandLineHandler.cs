@@ -109,24 +109,25 @@ namespace VallaVo
                     // Double-check after lock to avoid redundant rebuilds
                     eng = _dedupeEng;
                     if (!_dedupDirty && eng != null) return;
+                    // Cleared before the allow list is read, so that a change marked meanwhile rebuilds again.
+                    _dedupDirty = false;
 
                     // Materialize once per rebuild
                     var allow = CurrentData.GetAllowCommandLinesOnly();
                     if (allow == null || allow.Count == 0)
                     {
                         _dedupeEng = null;
-                        _dedupDirty = false;
                         return;
                     }
 
                     var newEng = new CommandLineDeduper.Engine(DeduperOpts);
                     newEng.BuildIndex(allow);
                     _dedupeEng = newEng;
-                    _dedupDirty = false;
                 }
             }
             catch (Exception)
             {
+                _dedupDirty = true;
             }
         }
 
@@ -221,10 +222,11 @@ namespace VallaVo
 
                 EnsureDedupEngineBuilt();
 
-                if (_dedupeEng != null)
+                var dedupeEng = _dedupeEng;
+                if (dedupeEng != null)
                 {
                     CommandLineDeduper.Normalized _;
-                    if (_dedupeEng.IsDuplicate(processCommandLine, out _, null))
+                    if (dedupeEng.IsDuplicate(processCommandLine, out _, null))
                         return true;
                 }
 
