@@ -135,7 +135,7 @@ namespace VallaVo.Tests
                 for (int i = 0; i < 50 && File.Exists(path); i++)
                     Thread.Sleep(100);
                 Assert.False(File.Exists(path));
-                Assert.True(File.Exists(Path.Combine(CurrentData.QuarantinePath, "bad.exe.bak")));
+                Assert.True(File.Exists(Path.Combine(CurrentData.QuarantinePath, "bad.exe.quarantined"))); // where restore and purge look
                 Assert.Contains(CurrentData._quarantineStorage.GetQuarantineLogTable().Rows.Cast<System.Data.DataRow>(), r => (string)r["ProcessPath"] == path);
             });
         }

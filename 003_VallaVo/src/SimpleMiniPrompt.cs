@@ -417,25 +417,25 @@ namespace VallaVo
                 lbDigitalSignatureVerifiedInfo.Visible = false;
             }
 
-            ToolTip tooltip = new ToolTip();
+            ToolTip tooltip = new ToolTip(components);
             tooltip.SetToolTip(pbDalrilinLogo, CurrentData.RM.GetString("strProductTitle"));
             tooltip.IsBalloon = false;
-            ToolTip tooltip2 = new ToolTip();
+            ToolTip tooltip2 = new ToolTip(components);
             tooltip2.SetToolTip(pbSandbox, CurrentData.RM.GetString("strMinimize"));
             tooltip2.IsBalloon = false;
-            ToolTip tooltip7 = new ToolTip();
+            ToolTip tooltip7 = new ToolTip(components);
             tooltip7.SetToolTip(pbFalsePositive, CurrentData.RM.GetString("strMoreInfo"));
             tooltip7.IsBalloon = false;
-            ToolTip tooltip3 = new ToolTip();
+            ToolTip tooltip3 = new ToolTip(components);
             tooltip3.SetToolTip(lbAutoCloseMiniPrompt, CurrentData.RM.GetString("strAutoClosePrompt"));
             tooltip3.IsBalloon = false;
-            ToolTip tooltip4 = new ToolTip();
+            ToolTip tooltip4 = new ToolTip(components);
             tooltip4.SetToolTip(btnCopy, CurrentData.RM.GetString("strCopyMessage"));
             tooltip4.IsBalloon = false;
-            ToolTip tooltip5 = new ToolTip();
+            ToolTip tooltip5 = new ToolTip(components);
             tooltip5.SetToolTip(btnThumbsUp, CurrentData.RM.GetString("strThumbsUp") + Environment.NewLine + CurrentData.RM.GetString("strThumbsFeedback"));
             tooltip5.IsBalloon = false;
-            ToolTip tooltip6 = new ToolTip();
+            ToolTip tooltip6 = new ToolTip(components);
             tooltip6.SetToolTip(btnThumbsDown, CurrentData.RM.GetString("strThumbsDown") + Environment.NewLine + CurrentData.RM.GetString("strThumbsFeedback"));
             tooltip6.IsBalloon = false;
 
@@ -1094,7 +1094,7 @@ namespace VallaVo
         }
         private string GetUniqueFilePath(string processName)
         {
-            string uniquePath = Path.Combine(CurrentData.QuarantinePath, processName + ".bak");
+            string uniquePath = Path.Combine(CurrentData.QuarantinePath, processName + ".quarantined");
 
             try
             {
@@ -1104,7 +1104,7 @@ namespace VallaVo
                 while (File.Exists(uniquePath))
                 {
                     counter++;
-                    newFile = processName + counter.ToString() + ".bak";
+                    newFile = processName + counter.ToString() + ".quarantined";
                     uniquePath = Path.Combine(CurrentData.QuarantinePath, newFile);
                 }
 
@@ -1598,7 +1598,7 @@ namespace VallaVo
                     Text = CurrentData.RM.GetString("strDetails");
 
                     lbMessage.Text = CurrentData.RM.GetString("strAnalyzing");
-                    lbMoreInfo.Text = CurrentData.RM.GetString("strLessInfo");
+                    lbMoreInfo.Text = CurrentData.RM.GetString("strMoreInfo");
                     lbAllow.Text = CurrentData.RM.GetString("strAllow");
                     lbBlock.Text = CurrentData.RM.GetString("strBlock");
                     lbQuarantine.Text = CurrentData.RM.GetString("strQuarantine");

@@ -27,12 +27,12 @@ namespace VallaVo
 						continue;
 					}
 					textSize = TextRenderer.MeasureText(g, item.Text, item.Font);
-					itemWidth = (int)(textSize.Width * scale);
+					itemWidth = (int)textSize.Width;
 					if (itemWidth > maxWidth)
 					{
 						maxWidth = itemWidth;
 					}
-					totalHeight += (int)(item.GetPreferredSize(Size.Empty).Height * scale);
+					totalHeight += item.GetPreferredSize(Size.Empty).Height;
 				}
 				contextMenuStrip1.Width = (int)((float)maxWidth + 15f * scale);
 				contextMenuStrip1.Height = (int)((float)totalHeight + 4f * scale);
@@ -174,6 +174,10 @@ namespace VallaVo
 				{
 					CSM.Get().RestoreQuarantineFile(filePath2, filePath);
 				}
+				else
+				{
+					throw new System.IO.FileNotFoundException(null, filePath2);
+				}
 				CurrentData._quarantineStorage.RemoveItem(new ProcessItem(DateTime.Now, CurrentData.CurrentUser, "Restored", 0, 0u, processName, filePath, arguments, null, null, 0L, 0u, null, null, 0, 0, 0, 0.0, 0, 0, 0, null, 0, 0, 0, 0));
 				ape();
 				MessageBox.Show(CurrentData.RM.GetString("RestoreCompleted") + Environment.NewLine + Environment.NewLine + filePath, CurrentData.RM.GetString("RestoreCompleted"), MessageBoxButtons.OK);
@@ -247,8 +251,10 @@ namespace VallaVo
 						}
 					}
 				}
-				catch (Exception)
+				catch (Exception ex)
 				{
+					MessageBox.Show("ErrorOccurred: " + ex.Message);
+					return;
 				}
 			}
 			CurrentData._quarantineStorage.ClearAll();
