@@ -1159,7 +1159,7 @@ namespace VallaVo
                     {
                         AnalysisResult.Add("");
                         AnalysisResult.Add("### Highlighted exports");
-                        AnalysisResult.Add(string.Format("## ({0})", 100));
+                        AnalysisResult.Add(string.Format("## ({0})", malwareFriendly.Count));
                         foreach (var exp in malwareFriendly)
                         {
                             AnalysisResult.Add(exp);

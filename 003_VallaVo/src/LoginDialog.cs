@@ -945,7 +945,7 @@ namespace VallaVo
             {
                 "bg-BG", "zh-CN", "cs-CZ", "da-DK", "nl-NL", "en-US", "et-EE", "fi-FI", "fr-FR",
                 "de-DE", "el-GR", "hu-HU", "it-IT", "ja-JP", "ko-KR", "lv-LV", "lt-LT", "pl-PL",
-                "pt-PT", "pt-BR", "ro-RO", "ru-RU", "sk-SK", "sl-SI", "es-ES", "sv-SE", "tr-TR"
+                "pt-PT", "pt-BR", "ro-RO", "ru-RU", "sk-SK", "sl-SI", "es-ES", "sv-SE", "tr-TR", "uk-UA"
             });
             cbbUILanguage.Location = new Point(188, 15);
             cbbUILanguage.Name = "cbbUILanguage";

@@ -229,7 +229,7 @@ namespace VallaVo
                                     {
                                         VC.allows = true;
                                     }
-                                    if (CurrentData.IsWindowsExplorer(VC.newProcess.ParentProcessPath) || VC.newProcess.ParentProcessPath.Equals(@"c:\windows\system32") || VC.newProcess.ParentProcessPath.Equals(@"c:\windows\sysWOW64") || VC.newProcess.ParentProcessPath.Equals(@"c:\windows\command"))
+                                    if (CurrentData.IsWindowsExplorer(VC.newProcess.ParentProcessPath) || VC.newProcess.ParentProcessPath.Equals(@"c:\windows\system32") || VC.newProcess.ParentProcessPath.Equals(@"c:\windows\syswow64") || VC.newProcess.ParentProcessPath.Equals(@"c:\windows\command"))
                                     {
                                         VC.allows = true;
                                     }
@@ -290,7 +290,7 @@ namespace VallaVo
                                     {
                                         VC.allows = true;
                                     }
-                                    if (VC.newProcess.ParentProcessPath.Equals(@"c:\windows\system32") && VC.SignerName.Contains("micro") && VC.newProcess.ProcessPath.StartsWith(@"System32") && VC.newProcess.ProcessName.Equals("backgroundtaskhost.exe"))
+                                    if (VC.newProcess.ParentProcessPath.Equals(@"c:\windows\system32") && VC.SignerName.Contains("micro") && VC.newProcess.ProcessPath.StartsWith(@"c:\windows\system32") && VC.newProcess.ProcessName.Equals("backgroundtaskhost.exe"))
                                     {
                                         VC.allows = true;
                                     }
@@ -301,7 +301,7 @@ namespace VallaVo
                                             VC.allows = true;
                                         }
                                     }
-                                    if (VC.newProcess.ParentProcessPath.Equals(@"c:\window") && VC.SignerName.Contains("micro"))
+                                    if (VC.newProcess.ParentProcessPath.Equals(@"c:\windows") && VC.SignerName.Contains("micro"))
                                     {
                                         if (VC.newProcess.ProcessPath.Equals(@"c:\windows\notepad.exe") || VC.newProcess.ProcessPath.Equals(@"c:\windows\system32") || VC.newProcess.ProcessPath.Equals(@"c:\windows\system32\dllhost.exe") || VC.newProcess.ProcessPath.Equals(@"c:\windows\system32\cmd.exe"))
                                         {
@@ -343,7 +343,7 @@ namespace VallaVo
                                     }
                                     if (VC.newProcess.ProcessName.EndsWith("microsoftedgeupdate.exe"))
                                     {
-                                        if (VC.newProcess.ParentProcessPath.Equals(@"c:\windows\system32") || VC.newProcess.ParentProcessPath.Equals(@"c:\windows\sysWOW64"))
+                                        if (VC.newProcess.ParentProcessPath.Equals(@"c:\windows\system32") || VC.newProcess.ParentProcessPath.Equals(@"c:\windows\syswow64"))
                                         {
                                             VC.allows = true;
                                         }

@@ -110,7 +110,7 @@ namespace VallaVo
             {
                 HttpWebRequest webRequest = (HttpWebRequest)WebRequest.Create("http://nist.time.gov/actualtime.cgi?lzbc=siqm9b");
                 webRequest.Timeout = 1000;
-                WebResponse webResponse = webRequest.GetResponse();
+                using WebResponse webResponse = webRequest.GetResponse();
                 return DateTime.ParseExact(webResponse.Headers["Date"], "ddd, dd MMM yyyy HH:mm:ss 'GMT'",
                     CultureInfo.InvariantCulture.DateTimeFormat, DateTimeStyles.AssumeUniversal);
             }
@@ -452,7 +452,7 @@ namespace VallaVo
 
             using (Icon icon = Icon.ExtractAssociatedIcon(processPath))
             {
-                Bitmap iconBitmap = icon.ToBitmap();
+                using Bitmap iconBitmap = icon.ToBitmap();
                 Bitmap resized = new Bitmap(iconSize, iconSize);
 
                 using (Graphics graphics = Graphics.FromImage(resized))
@@ -623,7 +623,9 @@ namespace VallaVo
                     return "";
 
                 Regex versionRegex = new Regex("");
-                string latestVersion = new StreamReader(WebRequest.Create("").GetResponse().GetResponseStream()).ReadToEnd();
+                using WebResponse response = WebRequest.Create("").GetResponse();
+                using StreamReader reader = new StreamReader(response.GetResponseStream());
+                string latestVersion = reader.ReadToEnd();
                 decimal currentVersion = decimal.Parse(versionRegex.Match(CurrentData.CurrentVersionNumber).Value, CultureInfo.InvariantCulture.NumberFormat);
 
                 if (decimal.Parse(versionRegex.Match(latestVersion).Value, CultureInfo.InvariantCulture.NumberFormat) > currentVersion)

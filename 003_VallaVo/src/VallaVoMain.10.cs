@@ -265,7 +265,13 @@ namespace VallaVo
 
                 }
             }
-            catch (Exception) { }
+            catch (Exception)
+            {
+                this.Invoke(new MethodInvoker(delegate ()
+                {
+                    this.kmainListView.PaintfileLineXtau3W(filePath, null, false);
+                }));
+            }
         }
     }
 }

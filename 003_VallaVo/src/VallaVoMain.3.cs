@@ -21,6 +21,16 @@ namespace VallaVo
     {
         private void VallaVoMain_FormClosing(object sender, FormClosingEventArgs e)
         {
+            // Hidden, not closed: the timer, the cancellation source and the handlers stay.
+            if (aks)
+            {
+                e.Cancel = true;
+                Visible = false;
+                Opacity = 0;
+                aks = false;
+                return;
+            }
+
             aov();
 
             if (alb != null)
@@ -46,14 +56,6 @@ namespace VallaVo
             SystemEvents.SessionEnding -= SystemEvents_SessionEnding;
             SystemEvents.DisplaySettingsChanged -= SystemEvents_DisplaySettingsChanged;
             alz.MouseClick -= ResultsBox_MouseClick;
-
-            if (aks)
-            {
-                e.Cancel = true;
-                Visible = false;
-                Opacity = 0;
-                aks = false;
-            }
         }
 
         private void SystemEvents_SessionEnding(object sender, SessionEndingEventArgs e)

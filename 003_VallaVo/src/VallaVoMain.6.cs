@@ -560,7 +560,7 @@ namespace VallaVo
         {
             var registryValue = CSM.Get().ReadHKLMRegistryValue(@"SOFTWARE\BrasaVik", "KernelLockdown", 4);
 
-            if (aof.Text == "Enable")
+            if (aof.Text != "Enable")
             {
                 CurrentData.KernelLockdown = 0;
 

@@ -186,7 +186,7 @@ namespace VallaVo
         {
             if (this.srvRequestDispatcher != null)
             {
-                return false;
+                return true;
             }
 
             this.srvRequestDispatcher = SrvRequestDispatcher.GetInstance();
