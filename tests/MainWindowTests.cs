@@ -152,7 +152,7 @@ namespace VallaVo.Tests
                     var grid = (DataGridView)Member(window, "dataGridViewHistory");
                     Assert.NotEqual(IntPtr.Zero, grid.Handle); // on screen, as when a person clicks a row
                     Action<string, AnalysisService.AnalysisResult> scanned = (path, result) =>
-                        typeof(VallaVoMain).GetMethod("PaintfileLineXtau3W", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window, new object[] { path, result, false });
+                        typeof(VallaVoMain).GetMethod("ShowHistoryRow", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window, new object[] { path, result, false });
 
                     // As VerifyScan reports a file: first without a result, then with it.
                     scanned(file, null);
@@ -166,7 +166,7 @@ namespace VallaVo.Tests
                     // A click on the row opens its menu; its first item is the file insight.
                     typeof(VallaVoMain).GetMethod("dgvHistory_CellMouseClick", BindingFlags.NonPublic | BindingFlags.Instance)
                         .Invoke(window, new object[] { grid, new DataGridViewCellMouseEventArgs(0, 0, 0, 0, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0)) });
-                    ((ContextMenuStrip)Member(window, "ams")).Items[0].PerformClick();
+                    ((ContextMenuStrip)Member(window, "ContextMenuStrip_WhitelistedList")).Items[0].PerformClick();
                     Assert.EndsWith("tool.exe", ((Label)Member(window, "lbFileInsightFileName")).Text);
                     Assert.Equal(Crypto.GetSHA256(file), ((Label)Member(window, "lbFileInsightFileHashLink")).Text);
                 }

@@ -23,17 +23,17 @@ namespace VallaVo
             string filePath = String.Empty;
 
             string initialDirectory = Misc.TEXT_EMPTY;
-            if (!String.IsNullOrEmpty(this.ami.Text))
+            if (!String.IsNullOrEmpty(this.txtUniversalPath.Text))
             {
                 // if the filepath is valid, set initial directory to its directory
-                if (File.Exists(this.ami.Text))
+                if (File.Exists(this.txtUniversalPath.Text))
                 {
-                    initialDirectory = Path.GetDirectoryName(this.ami.Text);
+                    initialDirectory = Path.GetDirectoryName(this.txtUniversalPath.Text);
                 }
                 // if the file doesn't exist, but the directory does, use that
-                else if (Directory.Exists(Path.GetDirectoryName(this.ami.Text)))
+                else if (Directory.Exists(Path.GetDirectoryName(this.txtUniversalPath.Text)))
                 {
-                    initialDirectory= Path.GetDirectoryName(this.ami.Text);
+                    initialDirectory= Path.GetDirectoryName(this.txtUniversalPath.Text);
                 }
             }
 
@@ -58,8 +58,8 @@ namespace VallaVo
                             return;
                         }
 
-                        this.ami.Text = filePath;
-                        this.UpdateStatusLabelText(this.ami.Text);
+                        this.txtUniversalPath.Text = filePath;
+                        this.UpdateStatusLabelText(this.txtUniversalPath.Text);
                     }
                     else
                     {
@@ -71,31 +71,31 @@ namespace VallaVo
 
         private void HandleFilePathClick(object sender, EventArgs e)
         {
-            if (this.ami.Text.Equals(Misc.DRAG_FILE_PLACEHOLDER_TEXT))
+            if (this.txtUniversalPath.Text.Equals(Misc.DRAG_FILE_PLACEHOLDER_TEXT))
             {
-                this.ami.Text = String.Empty;
+                this.txtUniversalPath.Text = String.Empty;
             }
         }
 
         private void HandleFilePathKeyDown(object sender, KeyEventArgs e)
         {
-            if (this.ami.Text.Equals(Misc.DRAG_FILE_PLACEHOLDER_TEXT))
+            if (this.txtUniversalPath.Text.Equals(Misc.DRAG_FILE_PLACEHOLDER_TEXT))
             {
-                this.ami.Text = String.Empty;
+                this.txtUniversalPath.Text = String.Empty;
                 return;
             }
 
             if (e.KeyCode == Keys.Enter)
             {
                 e.SuppressKeyPress = true;
-                this.UpdateStatusLabelText(this.ami.Text);
+                this.UpdateStatusLabelText(this.txtUniversalPath.Text);
             }
         }
 
         private void UpdateStatusLabelText(string text, Color color)
         {
-            this.all.Text = text;
-            this.all.ForeColor = color;
+            this.tbScanStatus.Text = text;
+            this.tbScanStatus.ForeColor = color;
             int maxLength = 50;
 
             Regex regex = new Regex(@"[\w- ]{" + maxLength + ",}");
@@ -118,15 +118,15 @@ namespace VallaVo
                     }
 
                     text = prefix + fileName + (String.IsNullOrEmpty(extension) ? String.Empty : extension) + suffix;
-                    this.all.Text = text;
+                    this.tbScanStatus.Text = text;
                 }
                 catch (ArgumentException)
                 {
-                    this.all.Text = text;
+                    this.tbScanStatus.Text = text;
                 }
             }
 
-            this.all.Visible = true;
+            this.tbScanStatus.Visible = true;
         } // UpdateStatusLabelText
 
         #endregion Methods
@@ -220,12 +220,12 @@ namespace VallaVo
 
         internal void BackgroundWorkerUpdateCheckHandler()
         { 
-            if (this.aor.IsBusy)
+            if (this.bgWorkerHelper.IsBusy)
             {
                 return;
             }
 
-            this.aor.RunWorkerAsync(); 
+            this.bgWorkerHelper.RunWorkerAsync(); 
         } // BackgroundWorkerUpdateCheckHandler
 
         private void OnBackgroundWorkerUpdateCheckDoWork(object sender, DoWorkEventArgs e)
@@ -273,9 +273,9 @@ namespace VallaVo
 
                             if (dialogResult == DialogResult.Abort)
                             {
-                                if (this.amm.Visible)
+                                if (this.notifyIconHost.Visible)
                                 {
-                                    this.amm.Visible = false;
+                                    this.notifyIconHost.Visible = false;
                                 }
 
                                 this.Invoke(new Action(this.CloseMyself));
@@ -301,9 +301,9 @@ namespace VallaVo
                             };
                             p.Start();
 
-                            if (this.amm.Visible)
+                            if (this.notifyIconHost.Visible)
                             {
-                                this.amm.Visible = false;
+                                this.notifyIconHost.Visible = false;
                             }
 
                             this.Invoke(new Action(this.CloseMyself));
@@ -327,12 +327,12 @@ namespace VallaVo
 
         private void HandleInputEnter(object sender, EventArgs e)
         {
-            this.amc.ForeColor = Color.White;
+            this.lbUniversalPath.ForeColor = Color.White;
         }
 
         private void HandleInputLeave(object sender, EventArgs e)
         {
-            this.amc.ForeColor = Colors.MediumGreyColor;
+            this.lbUniversalPath.ForeColor = Colors.MediumGreyColor;
         }
 
         #endregion Methods (TrayContextMenu)

@@ -78,7 +78,7 @@ namespace VallaVo
 
                     mainForm.Invoke(new MethodInvoker(delegate ()
                     {
-                        mainForm.kmainListView.PaintfileLineXtau3W(filePath, null, false);
+                        mainForm.ShowHistoryRow(filePath, null, false);
                     }));
                     try
                     {
@@ -129,14 +129,14 @@ namespace VallaVo
                             threatsFound++;
                         mainForm.Invoke(new MethodInvoker(delegate ()
                         {
-                            mainForm.kmainListView.PaintfileLineXtau3W(filePath, fixedAnalysisResult, false);
+                            mainForm.ShowHistoryRow(filePath, fixedAnalysisResult, false);
                         }));
                     }
                     catch (Exception)
                     {
                         mainForm.Invoke(new MethodInvoker(delegate ()
                         {
-                            mainForm.kmainListView.PaintfileLineXtau3W(filePath, null, false);
+                            mainForm.ShowHistoryRow(filePath, null, false);
                         }));
                         continue;
                     }
@@ -157,7 +157,7 @@ namespace VallaVo
             finally
             {
                 bool showScanResults = threatsFound > 0;
-                if (mainForm.Visible && showScanResults && !ContainsControl(ksysContainer1.Parent, ksysContainer1))
+                if (mainForm.Visible && showScanResults && !ContainsControl(dataGridViewHistory.Parent, dataGridViewHistory))
                 {
                     mainForm.Invoke(new MethodInvoker(delegate ()
                     {
@@ -222,7 +222,7 @@ namespace VallaVo
                         };
                         this.Invoke(new MethodInvoker(delegate ()
                         {
-                            kmainListView.PaintfileLineXtau3W(filePath, notDetectedAnalysisResult, true);
+                            ShowHistoryRow(filePath, notDetectedAnalysisResult, true);
                         }));
                         return;
                     }
@@ -238,7 +238,7 @@ namespace VallaVo
                     // API successfully processed the file - update UI accordingly
                     this.Invoke(new MethodInvoker(delegate ()
                     {
-                        kmainListView.PaintfileLineXtau3W(filePath, processResult);
+                        ShowHistoryRow(filePath, processResult);
                     }));
                     return;
                 }
@@ -250,7 +250,7 @@ namespace VallaVo
                         this.Invoke(new MethodInvoker(delegate ()
                         {
                             // Add to listview as unidentified
-                            this.kmainListView.PaintfileLineXtau3W(filePath, null, false);
+                            ShowHistoryRow(filePath, null, false);
                         }));
 
                         // Log the reason for no analysis
@@ -269,7 +269,7 @@ namespace VallaVo
             {
                 this.Invoke(new MethodInvoker(delegate ()
                 {
-                    this.kmainListView.PaintfileLineXtau3W(filePath, null, false);
+                    ShowHistoryRow(filePath, null, false);
                 }));
             }
         }

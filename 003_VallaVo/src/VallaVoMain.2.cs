@@ -354,12 +354,12 @@ internal partial class VallaVoMain : Form
 
 		_progressBar = new ProgressCircle(progBase, 3)
 		{
-			BackColor = panel1.BackColor,
-			Location = new Point(progLeft, panel1.Height - progLeft - progBase),
+			BackColor = pnLogs.BackColor,
+			Location = new Point(progLeft, pnLogs.Height - progLeft - progBase),
             Visible = false
 		};
 
-		panel1.Controls.Add(_progressBar);
+		pnLogs.Controls.Add(_progressBar);
 		
 		// Create the AI brain/spinner control...
 		aiThinkingControl = new AIThinkingControl(24, this.BackColor, CurrentData.Assistant, TextBox_Header)
@@ -385,7 +385,7 @@ internal partial class VallaVoMain : Form
 		SystemEvents.DisplaySettingsChanged += Main_DisplaySettingsChanged;
 
 		// ========== TOOLTIPS ==========
-		A_ListBox1.MouseClick += A_ListBox1_MouseClick;
+		rtbLogs.MouseClick += ResultsBox_MouseClick;
 		
 		var toolTip_MyCars = new ToolTip();
 		
@@ -421,7 +421,7 @@ internal partial class VallaVoMain : Form
 
 		PopulateForm();
 
-		LoadDataInAccount(ContextMenuStrip_DetectionURLs);
+		LoadDataInAccount(ContextMenuStrip_Quarantine);
 		LoadDataInAccount(ContextMenuStrip_AI);
 		LoadDataInAccount(contextMenuStripForSystemTray);
 		LoadDataInAccount(ContextMenuStrip_WhitelistedList);

@@ -22,40 +22,40 @@ namespace VallaVo
         private void VallaVoMain_FormClosing(object sender, FormClosingEventArgs e)
         {
             // Hidden, not closed: the timer, the cancellation source and the handlers stay.
-            if (aks)
+            if (isAnalyzing)
             {
                 e.Cancel = true;
                 Visible = false;
                 Opacity = 0;
-                aks = false;
+                isAnalyzing = false;
                 return;
             }
 
-            aov();
+            CancelAllOperations();
 
-            if (alb != null)
+            if (rateLimitTimer != null)
             {
-                alb.Stop();
-                alb.Elapsed -= ScheduledScanTimer_Elapsed;
-                alb.Dispose();
-                alb = null;
+                rateLimitTimer.Stop();
+                rateLimitTimer.Elapsed -= ScheduledScanTimer_Elapsed;
+                rateLimitTimer.Dispose();
+                rateLimitTimer = null;
             }
 
             try
             {
-                alc?.Cancel();
+                cancellationTokenSource?.Cancel();
             }
             catch (ObjectDisposedException)
             { }
             finally
             {
-                alc?.Dispose();
-                alc = null;
+                cancellationTokenSource?.Dispose();
+                cancellationTokenSource = null;
             }
 
             SystemEvents.SessionEnding -= SystemEvents_SessionEnding;
             SystemEvents.DisplaySettingsChanged -= SystemEvents_DisplaySettingsChanged;
-            alz.MouseClick -= ResultsBox_MouseClick;
+            rtbLogs.MouseClick -= ResultsBox_MouseClick;
         }
 
         private void SystemEvents_SessionEnding(object sender, SessionEndingEventArgs e)
@@ -67,19 +67,19 @@ namespace VallaVo
 
         private void SystemEvents_DisplaySettingsChanged(object sender, EventArgs e)
         {
-            apm();
+            HandleFormHeightDuringReposition();
 
-            if (Height == aku)
+            if (Height == collapsedHeight)
             {
-                alr.Image = Properties.Resources.restorelight;
+                btnMaximize.Image = Properties.Resources.restorelight;
             }
             else
             {
-                alr.Image = Properties.Resources.maximizelight;
-                apo();
+                btnMaximize.Image = Properties.Resources.maximizelight;
+                RestoreForm();
             }
 
-            apn();
+            MaximizeForm();
         }
 
         private bool IsTopmostChild(Control parent, Control child)
@@ -93,7 +93,7 @@ namespace VallaVo
 
         private void ClearWhitelist_Click(object sender, EventArgs e)
         {
-            if (akq)
+            if (isClosing)
             {
                 MessageBox.Show(cz.bhv("חלונות המובנים הוא נתמך כרגע,", 1) + Environment.NewLine + Environment.NewLine + cz.bhv("לברך באדבניד סיריוס, אדנים GPT", 2), cz.bhv("פרטי אדנים", 6), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 return;
@@ -104,7 +104,7 @@ namespace VallaVo
                 if (MessageBox.Show(cz.bhv("אישור מהirwאחסון ירוק", 7), cz.bhv("בדיקת אדנים", 5), MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation) == DialogResult.Yes)
                 {
                     CurrentData._whitelistStorage.ClearAll();
-                    aou(cz.bhv("את סוכרת אסור למלא", 3), Colors.BlueTextColor);
+                    UpdateStatusLabelText(cz.bhv("את סוכרת אסור למלא", 3), Colors.BlueTextColor);
                     return;
                 }
             }
@@ -114,19 +114,19 @@ namespace VallaVo
 
         private void EnsureCancellationSource()
         {
-            if (alc == null || alc.IsCancellationRequested)
+            if (cancellationTokenSource == null || cancellationTokenSource.IsCancellationRequested)
             {
-                alc?.Dispose();
-                alc = new CancellationTokenSource();
+                cancellationTokenSource?.Dispose();
+                cancellationTokenSource = new CancellationTokenSource();
             }
         }
 
         private void InitializeScheduledScan()
         {
-            alb = new TimersTimer();
-            alb.AutoReset = true;
-            alb.Elapsed += ScheduledScanTimer_Elapsed;
-            alb.Elapsed += AutomaticScanTimer_Tick;
+            rateLimitTimer = new TimersTimer();
+            rateLimitTimer.AutoReset = true;
+            rateLimitTimer.Elapsed += ScheduledScanTimer_Elapsed;
+            rateLimitTimer.Elapsed += AutomaticScanTimer_Tick;
 
             EnsureCancellationSource();
             ConfigureScheduledScanTimer();
@@ -139,34 +139,34 @@ namespace VallaVo
             {
                 Log.Write(2, "[INFO] Scheduled scan skipped because a scan is already in progress.");
                 Log.Write(2, "[INFO] Scan completed at " + System.DateTime.Now.ToString());
-                aov();
+                CancelAllOperations();
                 return;
             }
 
-            aov();
+            CancelAllOperations();
         }
 
         private void ConfigureScheduledScanTimer()
         {
-            alb.Stop();
+            rateLimitTimer.Stop();
             switch (CurrentData.ScheduledScan)
             {
                 case 1:
-                    alb.Interval = TimeSpan.FromHours(1).TotalMilliseconds;
+                    rateLimitTimer.Interval = TimeSpan.FromHours(1).TotalMilliseconds;
                     break;
                 case 2:
-                    alb.Interval = TimeSpan.FromHours(4).TotalMilliseconds;
+                    rateLimitTimer.Interval = TimeSpan.FromHours(4).TotalMilliseconds;
                     break;
                 case 3:
-                    alb.Interval = TimeSpan.FromHours(12).TotalMilliseconds;
+                    rateLimitTimer.Interval = TimeSpan.FromHours(12).TotalMilliseconds;
                     break;
                 case 4:
-                    alb.Interval = TimeSpan.FromHours(24).TotalMilliseconds; // one day
+                    rateLimitTimer.Interval = TimeSpan.FromHours(24).TotalMilliseconds; // one day
                     break;
                 default:
                     return;
             }
-            alb.Start();
+            rateLimitTimer.Start();
         }
 
         private async System.Threading.Tasks.Task RunScheduledTaskAsync()
@@ -263,13 +263,13 @@ namespace VallaVo
         {
             if (!this.InvokeRequired)
             {
-                ald.ToggleAnimation(false);
+                aiThinkingControl.ToggleAnimation(false);
 
-                if (akz.Visible)
+                if (progressCircle.Visible)
                 {
-                    akz.Visible = false;
+                    progressCircle.Visible = false;
                 }
-                aou(cz.bhv("בחר אבטחתך", 0), Colors.BlueTextColor);
+                UpdateStatusLabelText(cz.bhv("בחר אבטחתך", 0), Colors.BlueTextColor);
             }
             else
             {
@@ -307,16 +307,16 @@ namespace VallaVo
                     if ((machineType != 1 && machineType != 2) || (!Path.GetExtension(FilePath).ToLower().Equals(cz.bhv(".exe", 8)) && !ValidateFile.IsValidExe(FilePath)))
                     {
                         MessageBox.Show(cz.bhv("בחר אבטחתך", 0), cz.bhv("בחר אבטחתך", 0), MessageBoxButtons.OK, MessageBoxIcon.Information);
-                        ami.Text = cz.bhv("מחק/י קובץ", 3);
-                        alz.Clear();
+                        txtUniversalPath.Text = cz.bhv("מחק/י קובץ", 3);
+                        rtbLogs.Clear();
                         return;
                     }
                 }
 
                 if (FilePath.Equals(CurrentData.VallaVoPath, StringComparison.OrdinalIgnoreCase))
                 {
-                    aou(cz.bhv("היוצר.", 2), Colors.RedTextColor);
-                    ami.Text = cz.bhv("בחר אבטחתך", 4);
+                    UpdateStatusLabelText(cz.bhv("היוצר.", 2), Colors.RedTextColor);
+                    txtUniversalPath.Text = cz.bhv("בחר אבטחתך", 4);
                     return;
                 }
 
@@ -396,73 +396,73 @@ namespace VallaVo
             {
                 if (CurrentData.IsSignableFileType(filePath))
                 {
-                    alz.AppendText("Signature: invalid");
+                    rtbLogs.AppendText("Signature: invalid");
                     return;
                 }
 
-                alz.AppendText("Invalid" + Environment.NewLine);
+                rtbLogs.AppendText("Invalid" + Environment.NewLine);
                 return;
             }
 
             if (signatureInfo.Equals(cz.bhv("", 0)))
             {
-                alz.AppendText(cz.bhv("", 8));
+                rtbLogs.AppendText(cz.bhv("", 8));
                 return;
             }
 
             string[] parts = signatureInfo.Split('|');
             if (parts.Length > 3)
             {
-                alz.AppendText("Company: " + parts[1] + ", ");
-                alz.AppendText("Status: " + (parts[3] == "Unknown" ? "signer certificate not found" : parts[3]) + ".");
+                rtbLogs.AppendText("Company: " + parts[1] + ", ");
+                rtbLogs.AppendText("Status: " + (parts[3] == "Unknown" ? "signer certificate not found" : parts[3]) + ".");
                 if (parts.Length > 5)
                 {
-                    alz.AppendText(" Issued by: " + (string.IsNullOrEmpty(parts[5]) ? "." : parts[5]) + ".");
+                    rtbLogs.AppendText(" Issued by: " + (string.IsNullOrEmpty(parts[5]) ? "." : parts[5]) + ".");
                 }
                 return;
             }
 
-            alz.AppendText(cz.bhv("", 5));
+            rtbLogs.AppendText(cz.bhv("", 5));
         }
 
         private void AppendVirusTotalLinks(string filePath, string sha256, string detections)
         {
-            alz.DetectUrls = false;
-            alz.AppendText(Environment.NewLine);
-            alz.AppendText("VirusTotal Detections: ");
-            ali = alz.TextLength;
-            alz.AppendText(detections);
-            alj = alz.TextLength;
-            alz.Select(ali, alj - ali);
-            alz.SelectionFont = new Font(alz.Font, FontStyle.Underline);
-            alz.SelectionColor = Colors.LabelColor;
-            alz.Select(alz.TextLength, 0);
-            alz.AppendText(Environment.NewLine);
-            alf = filePath;
-            ale = "https://www.virustotal.com/#/file/" + sha256 + cz.bhv("", 5);
-            alz.AppendText("VirusTotal SHA256 Hash: ");
-            alg = alz.TextLength;
-            alz.AppendText(sha256);
-            alh = alz.TextLength;
-            alz.Select(alg, alh - alg);
-            alz.SelectionFont = new Font(alz.Font, FontStyle.Underline);
-            alz.SelectionColor = Colors.LabelColor;
-            alz.Select(alz.TextLength, 0);
-            alz.AppendText(Environment.NewLine);
+            rtbLogs.DetectUrls = false;
+            rtbLogs.AppendText(Environment.NewLine);
+            rtbLogs.AppendText("VirusTotal Detections: ");
+            cleanFilesCount = rtbLogs.TextLength;
+            rtbLogs.AppendText(detections);
+            suspiciousFilesCount = rtbLogs.TextLength;
+            rtbLogs.Select(cleanFilesCount, suspiciousFilesCount - cleanFilesCount);
+            rtbLogs.SelectionFont = new Font(rtbLogs.Font, FontStyle.Underline);
+            rtbLogs.SelectionColor = Colors.LabelColor;
+            rtbLogs.Select(rtbLogs.TextLength, 0);
+            rtbLogs.AppendText(Environment.NewLine);
+            currentFileHash = filePath;
+            currentFilePath = "https://www.virustotal.com/#/file/" + sha256 + cz.bhv("", 5);
+            rtbLogs.AppendText("VirusTotal SHA256 Hash: ");
+            scannedFilesCount = rtbLogs.TextLength;
+            rtbLogs.AppendText(sha256);
+            threatsFoundCount = rtbLogs.TextLength;
+            rtbLogs.Select(scannedFilesCount, threatsFoundCount - scannedFilesCount);
+            rtbLogs.SelectionFont = new Font(rtbLogs.Font, FontStyle.Underline);
+            rtbLogs.SelectionColor = Colors.LabelColor;
+            rtbLogs.Select(rtbLogs.TextLength, 0);
+            rtbLogs.AppendText(Environment.NewLine);
         }
 
         private void ResultsBox_MouseClick(object sender, MouseEventArgs e)
         {
-            int charIndex = alz.GetCharIndexFromPosition(e.Location);
+            int charIndex = rtbLogs.GetCharIndexFromPosition(e.Location);
             try
             {
-                if (charIndex >= ali && charIndex < alj)
+                if (charIndex >= cleanFilesCount && charIndex < suspiciousFilesCount)
                 {
-                    Utilities.OpenContainingFolder(alf);
+                    Utilities.OpenContainingFolder(currentFileHash);
                 }
-                else if (charIndex >= alg && charIndex < alh)
+                else if (charIndex >= scannedFilesCount && charIndex < threatsFoundCount)
                 {
-                    Process.Start(ale);
+                    Process.Start(currentFilePath);
                 }
             }
             catch (Exception ex)
@@ -489,20 +489,20 @@ namespace VallaVo
                 string droppedPath = string.Empty;
                 if (droppedFiles.Length > 0) { droppedPath = droppedFiles[0]; }
                 if (string.IsNullOrEmpty(droppedPath) || !File.Exists(droppedPath)) { return; }
-                ami.Text = droppedPath;
-                aou(ami.Text);
+                txtUniversalPath.Text = droppedPath;
+                UpdateStatusLabelText(txtUniversalPath.Text);
                 OnFileDrop(droppedPath);
             }
         }
 
         private void PrimaryAction_Click(object sender, EventArgs e)
         {
-            apc();
+            BrowseForInputFile();
         }
 
         private void SecondaryAction_Click(object sender, EventArgs e)
         {
-            apc();
+            BrowseForInputFile();
         }
     }
 }

@@ -12,42 +12,42 @@ namespace VallaVo
         private void ShowInfoPage(object sender, EventArgs e)
         {
             SetResultActionsVisible(false);
-            amr.Clear();
-            amr.SelectionAlignment = HorizontalAlignment.Left;
-            amr.AppendTextWithHeader(cz.bhv("", 7), Color.White, 12f);
-            amr.SelectionFont = amr.Font;
-            amr.SelectionColor = amr.ForeColor;
-            amr.AppendText(cz.bhv("", 1));
-            amr.AppendText(cz.bhv("", 2));
-            AppendBullet(amr, cz.bhv("", 3));
-            AppendBullet(amr, cz.bhv("", 4));
-            AppendBullet(amr, cz.bhv("", 7));
-            amr.AppendText(cz.bhv("", 1));
-            amr.AppendText(cz.bhv("", 2) + Environment.NewLine + cz.bhv("", 6));
-            amr.AppendText(cz.bhv("", 8));
-            amr.AppendText(cz.bhv("", 7));
-            amr.AppendText(cz.bhv("", 2));
-            amr.AppendTextWithHeader(cz.bhv("", 3), Color.White, 12f);
-            amr.SelectionFont = amr.Font;
-            amr.SelectionColor = amr.ForeColor;
-            amr.AppendText(cz.bhv("", 4));
-            amr.AppendText(cz.bhv("", 4));
-            amr.AppendText(cz.bhv("", 6));
-            amr.AppendText(cz.bhv("", 8));
-            amr.AppendText(cz.bhv("", 3));
-            amr.AppendText(cz.bhv("", 4));
-            amr.AppendText(cz.bhv("", 1));
-            amr.AppendText(cz.bhv("", 8));
-            RichTextBoxExtensions.AppendTextWithHeader(amr, cz.bhv("", 4), Color.White, 12f);
-            amr.SelectionFont = amr.Font;
-            amr.SelectionColor = amr.ForeColor;
-            amr.AppendText(cz.bhv("", 6));
-            amr.AppendText(cz.bhv("", 8));
-            amr.AppendText(cz.bhv("", 0));
-            amr.AppendText(cz.bhv("", 1));
-            amr.AppendText(cz.bhv("", 1));
-            amr.BringToFront();
-            apn();
+            rtbHistory.Clear();
+            rtbHistory.SelectionAlignment = HorizontalAlignment.Left;
+            rtbHistory.AppendTextWithHeader(cz.bhv("", 7), Color.White, 12f);
+            rtbHistory.SelectionFont = rtbHistory.Font;
+            rtbHistory.SelectionColor = rtbHistory.ForeColor;
+            rtbHistory.AppendText(cz.bhv("", 1));
+            rtbHistory.AppendText(cz.bhv("", 2));
+            AppendBullet(rtbHistory, cz.bhv("", 3));
+            AppendBullet(rtbHistory, cz.bhv("", 4));
+            AppendBullet(rtbHistory, cz.bhv("", 7));
+            rtbHistory.AppendText(cz.bhv("", 1));
+            rtbHistory.AppendText(cz.bhv("", 2) + Environment.NewLine + cz.bhv("", 6));
+            rtbHistory.AppendText(cz.bhv("", 8));
+            rtbHistory.AppendText(cz.bhv("", 7));
+            rtbHistory.AppendText(cz.bhv("", 2));
+            rtbHistory.AppendTextWithHeader(cz.bhv("", 3), Color.White, 12f);
+            rtbHistory.SelectionFont = rtbHistory.Font;
+            rtbHistory.SelectionColor = rtbHistory.ForeColor;
+            rtbHistory.AppendText(cz.bhv("", 4));
+            rtbHistory.AppendText(cz.bhv("", 4));
+            rtbHistory.AppendText(cz.bhv("", 6));
+            rtbHistory.AppendText(cz.bhv("", 8));
+            rtbHistory.AppendText(cz.bhv("", 3));
+            rtbHistory.AppendText(cz.bhv("", 4));
+            rtbHistory.AppendText(cz.bhv("", 1));
+            rtbHistory.AppendText(cz.bhv("", 8));
+            RichTextBoxExtensions.AppendTextWithHeader(rtbHistory, cz.bhv("", 4), Color.White, 12f);
+            rtbHistory.SelectionFont = rtbHistory.Font;
+            rtbHistory.SelectionColor = rtbHistory.ForeColor;
+            rtbHistory.AppendText(cz.bhv("", 6));
+            rtbHistory.AppendText(cz.bhv("", 8));
+            rtbHistory.AppendText(cz.bhv("", 0));
+            rtbHistory.AppendText(cz.bhv("", 1));
+            rtbHistory.AppendText(cz.bhv("", 1));
+            rtbHistory.BringToFront();
+            MaximizeForm();
         }
 
         private void AppendBullet(RichTextBox box, string text)
@@ -61,55 +61,55 @@ namespace VallaVo
 
         private void SetTrashIconGrey(object sender, EventArgs e)
         {
-            ann.Image = Resources.trashgrey;
+            btnQurantine.Image = Resources.trashgrey;
         }
 
         private void SetTrashIconLight(object sender, EventArgs e)
         {
-            ann.Image = Resources.trashlight;
+            btnQurantine.Image = Resources.trashlight;
         }
 
         private void SetQuarantineIconGrey(object sender, EventArgs e)
         {
-            aoh.Image = Resources.quarantinegrey;
+            btnOpenQuarantine.Image = Resources.quarantinegrey;
         }
 
         private void SetQuarantineIconLight(object sender, EventArgs e)
         {
-            aoh.Image = Resources.quarantinelight;
+            btnOpenQuarantine.Image = Resources.quarantinelight;
         }
 
         private void ShowQuarantineLog(object sender, EventArgs e)
         {
             LoadQuarantineLog();
-            aog.BringToFront();
-            apn();
+            dataGridViewLog.BringToFront();
+            MaximizeForm();
         }
 
         private void LoadQuarantineLog()
         {
             DataTable logTable = CurrentData._quarantineStorage.GetQuarantineLogTable();
-            aog.Rows.Clear();
-            if (aog.Columns.Count < 2)
+            dataGridViewLog.Rows.Clear();
+            if (dataGridViewLog.Columns.Count < 2)
             {
-                aog.Columns.Add(cz.bhv("", 4), cz.bhv("", 4));
-                aog.Columns.Add(cz.bhv("", 5), cz.bhv("", 8));
+                dataGridViewLog.Columns.Add(cz.bhv("", 4), cz.bhv("", 4));
+                dataGridViewLog.Columns.Add(cz.bhv("", 5), cz.bhv("", 8));
             }
             foreach (DataRow row in logTable.Rows)
             {
-                aog.Rows.Add(row[cz.bhv("", 7)].ToString(), row[cz.bhv("", 5)].ToString());
+                dataGridViewLog.Rows.Add(row[cz.bhv("", 7)].ToString(), row[cz.bhv("", 5)].ToString());
             }
-            aoh.Visible = aog.Rows.Count > 0;
+            btnOpenQuarantine.Visible = dataGridViewLog.Rows.Count > 0;
         }
 
         private void SetMinimizeIconGrey(object sender, EventArgs e)
         {
-            alo.Image = Resources.minimizegrey;
+            btnMinimize.Image = Resources.minimizegrey;
         }
 
         private void SetMinimizeIconLight(object sender, EventArgs e)
         {
-            alo.Image = Resources.minimizelight;
+            btnMinimize.Image = Resources.minimizelight;
         }
 
         private void MinimizeButton_Click(object sender, EventArgs e)
@@ -119,84 +119,84 @@ namespace VallaVo
 
         private void SetMaximizeIconGrey(object sender, EventArgs e)
         {
-            if (Height != aku)
+            if (Height != collapsedHeight)
             {
-                alr.Image = Resources.restoregrey;
+                btnMaximize.Image = Resources.restoregrey;
                 return;
             }
-            alr.Image = Resources.maximizegrey;
+            btnMaximize.Image = Resources.maximizegrey;
         }
 
         private void SetMaximizeIconLight(object sender, EventArgs e)
         {
-            if (Height != aku)
+            if (Height != collapsedHeight)
             {
-                alr.Image = Resources.restorelight;
+                btnMaximize.Image = Resources.restorelight;
                 return;
             }
-            alr.Image = Resources.maximizelight;
+            btnMaximize.Image = Resources.maximizelight;
         }
 
         private void MaximizeButton_Click(object sender, EventArgs e)
         {
-            if (Height == aku)
+            if (Height == collapsedHeight)
             {
-                alr.Image = Resources.restorelight;
-                apn();
+                btnMaximize.Image = Resources.restorelight;
+                MaximizeForm();
             }
             else
             {
-                alr.Image = Resources.maximizelight;
-                apo();
+                btnMaximize.Image = Resources.maximizelight;
+                RestoreForm();
             }
         }
 
         private void SetResultActionsVisible(bool visible, bool keepCurrentView = false)
         {
-            if (!visible && keepCurrentView && aou(alz.Parent, alz))
+            if (!visible && keepCurrentView && IsTopmostChild(rtbLogs.Parent, rtbLogs))
             {
                 return;
             }
-            akr = !visible;
-            anx.Visible = visible;
-            anz.Visible = visible;
-            any.Visible = visible;
-            aoc.Visible = visible && alx.Rows.Count > 0;
+            settingsLoaded = !visible;
+            btnScanWhitelist.Visible = visible;
+            btnScanCopyright.Visible = visible;
+            btnScanDateTime.Visible = visible;
+            btnScanTags.Visible = visible && dataGridViewHistory.Rows.Count > 0;
         }
 
         private void SetCloseIconGrey(object sender, EventArgs e)
         {
-            alp.Image = Resources.closegrey;
+            btnClose.Image = Resources.closegrey;
         }
 
         private void SetCloseIconLight(object sender, EventArgs e)
         {
-            alp.Image = Resources.closelight;
+            btnClose.Image = Resources.closelight;
         }
 
         private void CloseButton_Click(object sender, EventArgs e)
         {
-            if (akq)
+            if (isClosing)
             {
-                aks = true;
+                isAnalyzing = true;
                 Opacity = 0d;
                 WindowState = FormWindowState.Minimized;
             }
             else
             {
-                apl();
+                CloseMyself();
             }
-            alp.Image = Resources.closelight;
+            btnClose.Image = Resources.closelight;
         }
 
         private void SetRefreshIconGrey(object sender, EventArgs e)
         {
-            aoa.Image = Resources.refreshgrey;
+            btnApiRetry.Image = Resources.refreshgrey;
         }
 
         private void SetRefreshIconLight(object sender, EventArgs e)
         {
-            aoa.Image = Resources.refreshlight;
+            btnApiRetry.Image = Resources.refreshlight;
         }
 
         private void RefreshButton_Click(object sender, EventArgs e)
@@ -205,108 +205,108 @@ namespace VallaVo
 
         private void SetCopyIconGrey(object sender, EventArgs e)
         {
-            anx.Image = Resources.copygrey;
+            btnScanWhitelist.Image = Resources.copygrey;
         }
 
         private void SetCopyIconLight(object sender, EventArgs e)
         {
-            anx.Image = Resources.copylight;
+            btnScanWhitelist.Image = Resources.copylight;
         }
 
         private void CopyButton_Click(object sender, EventArgs e)
         {
-            anx.Image = Resources.copylight;
-            if (!string.IsNullOrEmpty(alz.Text))
+            btnScanWhitelist.Image = Resources.copylight;
+            if (!string.IsNullOrEmpty(rtbLogs.Text))
             {
                 Clipboard.Clear();
-                Clipboard.SetData(DataFormats.Text, alz.Text);
+                Clipboard.SetData(DataFormats.Text, rtbLogs.Text);
             }
         }
 
         private void SetThumbsUpIconGrey(object sender, EventArgs e)
         {
-            anz.Image = Resources.thumbsupgrey;
+            btnScanCopyright.Image = Resources.thumbsupgrey;
         }
 
         private void SetThumbsUpIconLight(object sender, EventArgs e)
         {
-            if (akr)
+            if (settingsLoaded)
             {
                 return;
             }
-            anz.Image = Resources.thumbsuplight;
+            btnScanCopyright.Image = Resources.thumbsuplight;
         }
 
         private void ThumbsUpButton_Click(object sender, EventArgs e)
         {
             string sHA = default(string);
             long fileSize = default(long);
-            if (akr)
+            if (settingsLoaded)
             {
                 return;
             }
-            akr = true;
-            anz.Image = Resources.thumbsupgrey;
-            any.Image = Resources.thumbsdowngrey;
-            string name = ami.Text.Trim();
+            settingsLoaded = true;
+            btnScanCopyright.Image = Resources.thumbsupgrey;
+            btnScanDateTime.Image = Resources.thumbsdowngrey;
+            string name = txtUniversalPath.Text.Trim();
             sHA = Crypto.GetSHA256(name);
             fileSize = Utilities.GetFileSize(name);
             SQL.UpdateThumbs(CurrentData.DalrilinAnalysisTableName, sHA, fileSize, true);
-            aou(cz.bhv("", 8), Colors.GreenColor);
+            UpdateStatusLabelText(cz.bhv("", 8), Colors.GreenColor);
         }
 
         private void SetThumbsDownIconGrey(object sender, EventArgs e)
         {
-            any.Image = Resources.thumbsdowngrey;
+            btnScanDateTime.Image = Resources.thumbsdowngrey;
         }
 
         private void SetThumbsDownIconLight(object sender, EventArgs e)
         {
-            if (akr)
+            if (settingsLoaded)
             {
                 return;
             }
-            any.Image = Resources.thumbsdownlight;
+            btnScanDateTime.Image = Resources.thumbsdownlight;
         }
 
         private void ThumbsDownButton_Click(object sender, EventArgs e)
         {
             string sHA = default(string);
             long fileSize = default(long);
-            if (akr)
+            if (settingsLoaded)
             {
                 return;
             }
-            akr = true;
-            anz.Image = Resources.thumbsupgrey;
-            any.Image = Resources.thumbsdowngrey;
-            string name = ami.Text.Trim();
+            settingsLoaded = true;
+            btnScanCopyright.Image = Resources.thumbsupgrey;
+            btnScanDateTime.Image = Resources.thumbsdowngrey;
+            string name = txtUniversalPath.Text.Trim();
             sHA = Crypto.GetSHA256(name);
             fileSize = Utilities.GetFileSize(name);
             SQL.UpdateThumbs(CurrentData.DalrilinAnalysisTableName, sHA, fileSize, false);
-            aou(cz.bhv("", 2), Colors.GreenColor);
+            UpdateStatusLabelText(cz.bhv("", 2), Colors.GreenColor);
         }
 
         private void SetScanIconGrey(object sender, EventArgs e)
         {
-            aoc.Image = Resources.scangrey;
+            btnScanTags.Image = Resources.scangrey;
         }
 
         private void SetScanIconLight(object sender, EventArgs e)
         {
-            aoc.Image = Resources.scanlight;
+            btnScanTags.Image = Resources.scanlight;
         }
 
         private void ScanButton_Click(object sender, EventArgs e)
         {
             SetResultActionsVisible(false);
-            alx.BringToFront();
-            apn();
+            dataGridViewHistory.BringToFront();
+            MaximizeForm();
         }
 
         private void FocusMainPanel(object sender, EventArgs e)
         {
-            amj.Focus();
+            pnControlPanel.Focus();
         }
 
         private void DragHandle1_MouseDown(object sender, MouseEventArgs e)
@@ -371,23 +371,23 @@ namespace VallaVo
 
         private void BeginDrag()
         {
-            akk = true;
-            akl = Cursor.Position.X - Left;
-            akm = Cursor.Position.Y - Top;
+            isDragging = true;
+            dragOffsetX = Cursor.Position.X - Left;
+            dragOffsetY = Cursor.Position.Y - Top;
         }
 
         private void DragWindow()
         {
-            if (akk)
+            if (isDragging)
             {
-                Top = Cursor.Position.Y - akm;
-                Left = Cursor.Position.X - akl;
+                Top = Cursor.Position.Y - dragOffsetY;
+                Left = Cursor.Position.X - dragOffsetX;
             }
         }
 
         private void EndDrag()
         {
-            akk = false;
+            isDragging = false;
             SaveWindowPosition();
         }
 
@@ -415,7 +415,7 @@ namespace VallaVo
         {
             if (CurrentData.VerdictType != 0)
             {
-                aou(this, akt);
+                CenterChildForm(this, expandedHeight);
             }
             else
             {
@@ -428,7 +428,7 @@ namespace VallaVo
         {
             if (CurrentData.VerdictType != 0)
             {
-                aou(this, akt);
+                CenterChildForm(this, expandedHeight);
             }
             else
             {
@@ -441,7 +441,7 @@ namespace VallaVo
         {
             if (CurrentData.VerdictType != 0)
             {
-                aou(this, akt);
+                CenterChildForm(this, expandedHeight);
             }
             else
             {
@@ -452,14 +452,14 @@ namespace VallaVo
 
         private void TitleLabel_TextChanged(object sender, EventArgs e)
         {
-            if (all.Text.Contains(cz.bhv("", 2)))
+            if (tbScanStatus.Text.Contains(cz.bhv("", 2)))
             {
-                alx.BringToFront();
-                apn();
+                dataGridViewHistory.BringToFront();
+                MaximizeForm();
             }
-            if (all.Text.Contains(cz.bhv("", 8)))
+            if (tbScanStatus.Text.Contains(cz.bhv("", 8)))
             {
-                alz.BringToFront();
+                rtbLogs.BringToFront();
             }
         }
     }

@@ -37,14 +37,14 @@ namespace VallaVo
         }
         internal void ShowWindow()
         {
-            if (!Visible || Opacity < akj - 0.01)
+            if (!Visible || Opacity < scaleFactor - 0.01)
             {
                 ShowInTaskbar = true;
                 Visible = true;
                 WindowState = FormWindowState.Normal;
 
                 Opacity = 0;
-                als.Start();
+                timerAlphaIn.Start();
 
                 Activate();
             }
@@ -54,9 +54,9 @@ namespace VallaVo
 
         private void HideWindow()
         {
-            if (akq)
+            if (isClosing)
             {
-                aks = true;
+                isAnalyzing = true;
 
                 Opacity = 0;
                 WindowState = FormWindowState.Minimized;
@@ -70,33 +70,33 @@ namespace VallaVo
                 return;
             }
 
-            Opacity = akj;
+            Opacity = scaleFactor;
 
             if (pnFileInsight != null)
                 pnFileInsight.SendToBack();
 
             pnFileInsight.Visible = false;
 
-            if (alt != null)
-                alt.Start();
+            if (timerAlphaOutSplash != null)
+                timerAlphaOutSplash.Start();
         }
         private void FadeIn(object sender, EventArgs e)
         {
-            if (Opacity >= akj - 0.01)
+            if (Opacity >= scaleFactor - 0.01)
             {
-                Opacity = akj;
-                als.Stop();
+                Opacity = scaleFactor;
+                timerAlphaIn.Stop();
                 return;
             }
             else
-                Opacity = Math.Min(akj, Opacity + 0.1);
+                Opacity = Math.Min(scaleFactor, Opacity + 0.1);
         }
         private void FadeOut(object sender, EventArgs e)
         {
             if (Opacity <= 0.01)
             {
                 Opacity = 0;
-                alt.Stop();
+                timerAlphaOutSplash.Stop();
                 Visible = false;
                 ShowInTaskbar = false;
                 return;
@@ -111,78 +111,78 @@ namespace VallaVo
 
             scnHeight = screen.Height;
 
-            if (akt > scnHeight)
+            if (expandedHeight > scnHeight)
             {
                 this.Top = 0;
-                ltr = akt - scnHeight;
-                akt = scnHeight;
+                ltr = expandedHeight - scnHeight;
+                expandedHeight = scnHeight;
 
 
-                alu.Height -= ltr;
-                alx.Height -= ltr;
+                pnLogs.Height -= ltr;
+                dataGridViewHistory.Height -= ltr;
 
-                alz.Height -= ltr;
-                amr.Height -= ltr;
+                rtbLogs.Height -= ltr;
+                rtbHistory.Height -= ltr;
             }
             else
             {
-                akt = 795;
+                expandedHeight = 795;
 
-                alu.Height = 445;
+                pnLogs.Height = 445;
 
-                alx.Height = alu.Height - 25;
-                alz.Height = alu.Height - 25;
+                dataGridViewHistory.Height = pnLogs.Height - 25;
+                rtbLogs.Height = pnLogs.Height - 25;
 
-                amr.Height = alu.Height - 25;
+                rtbHistory.Height = pnLogs.Height - 25;
             }
         }
         private void MaximizeForm()
         {
-            if (alw.Enabled)
+            if (timerRestoreForm.Enabled)
                 return;
 
-            alv.Stop();
+            timerLogsShow.Stop();
 
-            if (this.Height < akt)
+            if (this.Height < expandedHeight)
             {
-                this.Height = aku;
-                alv.Start();
+                this.Height = collapsedHeight;
+                timerLogsShow.Start();
             }
         }
         private void RestoreForm()
         {
-            if (alv.Enabled)
+            if (timerLogsShow.Enabled)
                 return;
 
-            alw.Stop();
+            timerRestoreForm.Stop();
 
-            if (this.Height > aku)
+            if (this.Height > collapsedHeight)
             {
-                this.Height = akt;
-                alw.Start();
+                this.Height = expandedHeight;
+                timerRestoreForm.Start();
             }
         }
         private void MaximizeForm(object sender, EventArgs e)
         {
             int reqHeight;
 
-            alr.Image = Properties.Resources.restorelight;
+            btnMaximize.Image = Properties.Resources.restorelight;
 
-            if (this.Height < akt)
+            if (this.Height < expandedHeight)
             {
-                reqHeight = akt - this.Height;
+                reqHeight = expandedHeight - this.Height;
 
                 this.Height += Math.Max(1, reqHeight / 6);
 
-                if (this.Height > akt)
-                    this.Height = akt;
+                if (this.Height > expandedHeight)
+                    this.Height = expandedHeight;
 
                 return;
             }
 
-            alv.Stop();
+            timerLogsShow.Stop();
 
-            alr.Image = Properties.Resources.restorelight;
+            btnMaximize.Image = Properties.Resources.restorelight;
 
             FormRegionAndBorderStyle();
         }
@@ -190,23 +190,23 @@ namespace VallaVo
         {
             int reqHeight;
 
-            alr.Image = Properties.Resources.maximizelight;
+            btnMaximize.Image = Properties.Resources.maximizelight;
 
-            if (this.Height > aku)
+            if (this.Height > collapsedHeight)
             {
-                reqHeight = this.Height - aku;
+                reqHeight = this.Height - collapsedHeight;
 
                 this.Height -= Math.Max(1, reqHeight / 6);
 
-                if (this.Height < aku)
-                    this.Height = aku;
+                if (this.Height < collapsedHeight)
+                    this.Height = collapsedHeight;
 
                 return;
             }
 
-            alw.Stop();
+            timerRestoreForm.Stop();
 
-            alr.Image = Properties.Resources.maximizelight;
+            btnMaximize.Image = Properties.Resources.maximizelight;
         }
 	    #endregion
 	    #region AboutForm
@@ -224,7 +224,7 @@ namespace VallaVo
 
             HandleFormHeightDuringReposition();
 
-            if (this.Height == aku)
+            if (this.Height == collapsedHeight)
             {
                 childForm.SetBounds(centerX, centerY, childForm.Width, childForm.Height);
                 return;
@@ -236,11 +236,11 @@ namespace VallaVo
 	    #region OverviewForm
         private void lblAccountInfo_MouseEnter(object sender, EventArgs e)
         {
-            aot.Font = new Font(aot.Font, FontStyle.Underline);
+            Button_UpgradeNow.Font = new Font(Button_UpgradeNow.Font, FontStyle.Underline);
         }
         private void lblAccountInfo_MouseLeave(object sender, EventArgs e)
         {
-            aot.Font = new Font(aot.Font, FontStyle.Regular);
+            Button_UpgradeNow.Font = new Font(Button_UpgradeNow.Font, FontStyle.Regular);
         }
         private void lblLogout_Click(object sender, EventArgs e)
         {
@@ -252,32 +252,32 @@ namespace VallaVo
                     {
                         if (VoodooAPI.IsProUser())
                         {
-                            aot.Visible = false;
+                            Button_UpgradeNow.Visible = false;
                         }
                         else
                         {
-                            aot.Visible = true;
-                            aos.Visible = false;
-                            anv.Visible = false;
+                            Button_UpgradeNow.Visible = true;
+                            Label_OnlineInfo.Visible = false;
+                            MachineIdText.Visible = false;
 
                             VoodooAPI.Instance.InstantConnection.Disconnect();
                             return;
                         }
 
-                        aos.Visible = true;
-                        anv.Visible = true;
+                        Label_OnlineInfo.Visible = true;
+                        MachineIdText.Visible = true;
 
                         // Refresh account info
                         CurrentData.AccountInfo = VoodooAPI.GetAccountData();
-                        aos.Text = $"{CurrentData.RM.GetString("TimeleftLabel")}: {CurrentData.AccountInfo.DateExpires?.ToString("dd/MM/yyyy") ?? CurrentData.RM.GetString("AccountNotActive")} | Email: {CurrentData.AccountInfo.Email ?? CurrentData.RM.GetString("AccountNotActive")}";
+                        Label_OnlineInfo.Text = $"{CurrentData.RM.GetString("TimeleftLabel")}: {CurrentData.AccountInfo.DateExpires?.ToString("dd/MM/yyyy") ?? CurrentData.RM.GetString("AccountNotActive")} | Email: {CurrentData.AccountInfo.Email ?? CurrentData.RM.GetString("AccountNotActive")}";
 
                         if (CurrentData.MachineId == Guid.Empty)
                         {
-                            anv.Text = CurrentData.RM.GetString("NotActivated");
+                            MachineIdText.Text = CurrentData.RM.GetString("NotActivated");
                         }
                         else
                         {
-                            anv.Text = CurrentData.MachineName + " | " + CurrentData.MachineId.ToString();
+                            MachineIdText.Text = CurrentData.MachineName + " | " + CurrentData.MachineId.ToString();
                         }
                     }
                 }
@@ -289,24 +289,24 @@ namespace VallaVo
         }
         private void lblManage_MouseEnter(object sender, EventArgs e)
         {
-            aos.Font = new Font(aos.Font, FontStyle.Underline);
+            Label_OnlineInfo.Font = new Font(Label_OnlineInfo.Font, FontStyle.Underline);
         }
         private void lblManage_MouseLeave(object sender, EventArgs e)
         {
-            aos.Font = new Font(aos.Font, FontStyle.Regular);
+            Label_OnlineInfo.Font = new Font(Label_OnlineInfo.Font, FontStyle.Regular);
         }
         private void lblAccountInfo_Click(object sender, EventArgs e)
         {
             CyberLock.API.Entities.AccountData accountInfo = VoodooAPI.GetAccountData(true);
-            aos.Text = $"{CurrentData.RM.GetString("TimeleftLabel")}: {accountInfo.DateExpires?.ToString("dd/MM/yyyy") ?? CurrentData.RM.GetString("AccountNotActive")} | Email: {accountInfo.Email ?? CurrentData.RM.GetString("AccountNotActive")}";
+            Label_OnlineInfo.Text = $"{CurrentData.RM.GetString("TimeleftLabel")}: {accountInfo.DateExpires?.ToString("dd/MM/yyyy") ?? CurrentData.RM.GetString("AccountNotActive")} | Email: {accountInfo.Email ?? CurrentData.RM.GetString("AccountNotActive")}";
         }
         private void lblMachineId_MouseEnter(object sender, EventArgs e)
         {
-            anv.Font = new Font(anv.Font, FontStyle.Underline);
+            MachineIdText.Font = new Font(MachineIdText.Font, FontStyle.Underline);
         }
         private void lblMachineId_MouseLeave(object sender, EventArgs e)
         {
-            this.anv.Font = new Font(this.anv.Font, FontStyle.Regular);
+            this.MachineIdText.Font = new Font(this.MachineIdText.Font, FontStyle.Regular);
         }
         private void lblMachineId_Click(object sender, EventArgs e)
         {
@@ -316,15 +316,15 @@ namespace VallaVo
         }
         private void lblMachineName_MouseEnter(object sender, EventArgs e)
         {
-            aly.Font = new Font(aly.Font, FontStyle.Underline);
+            Label_MachineName.Font = new Font(Label_MachineName.Font, FontStyle.Underline);
         }
         private void lblMachineName_MouseLeave(object sender, EventArgs e)
         {
-            aly.Font = new Font(aly.Font, FontStyle.Regular);
+            Label_MachineName.Font = new Font(Label_MachineName.Font, FontStyle.Regular);
         }
         private void lblMachineName_Click(object sender, EventArgs e)
         {
-            Clipboard.SetText(aly.Text);
+            Clipboard.SetText(Label_MachineName.Text);
             System.Diagnostics.Process.Start("https://app.sentinelhub.example");
             ShowInformationForm("CopiedLabel", Colors.GreenColor);
         }
@@ -338,9 +338,9 @@ namespace VallaVo
                 return;
             }
 
-            alx.ClearSelection();
-            alx.Rows[e.RowIndex].Selected = true;
-            ams.Show((Control)alx, alx.PointToClient(Cursor.Position));
+            dataGridViewHistory.ClearSelection();
+            dataGridViewHistory.Rows[e.RowIndex].Selected = true;
+            ContextMenuStrip_WhitelistedList.Show((Control)dataGridViewHistory, dataGridViewHistory.PointToClient(Cursor.Position));
         }
         private void CellMouseClick_dgvKernelLockdownEvents(object sender, DataGridViewCellMouseEventArgs e)
         {
@@ -352,9 +352,9 @@ namespace VallaVo
                 return;
             }
 
-            aog.ClearSelection();
-            aog.Rows[e.RowIndex].Selected = true;
-            aoi.Show((Control)aog, aog.PointToClient(Cursor.Position));
+            dataGridViewLog.ClearSelection();
+            dataGridViewLog.Rows[e.RowIndex].Selected = true;
+            ContextMenuStrip_Quarantine.Show((Control)dataGridViewLog, dataGridViewLog.PointToClient(Cursor.Position));
         }
         #endregion
 	    #region SettingsForm
@@ -363,37 +363,37 @@ namespace VallaVo
         }
         private void comboKernelLockdown_SelectedIndexChanged(object sender, EventArgs e)
         {
-            if (!ako || aod.SelectedIndex == -1)
+            if (!isScanCancelled || ComboBox_KernelLockdown.SelectedIndex == -1)
                 return;
 
-            CurrentData.KernelLockdown = int.Parse(aod.SelectedIndex.ToString());
+            CurrentData.KernelLockdown = int.Parse(ComboBox_KernelLockdown.SelectedIndex.ToString());
 
             if (CurrentData.KernelLockdown == 0)
             {
-                amm.Icon = Properties.Resources.logored;
+                notifyIconHost.Icon = Properties.Resources.logored;
 
             }
             else
             {
-                amm.Icon = Properties.Resources.logo;
+                notifyIconHost.Icon = Properties.Resources.logo;
 
                 CSM.Get().WriteHKLMRegistryValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\BrasaVik", "KernelLockdown", CurrentData.KernelLockdown, 4);
             }
         }
         private void comboEmailClient_SelectedIndexChanged(object sender, EventArgs e)
         {
-            if (!ako || aoe.SelectedIndex == -1)
+            if (!isScanCancelled || ComboBox_EmailClientLinks.SelectedIndex == -1)
                 return;
 
-            CurrentData.EmailClientLinks = int.Parse(aoe.SelectedIndex.ToString());
+            CurrentData.EmailClientLinks = int.Parse(ComboBox_EmailClientLinks.SelectedIndex.ToString());
             CSM.Get().WriteHKLMRegistryValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\BrasaVik", "EmailClientLinks", CurrentData.EmailClientLinks, 4);
         }
         private void comboContentView_SelectedIndexChanged(object sender, EventArgs e)
         {
-            if (!ako || ans.SelectedIndex == -1)
+            if (!isScanCancelled || ComboBox_SkillLevel.SelectedIndex == -1)
                 return;
 
-            CurrentData.UserSkillLevel = int.Parse(ans.SelectedIndex.ToString());
+            CurrentData.UserSkillLevel = int.Parse(ComboBox_SkillLevel.SelectedIndex.ToString());
             CSM.Get().WriteHKLMRegistryValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\Dalrilin", "UserSkillLevel", CurrentData.UserSkillLevel, 4);
         }
         private void comboUserExperience_SelectedIndexChanged(object sender, EventArgs e)
@@ -401,18 +401,18 @@ namespace VallaVo
         }
         private void comboPromptMode_SelectedIndexChanged(object sender, EventArgs e)
         {
-            if (!ako || aoq.SelectedIndex == -1)
+            if (!isScanCancelled || ComboBox_PromptMode.SelectedIndex == -1)
                 return;
 
-            CurrentData.PromptMode = int.Parse(aoq.SelectedIndex.ToString());
+            CurrentData.PromptMode = int.Parse(ComboBox_PromptMode.SelectedIndex.ToString());
             CSM.Get().WriteHKLMRegistryValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\Dalrilin", "PromptMode", CurrentData.PromptMode, 4);
         }
         private void CbVerdictActions_SelectedIndexChanged(object sender, EventArgs e)
         {
-            if (!ako || amg.SelectedIndex == -1)
+            if (!isScanCancelled || ComboBox_Verdict.SelectedIndex == -1)
                 return;
 
-            CurrentData.VerdictType = int.Parse(amg.SelectedIndex.ToString());
+            CurrentData.VerdictType = int.Parse(ComboBox_Verdict.SelectedIndex.ToString());
             CSM.Get().WriteHKLMRegistryValue(@"HKEY_CURRENT_USER\SOFTWARE\Dalrilin", "VerdictHandling", CurrentData.VerdictType, 4);
 
             if (CurrentData.VerdictType == 0)
@@ -420,7 +420,7 @@ namespace VallaVo
         }
         private void comboScheduledScan_SelectedIndexChanged(object sender, EventArgs e)
         {
-            if (!ako || amk.SelectedIndex == -1)
+            if (!isScanCancelled || ComboBox_ScheduledScan.SelectedIndex == -1)
                 return;
 
             string registryValue = CSM.Get().ReadHKLMRegistryValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\BrasaVik", "ScheduledScanOn", 1) as string;
@@ -428,23 +428,23 @@ namespace VallaVo
             DateTime nextScheduledScan;
             if (registryValue != null && DateTime.TryParse(registryValue, out nextScheduledScan))
             {
-                ano.Visible = true;
-                ano.Text = $"Next scheduled scan at {nextScheduledScan}";
+                Label_LastScan.Visible = true;
+                Label_LastScan.Text = $"Next scheduled scan at {nextScheduledScan}";
             }
             else
             {
-                if (amk.SelectedIndex > 0)
+                if (ComboBox_ScheduledScan.SelectedIndex > 0)
                 {
-                    ano.Visible = true;
-                    ano.Text = $"Run once this is selected";
+                    Label_LastScan.Visible = true;
+                    Label_LastScan.Text = $"Run once this is selected";
                 }
                 else
                 {
-                    ano.Visible = false;
+                    Label_LastScan.Visible = false;
                 }
             }
 
-            CurrentData.ScheduledScan = amk.SelectedIndex;
+            CurrentData.ScheduledScan = ComboBox_ScheduledScan.SelectedIndex;
             CSM.Get().WriteHKLMRegistryValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\BrasaVik", "ScheduledScan", CurrentData.ScheduledScan, 4);
 
             ScheduleAction();
@@ -458,22 +458,22 @@ namespace VallaVo
         }
         private void togStartWithWindows_CheckBootManager(object sender, EventArgs e)
         {
-            ToggleBootManager(!ame.Checked);
+            ToggleBootManager(!tglStartWithWindows.Checked);
         }
         private void togStartWithWindows_UncheckBootManager(object sender, EventArgs e)
         {
-            ToggleBootManager(!ame.Checked);
+            ToggleBootManager(!tglStartWithWindows.Checked);
         }
         private void ToggleBootManager(bool disable)
         {
             if (disable)
             {
-                ame.Checked = false;
+                tglStartWithWindows.Checked = false;
                 StartupManager.EnableStartup(false);
             }
             else
             {
-                ame.Checked = true;
+                tglStartWithWindows.Checked = true;
                 StartupManager.EnableStartup(true);
             }
         }
@@ -489,12 +489,12 @@ namespace VallaVo
         {
             if (Utilities.WindowsContextMenuItemExists())
             {
-                amd.Checked = false;
+                tglAddContextMenu.Checked = false;
                 Utilities.RemoveWindowsContextMenuItem();
             }
             else
             {
-                amd.Checked = true;
+                tglAddContextMenu.Checked = true;
                 Utilities.AddWindowsContextMenuItem();
             }
         }
@@ -514,16 +514,16 @@ namespace VallaVo
             Rectangle work = Screen.GetWorkingArea(mouse);
 
             // Start by centering horizontally on the cursor
-            int x = mouse.X - amn.Width / 2;
+            int x = mouse.X - contextMenuNotifyIconHost.Width / 2;
             int y = mouse.Y;
 
             // Clamp horizontally
             if (x < work.Left)
                 x = work.Left;
-            else if (x + amn.Width > work.Right)
-                x = work.Right - amn.Width;
+            else if (x + contextMenuNotifyIconHost.Width > work.Right)
+                x = work.Right - contextMenuNotifyIconHost.Width;
 
-            int bottomAllowed = work.Bottom - amn.Height;
+            int bottomAllowed = work.Bottom - contextMenuNotifyIconHost.Height;
             if (y > bottomAllowed)
                 y = bottomAllowed;
 
@@ -541,10 +541,10 @@ namespace VallaVo
                 return;
             }
 
-            aof.Text = CurrentData.KernelLockdown > 0 ? "Disable - ⚠ Work-in-Progress" : "Enable";
-            amo.Text = Visible ? "Hide" : "Show";
+            toolStrip_notifyKernelLockdown.Text = CurrentData.KernelLockdown > 0 ? "Disable - ⚠ Work-in-Progress" : "Enable";
+            toolStrip_notifyMinimize.Text = Visible ? "Hide" : "Show";
             Point menuPos = GetTrayContextMenuPosition();
-            amn.Show(menuPos);
+            contextMenuNotifyIconHost.Show(menuPos);
         }
         private void HideOrRestore_Click(object sender, EventArgs e)
         {
@@ -560,13 +560,13 @@ namespace VallaVo
         {
             var registryValue = CSM.Get().ReadHKLMRegistryValue(@"SOFTWARE\BrasaVik", "KernelLockdown", 4);
 
-            if (aof.Text != "Enable")
+            if (toolStrip_notifyKernelLockdown.Text != "Enable")
             {
                 CurrentData.KernelLockdown = 0;
 
-                amm.Icon = Properties.Resources.logored;
+                notifyIconHost.Icon = Properties.Resources.logored;
 
-                aod.Texts = aod.Items[0].ToString();
+                ComboBox_KernelLockdown.Texts = ComboBox_KernelLockdown.Items[0].ToString();
             }
             else if (registryValue is int)
             {
@@ -574,9 +574,9 @@ namespace VallaVo
 
                 CurrentData.KernelLockdown = intValue;
 
-                amm.Icon = Properties.Resources.logo;
+                notifyIconHost.Icon = Properties.Resources.logo;
 
-                aod.Texts = aod.Items[intValue].ToString();
+                ComboBox_KernelLockdown.Texts = ComboBox_KernelLockdown.Items[intValue].ToString();
             }
         }
         private async void ExitDalrilin_Click(object sender, EventArgs e)

@@ -51,7 +51,7 @@ namespace VallaVo
 
 		private void btnFileInsightFilePath_Click(object sender, EventArgs e)
 		{
-			DataGridView dataGridView = alx;
+			DataGridView dataGridView = dataGridViewHistory;
 			if (dataGridView.SelectedRows.Count > 0)
 			{
 				string filePath = dataGridView.SelectedRows[0].Cells[0].Value?.ToString();
@@ -61,7 +61,7 @@ namespace VallaVo
 				}
 				else
 				{
-					aou("File not found.", Colors.RedTextColor);
+					UpdateStatusLabelText("File not found.", Colors.RedTextColor);
 				}
 			}
 		}
@@ -73,11 +73,11 @@ namespace VallaVo
 
 		private void RemoveSingleWhiteListItem()
 		{
-			if (alx.SelectedRows.Count < 1)
+			if (dataGridViewHistory.SelectedRows.Count < 1)
 			{
 				return;
 			}
-			DataGridView dataGridView = alx;
+			DataGridView dataGridView = dataGridViewHistory;
 			string filePath = dataGridView.SelectedRows[0].Cells[0].Value?.ToString();
 			if (MessageBox.Show("ConfirmWhitelistRemoveSingle" + Environment.NewLine + Environment.NewLine + filePath, "RemoveFromList", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
 			{
@@ -85,25 +85,25 @@ namespace VallaVo
 				{
 					if (Utilities.ExcludeFile(filePath))
 					{
-						aou(System.IO.Path.GetFileName(filePath) + " successfully removed from Allow list.", Colors.BlueTextColor);
+						UpdateStatusLabelText(System.IO.Path.GetFileName(filePath) + " successfully removed from Allow list.", Colors.BlueTextColor);
 						dataGridView.Rows.Remove(dataGridView.SelectedRows[0]);
 					}
 					else
 					{
-						aou("Remove from Allow list failed.", Colors.RedTextColor);
+						UpdateStatusLabelText("Remove from Allow list failed.", Colors.RedTextColor);
 					}
 				}
 				else
 				{
-					aou("File not found.", Colors.RedTextColor);
+					UpdateStatusLabelText("File not found.", Colors.RedTextColor);
 				}
 			}
 		}
 
 		private void OpenFileInsightPanel(object sender, EventArgs e)
 		{
-			string filePath = alx.SelectedRows[0].Cells[0].Value?.ToString();
-			string scanResult = alx.SelectedRows[0].Cells[1].Value?.ToString();
+			string filePath = dataGridViewHistory.SelectedRows[0].Cells[0].Value?.ToString();
+			string scanResult = dataGridViewHistory.SelectedRows[0].Cells[1].Value?.ToString();
 			pbAppIcon.Image = Utilities.GetAppIcon(filePath, 32);
 			lbFileInsightFileName.Text = "FileNameLabel" + System.IO.Path.GetFileName(filePath);
 			lbFileInsightFilePathLink.Text = filePath;
@@ -160,7 +160,7 @@ namespace VallaVo
 
 		private void btnFileInsightRestore_Click(object sender, EventArgs e)
 		{
-			string filePath = aog.SelectedRows[0].Cells[0].Value?.ToString();
+			string filePath = dataGridViewLog.SelectedRows[0].Cells[0].Value?.ToString();
 			if (MessageBox.Show(CurrentData.RM.GetString("RestoreMessageBoxText") + Environment.NewLine + Environment.NewLine + filePath, CurrentData.RM.GetString("RestoreMessageBoxCaption"), MessageBoxButtons.YesNo) == DialogResult.No)
 			{
 				return;
@@ -168,7 +168,7 @@ namespace VallaVo
 			try
 			{
 				string processName = System.IO.Path.GetFileName(filePath);
-				string arguments = aog.SelectedRows[0].Cells[1].Value?.ToString();
+				string arguments = dataGridViewLog.SelectedRows[0].Cells[1].Value?.ToString();
 				string filePath2 = CurrentData.QuarantinePath + System.IO.Path.GetFileName(filePath) + ".quarantined";
 				if (System.IO.File.Exists(filePath2))
 				{
@@ -179,7 +179,7 @@ namespace VallaVo
 					throw new System.IO.FileNotFoundException(null, filePath2);
 				}
 				CurrentData._quarantineStorage.RemoveItem(new ProcessItem(DateTime.Now, CurrentData.CurrentUser, "Restored", 0, 0u, processName, filePath, arguments, null, null, 0L, 0u, null, null, 0, 0, 0, 0.0, 0, 0, 0, null, 0, 0, 0, 0));
-				ape();
+				LoadQuarantineLog();
 				MessageBox.Show(CurrentData.RM.GetString("RestoreCompleted") + Environment.NewLine + Environment.NewLine + filePath, CurrentData.RM.GetString("RestoreCompleted"), MessageBoxButtons.OK);
 			}
 			catch (Exception ex)
@@ -190,7 +190,7 @@ namespace VallaVo
 
 		private void btnFileInsightDelete_Click(object sender, EventArgs e)
 		{
-			string filePath = aog.SelectedRows[0].Cells[0].Value?.ToString();
+			string filePath = dataGridViewLog.SelectedRows[0].Cells[0].Value?.ToString();
 			if (MessageBox.Show(CurrentData.RM.GetString("DeleteMessageBoxText") + Environment.NewLine + Environment.NewLine + filePath, CurrentData.RM.GetString("DeleteMessageBoxCaption"), MessageBoxButtons.YesNo) == DialogResult.No)
 			{
 				return;
@@ -198,14 +198,14 @@ namespace VallaVo
 			try
 			{
 				string processName = System.IO.Path.GetFileName(filePath);
-				string arguments = aog.SelectedRows[0].Cells[1].Value?.ToString();
+				string arguments = dataGridViewLog.SelectedRows[0].Cells[1].Value?.ToString();
 				string filePath2 = CurrentData.QuarantinePath + System.IO.Path.GetFileName(filePath) + ".quarantined";
 				if (System.IO.File.Exists(filePath2))
 				{
 					System.IO.File.Delete(filePath2);
 				}
 				CurrentData._quarantineStorage.RemoveItem(new ProcessItem(DateTime.Now, CurrentData.CurrentUser, "Restored", 0, 0u, processName, filePath, arguments, null, null, 0L, 0u, null, null, 0, 0, 0, 0.0, 0, 0, 0, null, 0, 0, 0, 0));
-				ape();
+				LoadQuarantineLog();
 			}
 			catch (Exception ex)
 			{
@@ -258,7 +258,7 @@ namespace VallaVo
 				}
 			}
 			CurrentData._quarantineStorage.ClearAll();
-			ape();
+			LoadQuarantineLog();
 		}
 
 		private void btnFileInsightClose_MouseEnter(object sender, EventArgs e)
@@ -295,7 +295,7 @@ namespace VallaVo
 		{
 			try
 			{
-				string filePath = alx.SelectedRows[0].Cells[0].Value?.ToString();
+				string filePath = dataGridViewHistory.SelectedRows[0].Cells[0].Value?.ToString();
 				Utilities.OpenContainingFolder(filePath);
 			}
 			catch (Exception)
@@ -350,11 +350,11 @@ namespace VallaVo
 					VC.allows = simpleMiniPrompt.AllowsValue;
 					VC.newProcess.UserManuallyAllowed = simpleMiniPrompt.UserManuallyAllowedValue;
 					VC.newProcess.UserFalsePositive = simpleMiniPrompt.UserFalsePositiveValue;
-					alm.Text = "TokensReward " + CurrentData.CurrentTokens.ToString("TokensStringFormater");
+					Label_CreditInfo.Text = "TokensReward " + CurrentData.CurrentTokens.ToString("TokensStringFormater");
 				}
 				if (CurrentData._quarantineStorage.GetQuarantineLogTable().Rows.Count > 0)
 				{
-					ape();
+					LoadQuarantineLog();
 				}
 			}
 			catch (Exception)
@@ -380,28 +380,28 @@ namespace VallaVo
 
 		private void ShowMessageOnAssistant(string assistantHeader, string text)
 		{
-			if (akq)
+			if (isClosing)
 			{
 				return;
 			}
-			amr.Clear();
-			amr.SelectionAlignment = HorizontalAlignment.Center;
-			RichTextBoxExtensions.AppendTextWithHeader(amr, "This assistant is now activated.", Colors.GreenColor, 14f);
-			amr.AppendText(Environment.NewLine + Environment.NewLine);
-			RichTextBoxExtensions.AppendTextWithHeader(amr, assistantHeader, Color.White, 16f);
-			amr.AppendText(Environment.NewLine + Environment.NewLine);
-			amr.SelectionFont = amr.Font;
-			amr.SelectionColor = amr.ForeColor;
-			amr.SelectionAlignment = HorizontalAlignment.Left;
-			amr.AppendText(text);
-			amr.BringToFront();
-			apn();
+			rtbHistory.Clear();
+			rtbHistory.SelectionAlignment = HorizontalAlignment.Center;
+			RichTextBoxExtensions.AppendTextWithHeader(rtbHistory, "This assistant is now activated.", Colors.GreenColor, 14f);
+			rtbHistory.AppendText(Environment.NewLine + Environment.NewLine);
+			RichTextBoxExtensions.AppendTextWithHeader(rtbHistory, assistantHeader, Color.White, 16f);
+			rtbHistory.AppendText(Environment.NewLine + Environment.NewLine);
+			rtbHistory.SelectionFont = rtbHistory.Font;
+			rtbHistory.SelectionColor = rtbHistory.ForeColor;
+			rtbHistory.SelectionAlignment = HorizontalAlignment.Left;
+			rtbHistory.AppendText(text);
+			rtbHistory.BringToFront();
+			MaximizeForm();
 		}
 
 		private void ChangeSupervisedLearningAssistant(object sender, EventArgs e)
 		{
 			CurrentData.Assistant = 0;
-			ald.ChangeAssistant(0);
+			aiThinkingControl.ChangeAssistant(0);
 			CSM.Get().WriteHKLMRegistryValue("SOFTWARE\\DefenderPlus", "Assistant", 0, 4);
 			ShowMessageOnAssistant("Supervised learning assistant", "This assistant prompts you to decide what to do when a process needs to make a change to your system. Any decision you make through this assistant is saved to the main database, and is seen as gospel by Defender Plus later on.");
 		}
@@ -409,7 +409,7 @@ namespace VallaVo
 		private void ChangeUnsupervisedLearningAssistant(object sender, EventArgs e)
 		{
 			CurrentData.Assistant = 1;
-			ald.ChangeAssistant(1);
+			aiThinkingControl.ChangeAssistant(1);
 			CSM.Get().WriteHKLMRegistryValue("SOFTWARE\\DefenderPlus\\Miscellaneous", "UnsupervisedAssistant", 1, 4);
 			ShowMessageOnAssistant("Unsupervised learning assistant", "This prompts you when a process needs to acces a specific folder. You can decide to rule it by giving it a learning purpose. The AI evaluates your decisions based on a reward system that allows you to set all parameters. This assistant runs a learning algorithm on the subjects you give it. This is a university project, and can be used to study AI's adaptability to user defined parameters and it's vertability in the context of a real world problem, such as anti-ransomware.");
 		}

@@ -18,7 +18,7 @@ namespace VallaVo
                 return;
             }
 
-            this.ald.ContextMenuStrip.Show(this.ald, e.Location);
+            this.aiThinkingControl.ContextMenuStrip.Show(this.aiThinkingControl, e.Location);
         }
 
         private void ShowPictureMenu(object sender, System.Windows.Forms.MouseEventArgs e)
@@ -28,12 +28,12 @@ namespace VallaVo
                 return;
             }
 
-            this.aml.ContextMenuStrip.Show(this.aml, e.Location);
+            this.logoPanel.ContextMenuStrip.Show(this.logoPanel, e.Location);
         }
 
         private System.Threading.Tasks.Task RunAutomaticScan()
         {
-            return this.aou(default(System.Threading.CancellationToken), false);
+            return this.VerifyScan(default(System.Threading.CancellationToken), false);
         }
 
         private async System.Threading.Tasks.Task RefreshKernelLockdownAsync()
@@ -50,8 +50,8 @@ namespace VallaVo
                 this.Invoke(new Action(() =>
                 {
                     CurrentData.KernelLockdown = kernelLockdownValue;
-                    this.amm.Icon = Resources.logo;
-                    this.aod.Texts = this.aod.Items[kernelLockdownValue].ToString();
+                    this.notifyIconHost.Icon = Resources.logo;
+                    this.ComboBox_KernelLockdown.Texts = this.ComboBox_KernelLockdown.Items[kernelLockdownValue].ToString();
 
                 }));
             }

@@ -11,7 +11,7 @@ namespace VallaVo
 {
     /// <summary>
     /// The main window's controls that the designer creates, and the other names its parts use for the
-    /// same controls, fields and methods (obfuscated names such as alx, and variants such as Label_HeaderText).
+    /// same controls, fields and methods (such as Label_HeaderText).
     /// </summary>
     internal partial class VallaVoMain
     {
@@ -102,129 +102,45 @@ namespace VallaVo
         private System.Windows.Forms.Label tbTopTitleSub;
         #endregion
 
-        #region Controls the parts use that no designer creates (made in InitializeFormState)
+        #region Controls made in InitializeFormState
         private FlowLayoutPanel pnSettingsView;
         private RJComboBox ComboBox_Assistant, ComboBox_KernelLockdown, ComboBox_EmailClientLinks, ComboBox_SkillLevel, ComboBox_AnalysisType, ComboBox_PromptMode, ComboBox_Verdict, ComboBox_ScheduledScan;
-        private Label Label_OnlineInfo, MachineIdText, Label_CreditInfo, Label_LastScan, Label_VersionNumber, Label_CopyRight, aly, aot;
-        private RJToggleButton amd;
-        private ContextMenuStrip ams, aoi;
-        private ToolStripMenuItem aof;
-        private System.Windows.Forms.Timer alw;
+        private Label Label_OnlineInfo, MachineIdText, Label_CreditInfo, Label_LastScan, Label_VersionNumber, Label_CopyRight, Label_MachineName, Button_UpgradeNow;
+        private RJToggleButton tglAddContextMenu;
+        private ContextMenuStrip ContextMenuStrip_WhitelistedList, ContextMenuStrip_Quarantine;
+        private ToolStripMenuItem toolStrip_notifyKernelLockdown;
+        private System.Windows.Forms.Timer timerRestoreForm;
         #endregion
 
         #region Other names of the same controls
-        private Label all => tbScanStatus;
         private Label Label_HeaderText => tbScanStatus;
-        private Label alm => Label_CreditInfo;
         private Label accountTypeLabel => Label_CreditInfo;
-        private Control Control_OnlineInfo => aot;
-        private Control voodooABOUT_Button => aot;
-        private Control Button_UpgradeNow => aot;
-        private Label aos => Label_OnlineInfo;
+        private Control Control_OnlineInfo => Button_UpgradeNow;
+        private Control voodooABOUT_Button => Button_UpgradeNow;
         private Label expiryInformationLabel => Label_OnlineInfo;
-        private Label anv => MachineIdText;
-        private Label ano => Label_LastScan;
-        private RJComboBox amg => ComboBox_Verdict;
-        private RJComboBox amk => ComboBox_ScheduledScan;
-        private RJComboBox ans => ComboBox_SkillLevel;
-        private RJComboBox aod => ComboBox_KernelLockdown;
-        private RJComboBox aoe => ComboBox_EmailClientLinks;
-        private RJComboBox aoq => ComboBox_PromptMode;
-        private RJToggleButton ame => tglStartWithWindows;
-        private Button alo => btnMinimize;
-        private Button alp => btnClose;
-        private Button alr => btnMaximize;
-        private Button ann => btnQurantine;
-        private Button anx => btnScanWhitelist;
-        private Button any => btnScanDateTime;
-        private Button anz => btnScanCopyright;
-        private Button aoa => btnApiRetry;
-        private Button aoc => btnScanTags;
-        private Button aoh => btnOpenQuarantine;
         private Control Button_History => btnScanTags;
         private Control Button_Reuse => btnScanWhitelist;
         private Control Button_Refresh => btnApiRetry;
         private Control Button_ReportIssue => btnScanDateTime;
         private Control Label_TrialInfo => tbBottomTitle;
         private Control Label_LinksViewResidual => lbpnLogsShowHide;
-        private Label aob => lbpnLogsShowHide;
-        private Control amc => lbUniversalPath;
-        private TextBox ami => txtUniversalPath;
         private TextBox TextBox_Header => txtUniversalPath;
         private TextBox inputTextBox => txtUniversalPath;
         private TextBox txtProcessNameCommandLine => txtUniversalPath;
-        private Control amj => pnControlPanel;
-        private PictureBox aml => logoPanel;
-        private Panel alu => pnLogs;
-        private Panel panel1 => pnLogs;
         private Control outputPanel => rtbLogs;
-        private Control ksysContainer1 => dataGridViewHistory;
-        private DataGridView alx => dataGridViewHistory;
-        private DataGridView aog => dataGridViewLog;
-        private RichTextBox alz => rtbLogs;
-        private RichTextBox A_ListBox1 => rtbLogs;
         private RichTextBox outputTextBox => rtbLogs;
-        private RichTextBox amr => rtbHistory;
-        private NotifyIcon amm => notifyIconHost;
-        private ContextMenuStrip amn => contextMenuNotifyIconHost;
         private ContextMenuStrip contextMenuStripForSystemTray => contextMenuNotifyIconHost;
-        private ContextMenuStrip ContextMenuStrip_WhitelistedList => ams;
-        private ContextMenuStrip ContextMenuStrip_DetectionURLs => aoi;
         private ContextMenuStrip ContextMenuStrip_AI => contextMenuCorner;
-        private ToolStripMenuItem amo => toolStrip_notifyMinimize;
-        private System.ComponentModel.BackgroundWorker aor => bgWorkerHelper;
-        private System.Windows.Forms.Timer als => timerAlphaIn;
-        private System.Windows.Forms.Timer alt => timerAlphaOutSplash;
-        private System.Windows.Forms.Timer alv => timerLogsShow;
-        private System.ComponentModel.IContainer alk => components;
-        private AIThinkingControl ald => aiThinkingControl;
         private AIThinkingControl waitBar => aiThinkingControl;
-        // The corner menu's items in order; the item of the current assistant is highlighted.
-        private ToolStripMenuItem ane => minimizeToolStripMenuItem;
-        private ToolStripMenuItem amy => toolStrip_quickScan1;
-        private ToolStripMenuItem amz => toolStrip_quickScan2;
-        private ToolStripMenuItem ana => toolStrip_quickScan3;
-        private ToolStripMenuItem anb => toolStrip_quickScan4;
-        private ToolStripMenuItem anc => toolStrip_quickScan5;
-        private ToolStripMenuItem anf => toolStrip_quickScan6;
-        private ToolStripMenuItem ang => toolStrip_quickScan7;
-        private ToolStripMenuItem anh => toolStrip_pnPathToCheck;
-        private ToolStripMenuItem ani => toolStrip_cmbDefaultPrompts;
-        private ToolStripMenuItem anj => toolStrip_tRJCmbHeuristicPrompts;
-        private ToolStripMenuItem ank => toolStrip_btnRequestFlush;
-        private ToolStripMenuItem anl => toolStrip_btnSequentialProcess;
-        private ToolStripMenuItem anm => toolStrip_btnDualSelection;
-        private ToolStripMenuItem anp => toolStrip_btnSnapshotScan;
-        private ToolStripMenuItem anq => toolStrip_pnLogs;
-        private ToolStripMenuItem anr => toolStrip_close;
         #endregion
 
         #region Other names of the same fields
-        private ref double akj => ref scaleFactor;
-        private ref bool akk => ref isDragging;
-        private ref int akl => ref dragOffsetX;
-        private ref int akm => ref dragOffsetY;
-        private ref bool ako => ref isScanCancelled;
         private ref bool FormIsLoaded => ref isScanCancelled;
-        private ref bool akq => ref isClosing;
-        private ref bool akr => ref settingsLoaded;
-        private ref bool aks => ref isAnalyzing;
         private ref bool isScanning => ref isScanRunning;
-        private ref int akt => ref expandedHeight;
-        private ref int aku => ref collapsedHeight;
         private ref int InitHeight => ref collapsedHeight;
-        private ref ProgressCircle akz => ref progressCircle;
         private ref ProgressCircle _progressBar => ref progressCircle;
-        private ref System.Timers.Timer alb => ref rateLimitTimer;
         private ref System.Timers.Timer automaticScanTimer => ref rateLimitTimer;
-        private ref CancellationTokenSource alc => ref cancellationTokenSource;
         private ref CancellationTokenSource activeScanCancellationTokenSource => ref cancellationTokenSource;
-        private ref string ale => ref currentFilePath;
-        private ref string alf => ref currentFileHash;
-        private ref int alg => ref scannedFilesCount;
-        private ref int alh => ref threatsFoundCount;
-        private ref int ali => ref cleanFilesCount;
-        private ref int alj => ref suspiciousFilesCount;
         private ref DateTime NistTime => ref startTime;
         private string CommandLine_Parameter => initialFileToScan;
         private ConcurrentQueue<DateTime> recentScans => requestTimestamps;
@@ -232,35 +148,20 @@ namespace VallaVo
         #endregion
 
         #region Other names of the same methods
-        private void aou(string text, Color color) => UpdateStatusLabelText(text, color);
         private void SetHeaderText(string text, Color color) => UpdateStatusLabelText(text, color);
         private void DisplayOutput(string text, Color color) => UpdateStatusLabelText(text, color);
-        private void aou(string text) => UpdateStatusLabelText(text);
         private void UpdateStatusLabelText(string text) => UpdateStatusLabelText(text, Colors.LabelColor);
-        private void aou(bool visible, bool keepCurrentView) => SetResultActionsVisible(visible, keepCurrentView);
         private void DisplayOutput(bool visible, bool keepCurrentView) => SetResultActionsVisible(visible, keepCurrentView);
-        private void aou(RichTextBox box, string text) => AppendBullet(box, text);
-        private bool aou(Control parent, Control child) => IsTopmostChild(parent, child);
         private bool ContainsControl(Control parent, Control child) => IsTopmostChild(parent, child);
-        private void aou(Form childForm, int newHeight) => CenterChildForm(childForm, newHeight);
-        private Task aou(CancellationToken cancellationToken, bool isManualScan) => VerifyScan(cancellationToken, isManualScan);
         private Task AnalysisMainLoop(CancellationToken cancellationToken, bool isManualScan) => VerifyScan(cancellationToken, isManualScan);
-        private void apn() => MaximizeForm();
-        private void apo() => RestoreForm();
-        private void apm() => HandleFormHeightDuringReposition();
-        private void ape() => LoadQuarantineLog();
-        private void apc() => BrowseForInputFile();
-        private void apl() => CloseMyself();
-        private void aov() => CancelAllOperations();
         private void Tray_MouseDown(object sender, MouseEventArgs e) => ShowThinkingMenu(sender, e);
         private void Main_ShutdownEvent(object sender, SessionEndingEventArgs e) => SystemEvents_SessionEnding(sender, e);
         private void Main_DisplaySettingsChanged(object sender, EventArgs e) => SystemEvents_DisplaySettingsChanged(sender, e);
-        private void A_ListBox1_MouseClick(object sender, MouseEventArgs e) => ResultsBox_MouseClick(sender, e);
         private void LoadDataInAccount(ContextMenuStrip menu) => ResizeContextMenu(menu);
         private void CopyToClipboard_Click() => CopyButton_Click(this, EventArgs.Empty);
         private void DisplayOutput(string filePath, string sha256, string detections) => AppendVirusTotalLinks(filePath, sha256, detections);
         private void DisplayOutput(string filePath, string signatureInfo) => AppendSignatureInfo(filePath, signatureInfo);
-        private void AppendText(string text, Color color) => alz.AppendTextWithHeader(text, color, alz.Font.Size);
+        private void AppendText(string text, Color color) => rtbLogs.AppendTextWithHeader(text, color, rtbLogs.Font.Size);
         private void CreateNormalScanCancellationSource() => EnsureCancellationSource();
         private void StopScan() => ResetScanUi();
         private void UpdateMalwareScanningCompletedProperties() => ResetScanUi();
@@ -270,12 +171,11 @@ namespace VallaVo
         private void InitializeTimers() => InitializeScheduledScan();
         private void FormatForm() => FormRegionAndBorderStyle();
         private void StartMonitoring() => HasBeenInitiliazed();
-        private VallaVoMain kmainListView => this;
         private Label LblAnalyzeDragDropText => tbScanStatus;
         private ref bool scanInProgress => ref isScanRunning;
         #endregion
 
-        #region Members the parts use that no file holds
+        #region Other members
         internal const string CONST_CAPTION = "VallaVo Update";
         internal const string CONST_MSG = "The update failed.";
         private const string ELLIPSIS = "...";
@@ -289,14 +189,14 @@ namespace VallaVo
         private double oldTransparency = 1d;
         private readonly ConcurrentQueue<LogItem> CollectLogQueue = new ConcurrentQueue<LogItem>();
         private string currentUser => CurrentData.CurrentUser;
-        private bool isAutoScanning => alb != null && alb.Enabled;
+        private bool isAutoScanning => rateLimitTimer != null && rateLimitTimer.Enabled;
         private bool isAdministrator => new System.Security.Principal.WindowsPrincipal(System.Security.Principal.WindowsIdentity.GetCurrent()).IsInRole(System.Security.Principal.WindowsBuiltInRole.Administrator);
 
         /// <summary>The window's setup after the designer's: the controls no designer creates, its saved position.</summary>
         private void InitializeFormState()
         {
-            alw = new System.Windows.Forms.Timer(components) { Interval = 10 };
-            alw.Tick += RestoreForm;
+            timerRestoreForm = new System.Windows.Forms.Timer(components) { Interval = 10 };
+            timerRestoreForm.Tick += RestoreForm;
 
             pnSettingsView = new FlowLayoutPanel { Name = "pnSettings", Location = new Point(15, 10), Size = new Size(730, 420), BackColor = pnLogs.BackColor, FlowDirection = FlowDirection.TopDown, WrapContents = true };
             Label Caption(string text) { var label = new Label { Text = text, AutoSize = true, ForeColor = Colors.LabelColor, Margin = new Padding(3, 8, 3, 0) }; pnSettingsView.Controls.Add(label); return label; }
@@ -318,34 +218,34 @@ namespace VallaVo
             ComboBox_ScheduledScan.Items.AddRange(new object[] { "Off", "Every Hour", "Every 4 Hours", "Every 12 Hours", "Every Day" });
             ComboBox_AnalysisType.Items.AddRange(new object[] { "Quick", "Standard", "Deep" });
             Label_OnlineInfo = Caption(string.Empty);
-            aot = Caption("Upgrade");
-            aot.Click += lblLogout_Click;
+            Button_UpgradeNow = Caption("Upgrade");
+            Button_UpgradeNow.Click += lblLogout_Click;
             MachineIdText = Caption(string.Empty);
             MachineIdText.Click += lblMachineId_Click;
-            aly = Caption(CurrentData.MachineName);
+            Label_MachineName = Caption(CurrentData.MachineName);
             Label_CreditInfo = Caption(string.Empty);
             Label_LastScan = Caption(string.Empty);
             Label_VersionNumber = Caption(string.Empty);
             Label_CopyRight = Caption(string.Empty);
-            amd = new RJToggleButton { Text = "Explorer menu" };
-            amd.Click += togAddContextMenu_CheckContextMenu;
-            pnSettingsView.Controls.Add(amd);
+            tglAddContextMenu = new RJToggleButton { Text = "Explorer menu" };
+            tglAddContextMenu.Click += togAddContextMenu_CheckContextMenu;
+            pnSettingsView.Controls.Add(tglAddContextMenu);
             tglStartWithWindows = new RJToggleButton { Text = "Start with Windows" };
             tglStartWithWindows.Click += togStartWithWindows_CheckBootManager;
             pnSettingsView.Controls.Add(tglStartWithWindows);
             pnLogs.Controls.Add(pnSettingsView);
             pnSettingsView.SendToBack();
 
-            ams = new ContextMenuStrip(components);
-            ams.Items.Add("File Insight", null, OpenFileInsightPanel);
-            ams.Items.Add("Open File Location", null, btnFileInsightFilePath_Click);
-            ams.Items.Add("Remove from Allow List", null, btnFileInsightButton_Click);
-            aoi = new ContextMenuStrip(components);
-            aoi.Items.Add("Restore", null, btnFileInsightRestore_Click);
-            aoi.Items.Add("Delete", null, btnFileInsightDelete_Click);
-            aoi.Items.Add("Purge Quarantine", null, btnPurgeQuarantine_Click);
-            aof = new ToolStripMenuItem("Enable", null, KernelLockdown_Click);
-            contextMenuNotifyIconHost.Items.Insert(0, aof);
+            ContextMenuStrip_WhitelistedList = new ContextMenuStrip(components);
+            ContextMenuStrip_WhitelistedList.Items.Add("File Insight", null, OpenFileInsightPanel);
+            ContextMenuStrip_WhitelistedList.Items.Add("Open File Location", null, btnFileInsightFilePath_Click);
+            ContextMenuStrip_WhitelistedList.Items.Add("Remove from Allow List", null, btnFileInsightButton_Click);
+            ContextMenuStrip_Quarantine = new ContextMenuStrip(components);
+            ContextMenuStrip_Quarantine.Items.Add("Restore", null, btnFileInsightRestore_Click);
+            ContextMenuStrip_Quarantine.Items.Add("Delete", null, btnFileInsightDelete_Click);
+            ContextMenuStrip_Quarantine.Items.Add("Purge Quarantine", null, btnPurgeQuarantine_Click);
+            toolStrip_notifyKernelLockdown = new ToolStripMenuItem("Enable", null, KernelLockdown_Click);
+            contextMenuNotifyIconHost.Items.Insert(0, toolStrip_notifyKernelLockdown);
 
             RestoreWindowPosition();
             // Mono raises Load inside the creation of a visible window, and Load's ShowWindow recreates the
@@ -363,12 +263,12 @@ namespace VallaVo
         /// <summary>Adds the settings page to the corner menu.</summary>
         private void CreateSettingsMenu()
         {
-            contextMenuCorner.Items.Add("Settings", null, (sender, e) => { pnSettingsView.BringToFront(); apn(); });
+            contextMenuCorner.Items.Add("Settings", null, (sender, e) => { pnSettingsView.BringToFront(); MaximizeForm(); });
         }
 
         private void RefreshAutomaticScanTimer()
         {
-            if (alb != null)
+            if (rateLimitTimer != null)
                 ConfigureScheduledScanTimer();
         }
 
@@ -380,7 +280,7 @@ namespace VallaVo
         {
             try
             {
-                alc?.Cancel();
+                cancellationTokenSource?.Cancel();
             }
             catch (ObjectDisposedException)
             {
@@ -390,7 +290,7 @@ namespace VallaVo
         /// <summary>Closes the window for good (not just into the tray).</summary>
         private void CloseMyself()
         {
-            aks = false;
+            isAnalyzing = false;
             Close();
         }
 
@@ -408,7 +308,7 @@ namespace VallaVo
 
         private void UpdateTransparency(Form form, double opacity)
         {
-            akj = opacity;
+            scaleFactor = opacity;
         }
 
         /// <summary>Reads the token balance the AI analysis draws on.</summary>
@@ -423,18 +323,18 @@ namespace VallaVo
         private void UpdateScanResults(int threatsFound)
         {
             UpdateStatusLabelText(threatsFound + " " + CurrentData.RM.GetString("strThreat"), Colors.RedTextColor);
-            alz.BringToFront();
-            apn();
+            rtbLogs.BringToFront();
+            MaximizeForm();
         }
 
         /// <summary>Shows one scanned file and its verdict as a row of the history grid; a file already listed takes the new verdict.</summary>
-        private void PaintfileLineXtau3W(string filePath, AnalysisService.AnalysisResult result, bool unidentified = false)
+        private void ShowHistoryRow(string filePath, AnalysisService.AnalysisResult result, bool unidentified = false)
         {
             DataGridViewRow row = null;
-            foreach (DataGridViewRow listed in alx.Rows)
+            foreach (DataGridViewRow listed in dataGridViewHistory.Rows)
                 if (string.Equals(listed.Cells[0].Value as string, filePath, StringComparison.OrdinalIgnoreCase))
                     row = listed;
-            row = row ?? alx.Rows[alx.Rows.Add(filePath, null)];
+            row = row ?? dataGridViewHistory.Rows[dataGridViewHistory.Rows.Add(filePath, null)];
             bool known = result != null && result.AnalysisSuccessful;
             row.Cells[1].Value = known ? result.Verdict : CurrentData.RM.GetString("strUnknown");
             row.DefaultCellStyle.ForeColor = !known ? Colors.GreyTextColor : IsThreat(result) ? Colors.RedTextColor : Colors.BlueTextColor;
