@@ -26,16 +26,16 @@ namespace VallaVo
             try
             {
                 p = p.Trim('"');
-                if (p.StartsWith(qfu.path_nt))      p = p.Substring(qfu.path_drive.Length);
-                if (p.StartsWith(qfu.path_nt_unc))  p = p.Substring(qfu.path_drive.Length);
+                if (p.StartsWith(WinPathPrefixes.path_nt))      p = p.Substring(WinPathPrefixes.path_drive.Length);
+                if (p.StartsWith(WinPathPrefixes.path_nt_unc))  p = p.Substring(WinPathPrefixes.path_drive.Length);
 
                 bool localPath = true;
-                if (p.ToUpperInvariant().StartsWith(qfu.path_nt_network))
+                if (p.ToUpperInvariant().StartsWith(WinPathPrefixes.path_nt_network))
                 {
-                    p = qfu.path_unc + p.Substring(qfu.path_nt_network.Length);
+                    p = WinPathPrefixes.path_unc + p.Substring(WinPathPrefixes.path_nt_network.Length);
                     localPath = false;
                 }
-                p = Regex.Replace(p, qfu.path_multiple_slashes, qfu.path_unc, RegexOptions.IgnoreCase);
+                p = Regex.Replace(p, WinPathPrefixes.path_multiple_slashes, WinPathPrefixes.path_unc, RegexOptions.IgnoreCase);
                 return new WinPath(p.ToLowerInvariant())
                 {
                     IsNetworkPath = !localPath,

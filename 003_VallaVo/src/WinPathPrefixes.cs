@@ -3,7 +3,7 @@ namespace VallaVo
     /// <summary>
     /// Path prefixes and patterns that WinPath normalises.
     /// </summary>
-    internal static class qfu
+    internal static class WinPathPrefixes
     {
         internal const string path_nt = @"\??\";
         internal const string path_nt_unc = @"\\?\";
