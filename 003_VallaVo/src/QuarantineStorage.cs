@@ -274,12 +274,12 @@ namespace VallaVo
                 Storage.SetDateTimeTypeCommandParameters(command, "@p", item.TimeStamp);
                 Storage.SetStringTypeCommandParameters(command, "@u", item.User);
                 Storage.SetStringTypeCommandParameters(command, "@a", item.Action);
-                Storage.SetIntTypeCommandParameters(command, "@f", (int)item.FileType);
+                Storage.SetIntTypeCommandParameters(command, "@f", item.FileType);
                 Storage.SetStringTypeCommandParameters(command, "@pn", item.ProcessName);
                 Storage.SetStringTypeCommandParameters(command, "@pp", item.ProcessPath);
                 Storage.SetStringTypeCommandParameters(command, "@ph", item.ProcessHash);
                 Storage.SetStringTypeCommandParameters(command, "@pu", item.ProcessPublisher);
-                Storage.SetStringTypeCommandParameters(command, "@cl", (string)item.CommandLine);
+                Storage.SetStringTypeCommandParameters(command, "@cl", item.CommandLine);
                 Storage.SetInt64TypeCommandParameters(command, "@fs", item.FileSize);
                 Storage.SetStringTypeCommandParameters(command, "@ppn", item.ParentProcessName);
                 Storage.SetStringTypeCommandParameters(command, "@ppp", item.ParentProcessPath);
@@ -287,14 +287,14 @@ namespace VallaVo
                 Storage.SetIntTypeCommandParameters(command, "@fp", item.UserFalsePositive);
                 Storage.SetIntTypeCommandParameters(command, "@sr", item.ScanResult);
                 Storage.SetDoubleTypeCommandParameters(command, "@vac", item.ElneNorComposite);
-                Storage.SetIntTypeCommandParameters(command, "@wc", (int)item.WhitelistCloudResult);
-                Storage.SetIntTypeCommandParameters(command, "@sllmr", (int)item.DalrilinLLMResult);
-                Storage.SetIntTypeCommandParameters(command, "@fws", (int)item.FirewallStatus);
+                Storage.SetIntTypeCommandParameters(command, "@wc", item.WhitelistCloudResult);
+                Storage.SetIntTypeCommandParameters(command, "@sllmr", item.DalrilinLLMResult);
+                Storage.SetIntTypeCommandParameters(command, "@fws", item.FirewallStatus);
                 Storage.SetStringTypeCommandParameters(command, "@an", item.ApplicationName);
-                Storage.SetIntTypeCommandParameters(command, "@wa", (int)item.WebApp);
-                Storage.SetIntTypeCommandParameters(command, "@uwa", (int)item.UserWebApp);
-                Storage.SetIntTypeCommandParameters(command, "@va", (int)item.VulnerableApp);
-                Storage.SetIntTypeCommandParameters(command, "@uva", (int)item.UserVulnerableApp);
+                Storage.SetIntTypeCommandParameters(command, "@wa", item.WebApp);
+                Storage.SetIntTypeCommandParameters(command, "@uwa", item.UserWebApp);
+                Storage.SetIntTypeCommandParameters(command, "@va", item.VulnerableApp);
+                Storage.SetIntTypeCommandParameters(command, "@uva", item.UserVulnerableApp);
 
                 returnValue = command.ExecuteNonQuery() == 1;
             }

@@ -36,7 +36,7 @@ namespace VallaVo
         internal static string GetOSVersion()
         {
             string value;
-            value = Registry.GetValue("HKEY_LOCAL_MACHINE\\SOFTWARE\\Microsoft\\Windows NT\\CurrentVersion", "ProductName", (object)"").ToString();
+            value = Registry.GetValue("HKEY_LOCAL_MACHINE\\SOFTWARE\\Microsoft\\Windows NT\\CurrentVersion", "ProductName", "").ToString();
             string result = "Invalid";
             if (value.Contains("7") || value.Contains("Server 2008") || value.Contains("Server 2003"))
             {

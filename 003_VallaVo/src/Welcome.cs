@@ -18,7 +18,7 @@ namespace VallaVo
         private int _MouseX = 0;
         private int _MouseY = 0;
         private IContainer components = null;
-        private PictureBox CPB;
+        private PictureBox pbLogo;
 
         private System.Windows.Forms.Label label1;
 
@@ -37,9 +37,9 @@ namespace VallaVo
         private Label label8;
         private Label label7;
         private RJToggleButton rjToggleButton1;
-        private Button CPB2;
+        private Button btnClose;
 
-        private Button CPB3;
+        private Button btnMinimize;
         private Label label6;
         private RJComboBox rjComboBox1;
         private PictureBox pictureBox1;
@@ -57,8 +57,8 @@ namespace VallaVo
                 this.panel3_Paint();
                 return;
             }
-            this.CPB3.Visible = true;
-            this.CPB2.Visible = true;
+            this.btnMinimize.Visible = true;
+            this.btnClose.Visible = true;
             this.label9.Visible = false;
             this.rjComboBox1.Visible = false;
             this.rjToggleButton1.Visible = false;
@@ -67,20 +67,18 @@ namespace VallaVo
             this.btnWelcomeEULAYes.Visible = false;
             this.btnWelcomeEULANo.Visible = false;
             this.label7.Visible = false;
-            int y = this.label4.Top + this.label4.Height + 20;
-            this.panel1.Height = y;
-            int num2 = this.panel1.Top + this.panel1.Height + 20;
-            base.Height = num2;
+            this.panel1.Height = this.label4.Top + this.label4.Height + 20;
+            base.Height = this.panel1.Top + this.panel1.Height + 20;
             this.panel3_Paint();
         }
 
         private void Welcome_Load(object sender, EventArgs e)
         {
             this.rjComboBox1.Region = new Region(new Rectangle(1, 1, this.rjComboBox1.Width, this.rjComboBox1.Height - 2));
-            this.CPB2.FlatAppearance.MouseDownBackColor = Colors.SmallPanelColor;
-            this.CPB2.FlatAppearance.MouseOverBackColor = Colors.LargePanelColor;
-            this.CPB3.FlatAppearance.MouseDownBackColor = Colors.SmallPanelColor;
-            this.CPB3.FlatAppearance.MouseOverBackColor = Colors.LargePanelColor;
+            this.btnClose.FlatAppearance.MouseDownBackColor = Colors.SmallPanelColor;
+            this.btnClose.FlatAppearance.MouseOverBackColor = Colors.LargePanelColor;
+            this.btnMinimize.FlatAppearance.MouseDownBackColor = Colors.SmallPanelColor;
+            this.btnMinimize.FlatAppearance.MouseOverBackColor = Colors.LargePanelColor;
             base.Location = new Point((Screen.PrimaryScreen.WorkingArea.Width - base.Width) / 2, (Screen.PrimaryScreen.WorkingArea.Height - base.Height) / 2);
             this.rjToggleButton1.Checked = StartupManager.IsStartupEnabled();
             base.BringToFront();
@@ -89,34 +87,34 @@ namespace VallaVo
             this._FLForm = true;
         }
 
-        private void CPB3_MouseEnter(object sender, EventArgs e)
+        private void btnMinimize_MouseEnter(object sender, EventArgs e)
         {
-            this.CPB3.Image = Resources.minimizegrey;
+            this.btnMinimize.Image = Resources.minimizegrey;
         }
 
-        private void CPB2_Click(object sender, EventArgs e)
+        private void btnClose_Click(object sender, EventArgs e)
         {
             base.DialogResult = DialogResult.OK;
         }
 
-        private void CPB3_MouseLeave(object sender, EventArgs e)
+        private void btnMinimize_MouseLeave(object sender, EventArgs e)
         {
-            this.CPB3.Image = Resources.minimizelight;
+            this.btnMinimize.Image = Resources.minimizelight;
         }
 
-        private void CPB3_Click(object sender, EventArgs e)
+        private void btnMinimize_Click(object sender, EventArgs e)
         {
             base.WindowState = FormWindowState.Minimized;
         }
 
-        private void CPB2_MouseEnter(object sender, EventArgs e)
+        private void btnClose_MouseEnter(object sender, EventArgs e)
         {
-            this.CPB2.Image = Resources.closegrey;
+            this.btnClose.Image = Resources.closegrey;
         }
 
-        private void CPB2_MouseLeave(object sender, EventArgs e)
+        private void btnClose_MouseLeave(object sender, EventArgs e)
         {
-            this.CPB2.Image = Resources.closelight;
+            this.btnClose.Image = Resources.closelight;
         }
 
         private void btnWelcomeEULAYes_Click(object sender, EventArgs e)
@@ -205,7 +203,7 @@ namespace VallaVo
         private void InitializeComponent()
         {
             ComponentResourceManager manager = new ComponentResourceManager(typeof(Welcome));
-            this.CPB = new PictureBox();
+            this.pbLogo = new PictureBox();
             this.label1 = new Label();
             this.panel1 = new Panel();
             this.label9 = new Label();
@@ -222,26 +220,26 @@ namespace VallaVo
             this.label8 = new Label();
             this.label7 = new Label();
             this.label10 = new Label();
-            this.CPB2 = new Button();
-            this.CPB3 = new Button();
+            this.btnClose = new Button();
+            this.btnMinimize = new Button();
             this.pictureBox1 = new PictureBox();
             this.label6 = new Label();
-            ((System.ComponentModel.ISupportInitialize)this.CPB).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)this.pbLogo).BeginInit();
             this.panel1.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)this.LeftPicture1).BeginInit();
             ((System.ComponentModel.ISupportInitialize)this.RightPicture1).BeginInit();
             ((System.ComponentModel.ISupportInitialize)this.pictureBox1).BeginInit();
             base.SuspendLayout();
-            this.CPB.BackColor = Color.Transparent;
-            this.CPB.Image = Resources.logo24;
-            this.CPB.Location = new Point(7, 7);
-            this.CPB.Name = tangibleStringBuilder.toDString(CurrentData.EncString, 4);
-            this.CPB.Size = new Size(0x18, 0x18);
-            this.CPB.TabIndex = 0xd4;
-            this.CPB.TabStop = false;
-            this.CPB.MouseDown += new MouseEventHandler(this.Welcome_MouseDown);
-            this.CPB.MouseMove += new MouseEventHandler(this.Welcome_MouseMove);
-            this.CPB.MouseUp += new MouseEventHandler(this.Welcome_MouseUp);
+            this.pbLogo.BackColor = Color.Transparent;
+            this.pbLogo.Image = Resources.logo24;
+            this.pbLogo.Location = new Point(7, 7);
+            this.pbLogo.Name = tangibleStringBuilder.toDString(CurrentData.EncString, 4);
+            this.pbLogo.Size = new Size(0x18, 0x18);
+            this.pbLogo.TabIndex = 0xd4;
+            this.pbLogo.TabStop = false;
+            this.pbLogo.MouseDown += new MouseEventHandler(this.Welcome_MouseDown);
+            this.pbLogo.MouseMove += new MouseEventHandler(this.Welcome_MouseMove);
+            this.pbLogo.MouseUp += new MouseEventHandler(this.Welcome_MouseUp);
             this.label1.AutoSize = true;
             this.label1.BackColor = Color.Transparent;
             this.label1.Font = new Font(tangibleStringBuilder.toDString(CurrentData.EncString, 4), 9.75f, FontStyle.Bold, GraphicsUnit.Point, 0);
@@ -436,38 +434,38 @@ namespace VallaVo
             this.label10.MouseDown += new MouseEventHandler(this.Welcome_MouseDown);
             this.label10.MouseMove += new MouseEventHandler(this.Welcome_MouseMove);
             this.label10.MouseUp += new MouseEventHandler(this.Welcome_MouseUp);
-            this.CPB2.BackColor = Color.Transparent;
-            this.CPB2.FlatAppearance.BorderSize = 0;
-            this.CPB2.FlatAppearance.MouseDownBackColor = Color.Transparent;
-            this.CPB2.FlatAppearance.MouseOverBackColor = Color.Transparent;
-            this.CPB2.FlatStyle = FlatStyle.Flat;
-            this.CPB2.Image = Resources.closelight;
-            this.CPB2.Location = new Point(0x307, 7);
-            this.CPB2.Name = tangibleStringBuilder.toDString(CurrentData.EncString, 2);
-            this.CPB2.Size = new Size(0x10, 0x10);
-            this.CPB2.TabIndex = 0xd9;
-            this.CPB2.TabStop = false;
-            this.CPB2.UseVisualStyleBackColor = false;
-            this.CPB2.Visible = false;
-            this.CPB2.Click += new EventHandler(this.CPB2_Click);
-            this.CPB2.MouseEnter += new EventHandler(this.CPB2_MouseEnter);
-            this.CPB2.MouseLeave += new EventHandler(this.CPB2_MouseLeave);
-            this.CPB3.BackColor = Color.Transparent;
-            this.CPB3.FlatAppearance.BorderSize = 0;
-            this.CPB3.FlatAppearance.MouseDownBackColor = Color.Transparent;
-            this.CPB3.FlatAppearance.MouseOverBackColor = Color.Transparent;
-            this.CPB3.FlatStyle = FlatStyle.Flat;
-            this.CPB3.Image = Resources.minimizelight;
-            this.CPB3.Location = new Point(753, 7);
-            this.CPB3.Name = tangibleStringBuilder.toDString(CurrentData.EncString, 8);
-            this.CPB3.Size = new Size(0x10, 0x10);
-            this.CPB3.TabIndex = 0xd8;
-            this.CPB3.TabStop = false;
-            this.CPB3.UseVisualStyleBackColor = false;
-            this.CPB3.Visible = false;
-            this.CPB3.Click += new EventHandler(this.CPB3_Click);
-            this.CPB3.MouseEnter += new EventHandler(this.CPB3_MouseEnter);
-            this.CPB3.MouseLeave += new EventHandler(this.CPB3_MouseLeave);
+            this.btnClose.BackColor = Color.Transparent;
+            this.btnClose.FlatAppearance.BorderSize = 0;
+            this.btnClose.FlatAppearance.MouseDownBackColor = Color.Transparent;
+            this.btnClose.FlatAppearance.MouseOverBackColor = Color.Transparent;
+            this.btnClose.FlatStyle = FlatStyle.Flat;
+            this.btnClose.Image = Resources.closelight;
+            this.btnClose.Location = new Point(0x307, 7);
+            this.btnClose.Name = tangibleStringBuilder.toDString(CurrentData.EncString, 2);
+            this.btnClose.Size = new Size(0x10, 0x10);
+            this.btnClose.TabIndex = 0xd9;
+            this.btnClose.TabStop = false;
+            this.btnClose.UseVisualStyleBackColor = false;
+            this.btnClose.Visible = false;
+            this.btnClose.Click += new EventHandler(this.btnClose_Click);
+            this.btnClose.MouseEnter += new EventHandler(this.btnClose_MouseEnter);
+            this.btnClose.MouseLeave += new EventHandler(this.btnClose_MouseLeave);
+            this.btnMinimize.BackColor = Color.Transparent;
+            this.btnMinimize.FlatAppearance.BorderSize = 0;
+            this.btnMinimize.FlatAppearance.MouseDownBackColor = Color.Transparent;
+            this.btnMinimize.FlatAppearance.MouseOverBackColor = Color.Transparent;
+            this.btnMinimize.FlatStyle = FlatStyle.Flat;
+            this.btnMinimize.Image = Resources.minimizelight;
+            this.btnMinimize.Location = new Point(753, 7);
+            this.btnMinimize.Name = tangibleStringBuilder.toDString(CurrentData.EncString, 8);
+            this.btnMinimize.Size = new Size(0x10, 0x10);
+            this.btnMinimize.TabIndex = 0xd8;
+            this.btnMinimize.TabStop = false;
+            this.btnMinimize.UseVisualStyleBackColor = false;
+            this.btnMinimize.Visible = false;
+            this.btnMinimize.Click += new EventHandler(this.btnMinimize_Click);
+            this.btnMinimize.MouseEnter += new EventHandler(this.btnMinimize_MouseEnter);
+            this.btnMinimize.MouseLeave += new EventHandler(this.btnMinimize_MouseLeave);
             this.pictureBox1.BackColor = Color.Transparent;
             this.pictureBox1.Image = Resources.DalrilinLogo;
             this.pictureBox1.Location = new Point(0x24, 9);
@@ -493,11 +491,11 @@ namespace VallaVo
             this.BackColor = Color.FromArgb(0x1b, 0x1c, 0x21);
             base.ClientSize = new Size(800, 0x274);
             base.Controls.Add(this.pictureBox1);
-            base.Controls.Add(this.CPB2);
-            base.Controls.Add(this.CPB3);
+            base.Controls.Add(this.btnClose);
+            base.Controls.Add(this.btnMinimize);
             base.Controls.Add(this.label10);
             base.Controls.Add(this.panel1);
-            base.Controls.Add(this.CPB);
+            base.Controls.Add(this.pbLogo);
             base.Controls.Add(this.label1);
             this.DoubleBuffered = true;
             base.FormBorderStyle = FormBorderStyle.None;
@@ -509,7 +507,7 @@ namespace VallaVo
             base.MouseDown += new MouseEventHandler(this.Welcome_MouseDown);
             base.MouseMove += new MouseEventHandler(this.Welcome_MouseMove);
             base.MouseUp += new MouseEventHandler(this.Welcome_MouseUp);
-            ((System.ComponentModel.ISupportInitialize)this.CPB).EndInit();
+            ((System.ComponentModel.ISupportInitialize)this.pbLogo).EndInit();
             this.panel1.ResumeLayout(false);
             this.panel1.PerformLayout();
             ((System.ComponentModel.ISupportInitialize)this.LeftPicture1).EndInit();

@@ -218,7 +218,7 @@ namespace VallaVo
                         Storage.SetStringTypeCommandParameters(cmd, ProcessPathColumn, item.ProcessPath);
                         Storage.SetStringTypeCommandParameters(cmd, ProcessHashColumn, item.ProcessHash);
                         Storage.SetStringTypeCommandParameters(cmd, ProcessPublisherColumn, item.ProcessPublisher);
-                        Storage.SetStringTypeCommandParameters(cmd, CommandLineColumn, (string)item.CommandLine);
+                        Storage.SetStringTypeCommandParameters(cmd, CommandLineColumn, item.CommandLine);
                         Storage.SetInt64TypeCommandParameters(cmd, FileSizeColumn, item.FileSize);
                         Storage.SetStringTypeCommandParameters(cmd, ParentProcessNameColumn, item.ParentProcessName);
                         Storage.SetStringTypeCommandParameters(cmd, ParentProcessPathColumn, item.ParentProcessPath);
