@@ -9,45 +9,32 @@ namespace VallaVo
 	{
 		internal static string GetSHA256(string processPath)
 		{
-			string text;
 			try
 			{
-				bool flag = processPath.Contains("\"");
-				if (flag)
+				if (processPath.Contains("\""))
 				{
-					processPath = processPath.Replace("\"", "").TrimEnd(new char[]
-					{
-						' '
-					});
+					processPath = processPath.Replace("\"", "").TrimEnd(' ');
 				}
 				if (CurrentData.FilePathHasInvalidChars(processPath))
 				{
 					processPath = CurrentData.RemoveInvalidPathCharacters(processPath);
 				}
-				bool flag2 = Path.HasExtension(processPath);
-				if (flag2)
+				if (Path.HasExtension(processPath) && File.Exists(processPath))
 				{
-					bool flag3 = File.Exists(processPath);
-					if (flag3)
+					using (FileStream fileStream = File.OpenRead(processPath))
 					{
-						using (FileStream fileStream = File.OpenRead(processPath))
+						using (SHA256 sha = SHA256.Create())
 						{
-							using (SHA256 sha = SHA256.Create())
-							{
-								string text2 = BitConverter.ToString(sha.ComputeHash(new BufferedStream(fileStream))).Replace("-", "").ToLower();
-								text = (text2 ?? string.Empty);
-							}
+							return BitConverter.ToString(sha.ComputeHash(new BufferedStream(fileStream))).Replace("-", "").ToLower();
 						}
-						return text;
 					}
 				}
-				text = string.Empty;
+				return string.Empty;
 			}
 			catch (Exception)
 			{
-				text = string.Empty;
+				return string.Empty;
 			}
-			return text;
 		}
 	}
 }

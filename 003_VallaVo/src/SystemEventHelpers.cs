@@ -5,8 +5,8 @@ namespace VallaVo
     /// </summary>
     internal static class SystemEventHelpers
     {
-        internal static int _00penHashErrors;
-        internal static string _00penHashErrorString = string.Empty;
+        internal static int OpenHashErrors;
+        internal static string OpenHashErrorString = string.Empty;
         internal static object ApplicationJSONEvents;
     }
 }

@@ -171,8 +171,8 @@ namespace VallaVo
 
         private async System.Threading.Tasks.Task RunScheduledTaskAsync()
         {
-            SystemEventHelpers._00penHashErrors = 0;
-            SystemEventHelpers._00penHashErrorString = string.Empty;
+            SystemEventHelpers.OpenHashErrors = 0;
+            SystemEventHelpers.OpenHashErrorString = string.Empty;
             CurrentData.alr = string.Empty;
             CurrentData.SevenDayAlertSystemErrors = 0;
             await ScheduledTask();

@@ -14,7 +14,7 @@ namespace VallaVo
     {
         private bool FirstRun = true;
         private bool _Drag = false;
-        private bool _FLForm = false;
+        private bool formLoaded = false;
         private int _MouseX = 0;
         private int _MouseY = 0;
         private IContainer components = null;
@@ -36,12 +36,12 @@ namespace VallaVo
         internal Button btnWelcomeEULANo;
         private Label label8;
         private Label label7;
-        private RJToggleButton rjToggleButton1;
+        private RJToggleButton tglStartWithWindows;
         private Button btnClose;
 
         private Button btnMinimize;
         private Label label6;
-        private RJComboBox rjComboBox1;
+        private RJComboBox cmbSkillLevel;
         private PictureBox pictureBox1;
         private Label label9;
 
@@ -60,8 +60,8 @@ namespace VallaVo
             this.btnMinimize.Visible = true;
             this.btnClose.Visible = true;
             this.label9.Visible = false;
-            this.rjComboBox1.Visible = false;
-            this.rjToggleButton1.Visible = false;
+            this.cmbSkillLevel.Visible = false;
+            this.tglStartWithWindows.Visible = false;
             this.label8.Visible = false;
             this.label5.Visible = false;
             this.btnWelcomeEULAYes.Visible = false;
@@ -74,17 +74,17 @@ namespace VallaVo
 
         private void Welcome_Load(object sender, EventArgs e)
         {
-            this.rjComboBox1.Region = new Region(new Rectangle(1, 1, this.rjComboBox1.Width, this.rjComboBox1.Height - 2));
+            this.cmbSkillLevel.Region = new Region(new Rectangle(1, 1, this.cmbSkillLevel.Width, this.cmbSkillLevel.Height - 2));
             this.btnClose.FlatAppearance.MouseDownBackColor = Colors.SmallPanelColor;
             this.btnClose.FlatAppearance.MouseOverBackColor = Colors.LargePanelColor;
             this.btnMinimize.FlatAppearance.MouseDownBackColor = Colors.SmallPanelColor;
             this.btnMinimize.FlatAppearance.MouseOverBackColor = Colors.LargePanelColor;
             base.Location = new Point((Screen.PrimaryScreen.WorkingArea.Width - base.Width) / 2, (Screen.PrimaryScreen.WorkingArea.Height - base.Height) / 2);
-            this.rjToggleButton1.Checked = StartupManager.IsStartupEnabled();
+            this.tglStartWithWindows.Checked = StartupManager.IsStartupEnabled();
             base.BringToFront();
             base.Activate();
             base.TopMost = false;
-            this._FLForm = true;
+            this.formLoaded = true;
         }
 
         private void btnMinimize_MouseEnter(object sender, EventArgs e)
@@ -155,33 +155,33 @@ namespace VallaVo
         {
             if (bActive)
             {
-                this.rjToggleButton1.Checked = false;
+                this.tglStartWithWindows.Checked = false;
                 StartupManager.EnableStartup(false);
             }
             else
             {
-                this.rjToggleButton1.Checked = true;
+                this.tglStartWithWindows.Checked = true;
                 StartupManager.EnableStartup(true);
             }
         }
 
-        private void rjComboBox1_SelectedIndexChanged(object sender, EventArgs e)
+        private void cmbSkillLevel_SelectedIndexChanged(object sender, EventArgs e)
         {
-            if (this._FLForm && (this.rjComboBox1.SelectedIndex != -1))
+            if (this.formLoaded && (this.cmbSkillLevel.SelectedIndex != -1))
             {
-                CurrentData.UserSkillLevel = this.rjComboBox1.SelectedIndex;
+                CurrentData.UserSkillLevel = this.cmbSkillLevel.SelectedIndex;
                 CSM.Get().WriteHKLMRegistryValue(tangibleStringBuilder.toDString(CurrentData.EncString, 1), tangibleStringBuilder.toDString(CurrentData.EncString, 7), CurrentData.UserSkillLevel, 4);
             }
         }
 
-        private void rjToggleButton1_Click(object sender, EventArgs e)
+        private void tglStartWithWindows_Click(object sender, EventArgs e)
         {
-            this.EnableStartup(!this.rjToggleButton1.Checked);
+            this.EnableStartup(!this.tglStartWithWindows.Checked);
         }
 
-        private void rjToggleButton1_Click_1(object sender, EventArgs e)
+        private void tglStartWithWindows_Click_1(object sender, EventArgs e)
         {
-            this.EnableStartup(this.rjToggleButton1.Checked);
+            this.EnableStartup(this.tglStartWithWindows.Checked);
         }
 
         private IEnumerable<Control> GetAll(Control control, Type type)
@@ -207,8 +207,8 @@ namespace VallaVo
             this.label1 = new Label();
             this.panel1 = new Panel();
             this.label9 = new Label();
-            this.rjComboBox1 = new RJComboBox();
-            this.rjToggleButton1 = new RJToggleButton();
+            this.cmbSkillLevel = new RJComboBox();
+            this.tglStartWithWindows = new RJToggleButton();
             this.LeftPicture1 = new PictureBox();
             this.RightPicture1 = new PictureBox();
             this.label3 = new Label();
@@ -255,8 +255,8 @@ namespace VallaVo
             this.panel1.BackColor = Color.FromArgb(0x20, 0x22, 0x2e);
             this.panel1.Controls.Add(this.label6);
             this.panel1.Controls.Add(this.label9);
-            this.panel1.Controls.Add(this.rjComboBox1);
-            this.panel1.Controls.Add(this.rjToggleButton1);
+            this.panel1.Controls.Add(this.cmbSkillLevel);
+            this.panel1.Controls.Add(this.tglStartWithWindows);
             this.panel1.Controls.Add(this.LeftPicture1);
             this.panel1.Controls.Add(this.RightPicture1);
             this.panel1.Controls.Add(this.label3);
@@ -280,36 +280,36 @@ namespace VallaVo
             this.label9.Size = new Size(0x103, 0x19);
             this.label9.TabIndex = 0x144;
             this.label9.Text = tangibleStringBuilder.toDString(CurrentData.EncString, 4);
-            this.rjComboBox1.BackColor = Color.FromArgb(0x1b, 0x1c, 0x21);
-            this.rjComboBox1.BorderColor = Color.FromArgb(0x1b, 0x1c, 0x21);
-            this.rjComboBox1.BorderSize = 0;
-            this.rjComboBox1.DropDownStyle = ComboBoxStyle.DropDown;
-            this.rjComboBox1.Font = new Font(tangibleStringBuilder.toDString(CurrentData.EncString, 0), 9.75f, FontStyle.Regular, GraphicsUnit.Point, 0);
-            this.rjComboBox1.ForeColor = Color.White;
-            this.rjComboBox1.IconColor = Color.White;
-            this.rjComboBox1.Items.AddRange(new object[] { tangibleStringBuilder.toDString(CurrentData.EncString, 8), tangibleStringBuilder.toDString(CurrentData.EncString, 0), tangibleStringBuilder.toDString(CurrentData.EncString, 3) });
-            this.rjComboBox1.ListBackColor = Color.FromArgb(0x1b, 0x1c, 0x21);
-            this.rjComboBox1.ListTextColor = Color.White;
-            this.rjComboBox1.Location = new Point(0xff, 0x13b);
-            this.rjComboBox1.MinimumSize = new Size(100, 0x17);
-            this.rjComboBox1.Name = tangibleStringBuilder.toDString(CurrentData.EncString, 3);
-            this.rjComboBox1.Size = new Size(0xfa, 0x17);
-            this.rjComboBox1.TabIndex = 0x143;
-            this.rjComboBox1.Texts = tangibleStringBuilder.toDString(CurrentData.EncString, 4);
-            this.rjComboBox1.OnSelectedIndexChanged += new EventHandler(this.rjComboBox1_SelectedIndexChanged);
-            this.rjToggleButton1.AccessibleName = tangibleStringBuilder.toDString(CurrentData.EncString, 4);
-            this.rjToggleButton1.Location = new Point(0x11b, 0x163);
-            this.rjToggleButton1.MinimumSize = new Size(0x2c, 20);
-            this.rjToggleButton1.Name = tangibleStringBuilder.toDString(CurrentData.EncString, 0);
-            this.rjToggleButton1.OffBackColor = Color.FromArgb(0xff, 0xff, 0x80);
-            this.rjToggleButton1.OffToggleColor = Color.FromArgb(0x1b, 0x1c, 0x21);
-            this.rjToggleButton1.OnBackColor = Color.FromArgb(0x4b, 0x91, 0xff);
-            this.rjToggleButton1.OnToggleColor = Color.White;
-            this.rjToggleButton1.Size = new Size(0x2c, 20);
-            this.rjToggleButton1.TabIndex = 0x142;
-            this.rjToggleButton1.UseVisualStyleBackColor = true;
-            this.rjToggleButton1.Visible = false;
-            this.rjToggleButton1.Click += new EventHandler(this.rjToggleButton1_Click);
+            this.cmbSkillLevel.BackColor = Color.FromArgb(0x1b, 0x1c, 0x21);
+            this.cmbSkillLevel.BorderColor = Color.FromArgb(0x1b, 0x1c, 0x21);
+            this.cmbSkillLevel.BorderSize = 0;
+            this.cmbSkillLevel.DropDownStyle = ComboBoxStyle.DropDown;
+            this.cmbSkillLevel.Font = new Font(tangibleStringBuilder.toDString(CurrentData.EncString, 0), 9.75f, FontStyle.Regular, GraphicsUnit.Point, 0);
+            this.cmbSkillLevel.ForeColor = Color.White;
+            this.cmbSkillLevel.IconColor = Color.White;
+            this.cmbSkillLevel.Items.AddRange(new object[] { tangibleStringBuilder.toDString(CurrentData.EncString, 8), tangibleStringBuilder.toDString(CurrentData.EncString, 0), tangibleStringBuilder.toDString(CurrentData.EncString, 3) });
+            this.cmbSkillLevel.ListBackColor = Color.FromArgb(0x1b, 0x1c, 0x21);
+            this.cmbSkillLevel.ListTextColor = Color.White;
+            this.cmbSkillLevel.Location = new Point(0xff, 0x13b);
+            this.cmbSkillLevel.MinimumSize = new Size(100, 0x17);
+            this.cmbSkillLevel.Name = tangibleStringBuilder.toDString(CurrentData.EncString, 3);
+            this.cmbSkillLevel.Size = new Size(0xfa, 0x17);
+            this.cmbSkillLevel.TabIndex = 0x143;
+            this.cmbSkillLevel.Texts = tangibleStringBuilder.toDString(CurrentData.EncString, 4);
+            this.cmbSkillLevel.OnSelectedIndexChanged += new EventHandler(this.cmbSkillLevel_SelectedIndexChanged);
+            this.tglStartWithWindows.AccessibleName = tangibleStringBuilder.toDString(CurrentData.EncString, 4);
+            this.tglStartWithWindows.Location = new Point(0x11b, 0x163);
+            this.tglStartWithWindows.MinimumSize = new Size(0x2c, 20);
+            this.tglStartWithWindows.Name = tangibleStringBuilder.toDString(CurrentData.EncString, 0);
+            this.tglStartWithWindows.OffBackColor = Color.FromArgb(0xff, 0xff, 0x80);
+            this.tglStartWithWindows.OffToggleColor = Color.FromArgb(0x1b, 0x1c, 0x21);
+            this.tglStartWithWindows.OnBackColor = Color.FromArgb(0x4b, 0x91, 0xff);
+            this.tglStartWithWindows.OnToggleColor = Color.White;
+            this.tglStartWithWindows.Size = new Size(0x2c, 20);
+            this.tglStartWithWindows.TabIndex = 0x142;
+            this.tglStartWithWindows.UseVisualStyleBackColor = true;
+            this.tglStartWithWindows.Visible = false;
+            this.tglStartWithWindows.Click += new EventHandler(this.tglStartWithWindows_Click);
             this.LeftPicture1.BorderStyle = BorderStyle.FixedSingle;
             this.LeftPicture1.Location = new Point(0x1ee, 280);
             this.LeftPicture1.Name = tangibleStringBuilder.toDString(CurrentData.EncString, 8);
@@ -409,7 +409,7 @@ namespace VallaVo
             this.label8.TabIndex = 0x13a;
             this.label8.Text = tangibleStringBuilder.toDString(CurrentData.EncString, 1);
             this.label8.Visible = false;
-            this.label8.Click += new EventHandler(this.rjToggleButton1_Click_1);
+            this.label8.Click += new EventHandler(this.tglStartWithWindows_Click_1);
             this.label7.AutoSize = true;
             this.label7.BackColor = Color.Transparent;
             this.label7.Font = new Font(tangibleStringBuilder.toDString(CurrentData.EncString, 8), 12f, FontStyle.Bold, GraphicsUnit.Point, 0);
