@@ -169,14 +169,14 @@ namespace VallaVo
 			{
 				string processName = System.IO.Path.GetFileName(filePath);
 				string arguments = dataGridViewLog.SelectedRows[0].Cells[1].Value?.ToString();
-				string filePath2 = CurrentData.QuarantinePath + System.IO.Path.GetFileName(filePath) + ".quarantined";
-				if (System.IO.File.Exists(filePath2))
+				string quarantinedFilePath = CurrentData.QuarantinePath + System.IO.Path.GetFileName(filePath) + ".quarantined";
+				if (System.IO.File.Exists(quarantinedFilePath))
 				{
-					CSM.Get().RestoreQuarantineFile(filePath2, filePath);
+					CSM.Get().RestoreQuarantineFile(quarantinedFilePath, filePath);
 				}
 				else
 				{
-					throw new System.IO.FileNotFoundException(null, filePath2);
+					throw new System.IO.FileNotFoundException(null, quarantinedFilePath);
 				}
 				CurrentData._quarantineStorage.RemoveItem(new ProcessItem(DateTime.Now, CurrentData.CurrentUser, "Restored", 0, 0u, processName, filePath, arguments, null, null, 0L, 0u, null, null, 0, 0, 0, 0.0, 0, 0, 0, null, 0, 0, 0, 0));
 				LoadQuarantineLog();
@@ -199,10 +199,10 @@ namespace VallaVo
 			{
 				string processName = System.IO.Path.GetFileName(filePath);
 				string arguments = dataGridViewLog.SelectedRows[0].Cells[1].Value?.ToString();
-				string filePath2 = CurrentData.QuarantinePath + System.IO.Path.GetFileName(filePath) + ".quarantined";
-				if (System.IO.File.Exists(filePath2))
+				string quarantinedFilePath = CurrentData.QuarantinePath + System.IO.Path.GetFileName(filePath) + ".quarantined";
+				if (System.IO.File.Exists(quarantinedFilePath))
 				{
-					System.IO.File.Delete(filePath2);
+					System.IO.File.Delete(quarantinedFilePath);
 				}
 				CurrentData._quarantineStorage.RemoveItem(new ProcessItem(DateTime.Now, CurrentData.CurrentUser, "Restored", 0, 0u, processName, filePath, arguments, null, null, 0L, 0u, null, null, 0, 0, 0, 0.0, 0, 0, 0, null, 0, 0, 0, 0));
 				LoadQuarantineLog();

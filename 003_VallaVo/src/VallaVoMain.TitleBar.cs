@@ -239,8 +239,6 @@ namespace VallaVo
 
         private void ThumbsUpButton_Click(object sender, EventArgs e)
         {
-            string sHA = default(string);
-            long fileSize = default(long);
             if (settingsLoaded)
             {
                 return;
@@ -249,9 +247,9 @@ namespace VallaVo
             btnScanCopyright.Image = Resources.thumbsupgrey;
             btnScanDateTime.Image = Resources.thumbsdowngrey;
             string name = txtUniversalPath.Text.Trim();
-            sHA = Crypto.GetSHA256(name);
-            fileSize = Utilities.GetFileSize(name);
-            SQL.UpdateThumbs(CurrentData.DalrilinAnalysisTableName, sHA, fileSize, true);
+            string sha256 = Crypto.GetSHA256(name);
+            long fileSize = Utilities.GetFileSize(name);
+            SQL.UpdateThumbs(CurrentData.DalrilinAnalysisTableName, sha256, fileSize, true);
             UpdateStatusLabelText(cz.bhv("", 8), Colors.GreenColor);
         }
 
@@ -271,8 +269,6 @@ namespace VallaVo
 
         private void ThumbsDownButton_Click(object sender, EventArgs e)
         {
-            string sHA = default(string);
-            long fileSize = default(long);
             if (settingsLoaded)
             {
                 return;
@@ -281,9 +277,9 @@ namespace VallaVo
             btnScanCopyright.Image = Resources.thumbsupgrey;
             btnScanDateTime.Image = Resources.thumbsdowngrey;
             string name = txtUniversalPath.Text.Trim();
-            sHA = Crypto.GetSHA256(name);
-            fileSize = Utilities.GetFileSize(name);
-            SQL.UpdateThumbs(CurrentData.DalrilinAnalysisTableName, sHA, fileSize, false);
+            string sha256 = Crypto.GetSHA256(name);
+            long fileSize = Utilities.GetFileSize(name);
+            SQL.UpdateThumbs(CurrentData.DalrilinAnalysisTableName, sha256, fileSize, false);
             UpdateStatusLabelText(cz.bhv("", 2), Colors.GreenColor);
         }
 
@@ -399,14 +395,14 @@ namespace VallaVo
 
         private void RestoreWindowPosition()
         {
-            if (CSM.Get().ReadHKLMRegistryValue(cz.bhv("", 2), cz.bhv("", 0), 1) is string text && !string.IsNullOrEmpty(text))
+            if (CSM.Get().ReadHKLMRegistryValue(cz.bhv("", 2), cz.bhv("", 0), 1) is string position && !string.IsNullOrEmpty(position))
             {
-                string[] array = text.Split(',');
-                if (array.Length == 2 && int.TryParse(array[0], out int result) && int.TryParse(array[1], out int result2))
+                string[] parts = position.Split(',');
+                if (parts.Length == 2 && int.TryParse(parts[0], out int left) && int.TryParse(parts[1], out int top))
                 {
                     StartPosition = FormStartPosition.Manual;
-                    Left = result;
-                    Top = result2;
+                    Left = left;
+                    Top = top;
                 }
             }
         }
