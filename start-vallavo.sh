@@ -2,8 +2,8 @@
 # Starts the stand-in service and VallaVo (under Xvfb when there is no display). Arguments go to VallaVo.
 set -e
 cd "$(dirname "$0")"
-[ -f 003_VallaVo/bin/Debug/net48/VallaVo.exe ] || ./build.sh
+[ -f VallaVo/bin/Debug/net48/VallaVo.exe ] || ./build.sh
 ./start-service.sh
 . ./env.sh
 xvfb=(); [ -n "$DISPLAY" ] || xvfb=(xvfb-run -a -s "-screen 0 1280x1024x24")
-exec "${xvfb[@]}" mono 003_VallaVo/bin/Debug/net48/VallaVo.exe "$@"
+exec "${xvfb[@]}" mono VallaVo/bin/Debug/net48/VallaVo.exe "$@"
