@@ -778,12 +778,12 @@ namespace VallaVo
                 {
                     if (VC.newProcess.ProcessPath.Equals(@"powershell") || VC.newProcess.ProcessPath.Equals(@"powershell.exe"))
                     {
-                        VC.newProcess.FileType = 2;
+                        VC.newProcess.FileType = FileType.Actions;
                         VC.newProcess.ProcessPath = VC.ExecutablePath;
                     }
                 }
 
-                if (string.IsNullOrEmpty(VC.BlockedFileType) || VC.newProcess.FileType != 0 || IsSystemProcess(VC.ExecutablePath) || IsProgramFilesProcess(VC.ExecutablePath) || VC.ExecutablePath.EndsWith(@"explorer.exe"))
+                if (string.IsNullOrEmpty(VC.BlockedFileType) || VC.newProcess.FileType != FileType.NewProcess || IsSystemProcess(VC.ExecutablePath) || IsProgramFilesProcess(VC.ExecutablePath) || VC.ExecutablePath.EndsWith(@"explorer.exe"))
                 {
                     return;
                 }
@@ -843,7 +843,7 @@ namespace VallaVo
                     {
                         // Found a verified file type in the command line
                         VC.BlockedFileType = extension;
-                        VC.newProcess.FileType = 0;
+                        VC.newProcess.FileType = FileType.NewProcess;
                         VC.ExecutablePath = normalizedPath;  // this is the true executable file path in the commandline that will also execute
                         embeddedFilePath = VC.BlockedFileType;
                         break;
@@ -1212,7 +1212,7 @@ namespace VallaVo
                 {
                     string ApplicationName = null;
                     string ParentFilePath = newProcess.ProcessPath;
-                    if (newProcess.FileType == 1 || ParentFilePath.EndsWith(@".exe") || ParentFilePath.EndsWith(@".com"))
+                    if (newProcess.FileType == FileType.KernelDebugger || ParentFilePath.EndsWith(@".exe") || ParentFilePath.EndsWith(@".com"))
                     {
                         // parental control needs to be maintained
                         if (!string.IsNullOrEmpty(newProcess.CommandLine.Process.ToString()) && IsExecutablePath(newProcess.CommandLine.Process.ToString()))

@@ -220,7 +220,7 @@ namespace VallaVo
                     _thinkingControl.BringToFront();
                     _thinkingControl.ToggleAnimation(true);
 
-                    if ((_processContainer.newProcess.FileType == 0 || _processContainer.newProcess.FileType == 1))
+                    if ((_processContainer.newProcess.FileType == CurrentData.FileType.NewProcess || _processContainer.newProcess.FileType == CurrentData.FileType.KernelDebugger))
                     {
                         //scripts are malicious 99% of the time so they should be analyzed more
                         int confidence = CurrentData.IsScriptExtension(_processContainer.newProcess.ProcessPath) ? 1 : 0;
@@ -254,7 +254,7 @@ namespace VallaVo
                             LoadSandbox(malwareResult);
                         }
                     }
-                    else if (_processContainer.newProcess.FileType == 2)//Command line
+                    else if (_processContainer.newProcess.FileType == CurrentData.FileType.Actions)//Command line
                     {
                         if (_processContainer.newProcess.DalrilinLLMResult == 0)
                         {
@@ -396,7 +396,7 @@ namespace VallaVo
                     lbParentProcess.Visible = true;
                 }
             }
-            else if (_processContainer.newProcess.FileType == 2)
+            else if (_processContainer.newProcess.FileType == CurrentData.FileType.Actions)
             {
                 Height = 365;
                 _metadataTextShowing = true;
@@ -626,13 +626,13 @@ namespace VallaVo
 
                     mbComponents.AppendText(string.Format("Analyzed, {0} Tokens ({1} + {2})", requestTokens, result.RequestTokens, result.ResponseTokens));
 
-                    if (_processContainer.newProcess.FileType == 0 || _processContainer.newProcess.FileType == 1)
+                    if (_processContainer.newProcess.FileType == CurrentData.FileType.NewProcess || _processContainer.newProcess.FileType == CurrentData.FileType.KernelDebugger)
                     {
                         AppendFileDetails(_processContainer.newProcess.ProcessPath, _processContainer.newProcess.ProcessHash, _processContainer.newProcess.ProcessPath.Replace(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "~"));
                         mbComponents.AppendText(String.Format("<|File Size|>{0} MB<|File Size|>", Math.Round(Utilities.GetFileSize(_processContainer.newProcess.ProcessPath) / 1048576.0, 2)));
                         AppendFilePublisher(_processContainer.newProcess.ProcessPath, result.FilePublisher);
                     }
-                    else if (_processContainer.newProcess.FileType == 2)
+                    else if (_processContainer.newProcess.FileType == CurrentData.FileType.Actions)
                     {
                         mbComponents.AppendText("Process Path: " + _processContainer.newProcess.ProcessPath + Environment.NewLine);
                         mbComponents.AppendText(CurrentData.RM.GetString("strParentProcess") + _processContainer.newProcess.ParentProcessPath + Environment.NewLine);
@@ -811,7 +811,7 @@ namespace VallaVo
                 return;
             }
 
-            if (_processContainer.newProcess.FileType == 2)
+            if (_processContainer.newProcess.FileType == CurrentData.FileType.Actions)
                 lbQuarantine.Visible = false;
 
             int spacing = 15;
@@ -960,7 +960,7 @@ namespace VallaVo
                 _UserManuallyAllowed = 1;
                 _processContainer.newProcess.Action = CurrentData.RM.GetString("strDalrilinAllowAlert");
 
-                if (_processContainer.newProcess.FileType == 0 || _processContainer.newProcess.FileType == 1)
+                if (_processContainer.newProcess.FileType == CurrentData.FileType.NewProcess || _processContainer.newProcess.FileType == CurrentData.FileType.KernelDebugger)
                 {
                     if (!_processContainer.dropped)
                         CurrentData.AddItemToWhiteList(new ProcessItem(DateTime.Now,
@@ -992,7 +992,7 @@ namespace VallaVo
                     else
                         CurrentData.AddItemToWhiteList(_processContainer.newProcess);
                 }
-                else if (_processContainer.newProcess.FileType == 2)
+                else if (_processContainer.newProcess.FileType == CurrentData.FileType.Actions)
                 {
                     CurrentData.UpdateCommandLine((string)_processContainer.newProcess.CommandLine, "Allow", _processContainer.newProcess.ProcessPath, _processContainer.newProcess.ParentProcessPath, _processContainer.newProcess.DalrilinLLMResult);
                 }

@@ -373,7 +373,7 @@ namespace VallaVo
                 container.dropped = true;
                 if (CurrentData.IsScriptExtension(container.newProcess.ProcessPath))
                 {
-                    container.newProcess.FileType = 1;
+                    container.newProcess.FileType = CurrentData.FileType.KernelDebugger;
                 }
                 if (CurrentData.IsSignableFileType(container.newProcess.ProcessPath))
                 {
