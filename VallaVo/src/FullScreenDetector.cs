@@ -26,8 +26,8 @@ namespace VallaVo
 				{
 					char[] classNameBuffer = new char[256];
 					NativeMethods.GetClassName(foregroundWindow, classNameBuffer, 256);
-					string className = new string(classNameBuffer).TrimEnd(new char[1]);
-					if (!(className == cz.bhv("")) && !(className == cz.bhv("")))
+					string className = new string(classNameBuffer).TrimEnd('\0');
+					if (className != cz.bhv("") && className != cz.bhv(""))
 					{
 						return true;
 					}

@@ -328,21 +328,21 @@ namespace VallaVo
                 }
                 if (hWnd != IntPtr.Zero)
                 {
-                    NativeMethods.SendMessage(hWnd, 0x0010, IntPtr.Zero, (IntPtr)0);
+                    NativeMethods.SendMessage(hWnd, 0x0010, IntPtr.Zero, IntPtr.Zero);
                     break;
                 }
 
                 hWnd = FindWindowByCaption("cmd.exe", "cmd.exe");
                 if (hWnd != IntPtr.Zero)
                 {
-                    NativeMethods.SendMessage(hWnd, 0x0010, IntPtr.Zero, (IntPtr)0);
+                    NativeMethods.SendMessage(hWnd, 0x0010, IntPtr.Zero, IntPtr.Zero);
                     break;
                 }
 
                 hWnd = FindWindowByCaption("cmd.exe", "Administrator: cmd.exe");
                 if (hWnd != IntPtr.Zero)
                 {
-                    NativeMethods.SendMessage(hWnd, 0x0010, IntPtr.Zero, (IntPtr)0);
+                    NativeMethods.SendMessage(hWnd, 0x0010, IntPtr.Zero, IntPtr.Zero);
                     break;
                 }
 

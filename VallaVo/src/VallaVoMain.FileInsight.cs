@@ -133,7 +133,7 @@ namespace VallaVo
 			else
 			{
 				string signature = Utilities.GetDigitalSignature(filePath, true);
-				string[] signatureParts = ((!string.IsNullOrEmpty(signature)) ? signature.Split(new char[1] { '|' }) : Array.Empty<string>());
+				string[] signatureParts = ((!string.IsNullOrEmpty(signature)) ? signature.Split('|') : Array.Empty<string>());
 				if (signatureParts.Length > 3)
 				{
 					if (!string.IsNullOrEmpty(signatureParts[1]))
