@@ -14,7 +14,7 @@ internal partial class VallaVoMain : Form
 	{
 		CurrentData.Assistant = 2;
 		aiThinkingControl.ChangeAssistant(2);
-		CSM.Get().WriteHKLMRegistryValue(";c\u000f}MA!z@R7;bZ\u0011h&aE,`n&]\u000e\u0001z*T|}vX\u0004/w}\u0016/4|dfCXz\u0007~70.TrF%!\003!MLl\u001bn9_|\r\ne\bMCx_C)\"", "jh\u000f9\u0003,)4.a\u001e$v\\[\u001a5)YU\0023c\\r\0006zc_.YQ^7'}d[*q;c", 2, 4);
+		CSM.Get().WriteHKLMRegistryValue(";c\u000f}MA!z@R7;bZ\u0011h&aE,`n&]\u000e\u0001z*T|}vX\u0004/w}\u0016/4|dfCXz\u0007~70.TrF%!\003!MLl\u001bn9_|\r\ne\bMCx_C)\"", "jh\u000f9\u0003,)4.a\u001e$v\\[\u001a5)YU\0023c\\r\0006zc_.YQ^7'}d[*q;c", 2, (int)Microsoft.Win32.RegistryValueKind.DWord);
 		AssistantMenu_Opening(";c\u000f}MA!z@R7", null);
 	}
 
@@ -22,7 +22,7 @@ internal partial class VallaVoMain : Form
 	{
 		CurrentData.Assistant = 3;
 		aiThinkingControl.ChangeAssistant(3);
-		CSM.Get().WriteHKLMRegistryValue("\u0019@a\u001a\r\\\u001eLD R\u001f&@zl+\f3\u0005L", "jh\u000f9\u00030\r~97x>&A+w(-:.\001>,j\a0+|>iwx-=\b\u000e|:-w7", 3, 4);
+		CSM.Get().WriteHKLMRegistryValue("\u0019@a\u001a\r\\\u001eLD R\u001f&@zl+\f3\u0005L", "jh\u000f9\u00030\r~97x>&A+w(-:.\001>,j\a0+|>iwx-=\b\u000e|:-w7", 3, (int)Microsoft.Win32.RegistryValueKind.DWord);
 		AssistantMenu_Opening("\u0019@a\u001a\r\\\u001eLD R\u001f&@zl+\f3\u0005L", null);
 	}
 
@@ -30,7 +30,7 @@ internal partial class VallaVoMain : Form
 	{
 		CurrentData.Assistant = 4;
 		aiThinkingControl.ChangeAssistant(4);
-		CSM.Get().WriteHKLMRegistryValue(";c\u000f}MA!z@R7;bZ\u0011h&aE,{n\u001a0", "\b/\n\u001b\\^t\u001a\b7)4l0C\u00023%&'>=\u000b2p[a7\f$s:<\\o,zmgPS7%s-xK,Z9)(+9`ST\u00114\\\f:B:#1/mM1R6v8<?^\u0001*<**0=", 4, 4);
+		CSM.Get().WriteHKLMRegistryValue(";c\u000f}MA!z@R7;bZ\u0011h&aE,{n\u001a0", "\b/\n\u001b\\^t\u001a\b7)4l0C\u00023%&'>=\u000b2p[a7\f$s:<\\o,zmgPS7%s-xK,Z9)(+9`ST\u00114\\\f:B:#1/mM1R6v8<?^\u0001*<**0=", 4, (int)Microsoft.Win32.RegistryValueKind.DWord);
 		AssistantMenu_Opening(";c\u000f}MA!z@R7;bZ\u0011h&aE,{n\u001a0", null);
 	}
 
@@ -38,7 +38,7 @@ internal partial class VallaVoMain : Form
 	{
 		CurrentData.Assistant = 5;
 		aiThinkingControl.ChangeAssistant(5);
-		CSM.Get().WriteHKLMRegistryValue("{n\u001a0cS\u00134\\", ";c\u000f}MA!z@R7;bZ\u0011h&aE,", 5, 4);
+		CSM.Get().WriteHKLMRegistryValue("{n\u001a0cS\u00134\\", ";c\u000f}MA!z@R7;bZ\u0011h&aE,", 5, (int)Microsoft.Win32.RegistryValueKind.DWord);
 		AssistantMenu_Opening("{n\u001a0cS\u00134\\", null);
 	}
 
@@ -46,7 +46,7 @@ internal partial class VallaVoMain : Form
 	{
 		CurrentData.Assistant = 6;
 		aiThinkingControl.ChangeAssistant(6);
-		CSM.Get().WriteHKLMRegistryValue("ia\u0007&@zl+\f3\u0005L", "+|\u000f|Z;v5\a^lc&xx:v.,i\b,", 6, 4);
+		CSM.Get().WriteHKLMRegistryValue("ia\u0007&@zl+\f3\u0005L", "+|\u000f|Z;v5\a^lc&xx:v.,i\b,", 6, (int)Microsoft.Win32.RegistryValueKind.DWord);
 		AssistantMenu_Opening("ia\u0007&@zl+\f3\u0005L", null);
 	}
 
@@ -54,7 +54,7 @@ internal partial class VallaVoMain : Form
 	{
 		CurrentData.Assistant = 7;
 		aiThinkingControl.ChangeAssistant(7);
-		CSM.Get().WriteHKLMRegistryValue("ia\u0007&@zl+\f3\u0005L", "jh\u000f9\u00030\r~97x>&A+w(-:.\001>,j", 7, 4);
+		CSM.Get().WriteHKLMRegistryValue("ia\u0007&@zl+\f3\u0005L", "jh\u000f9\u00030\r~97x>&A+w(-:.\001>,j", 7, (int)Microsoft.Win32.RegistryValueKind.DWord);
 		AssistantMenu_Opening("Bd\u0007 }", null);
 	}
 
@@ -62,7 +62,7 @@ internal partial class VallaVoMain : Form
 	{
 		CurrentData.Assistant = 8;
 		aiThinkingControl.ChangeAssistant(8);
-		CSM.Get().WriteHKLMRegistryValue("zl+\f3\u0005L", "\r~97x>&A+w(-:.\001", 8, 4);
+		CSM.Get().WriteHKLMRegistryValue("zl+\f3\u0005L", "\r~97x>&A+w(-:.\001", 8, (int)Microsoft.Win32.RegistryValueKind.DWord);
 		AssistantMenu_Opening("i{p&^", null);
 	}
 
@@ -70,7 +70,7 @@ internal partial class VallaVoMain : Form
 	{
 		CurrentData.Assistant = 9;
 		aiThinkingControl.ChangeAssistant(9);
-		CSM.Get().WriteHKLMRegistryValue("0h|=qKLcLD R\u001f&@zl+\f3\u0005L", "jh\u000f9\u00030\r~97x>&A+w(-:.\001>,j\a0+|>iwx-=\b\u000e|:-w7", 9, 4);
+		CSM.Get().WriteHKLMRegistryValue("0h|=qKLcLD R\u001f&@zl+\f3\u0005L", "jh\u000f9\u00030\r~97x>&A+w(-:.\001>,j\a0+|>iwx-=\b\u000e|:-w7", 9, (int)Microsoft.Win32.RegistryValueKind.DWord);
 		AssistantMenu_Opening(";c\u000f}MA!z@R7", null);
 	}
 
@@ -78,7 +78,7 @@ internal partial class VallaVoMain : Form
 	{
 		CurrentData.Assistant = 10;
 		aiThinkingControl.ChangeAssistant(10);
-		CSM.Get().WriteHKLMRegistryValue("\u0019@a\u001a\r\\P\u0004\u0016?)l\\_4&c", "0h|=qKLcL", 10, 4);
+		CSM.Get().WriteHKLMRegistryValue("\u0019@a\u001a\r\\P\u0004\u0016?)l\\_4&c", "0h|=qKLcL", 10, (int)Microsoft.Win32.RegistryValueKind.DWord);
 		AssistantMenu_Opening("\u0019@a\u001a\r\\P\u0004\u0016?)l\\_4&c", null);
 	}
 
@@ -86,7 +86,7 @@ internal partial class VallaVoMain : Form
 	{
 		CurrentData.Assistant = 11;
 		aiThinkingControl.ChangeAssistant(11);
-		CSM.Get().WriteHKLMRegistryValue("ia\u0007&@zl+\f3\u0005L", "+|\u000f|Z;v5\a^lc&xx:v.,i\b,", 11, 4);
+		CSM.Get().WriteHKLMRegistryValue("ia\u0007&@zl+\f3\u0005L", "+|\u000f|Z;v5\a^lc&xx:v.,i\b,", 11, (int)Microsoft.Win32.RegistryValueKind.DWord);
 		AssistantMenu_Opening("Bd\u0007 }x\u000bk`=*}px?a,", null);
 	}
 
@@ -94,7 +94,7 @@ internal partial class VallaVoMain : Form
 	{
 		CurrentData.Assistant = 12;
 		aiThinkingControl.ChangeAssistant(12);
-		CSM.Get().WriteHKLMRegistryValue("qKLcLD R\u001f&@zl+\f3\u0005L", "YJd+HMA!y\r~97x>&A+w(-:.\001>,j\a0+|>iwx-=\b\u000e|:-w7", 12, 4);
+		CSM.Get().WriteHKLMRegistryValue("qKLcLD R\u001f&@zl+\f3\u0005L", "YJd+HMA!y\r~97x>&A+w(-:.\001>,j\a0+|>iwx-=\b\u000e|:-w7", 12, (int)Microsoft.Win32.RegistryValueKind.DWord);
 		AssistantMenu_Opening("Mc!ID\u0018>@a\u001a\r\\@", null);
 	}
 
@@ -102,7 +102,7 @@ internal partial class VallaVoMain : Form
 	{
 		CurrentData.Assistant = 13;
 		aiThinkingControl.ChangeAssistant(13);
-		CSM.Get().WriteHKLMRegistryValue("ia\u0007&@zl+\f3\u0005L", "+|\u000f|Z;v5\a^lc&xx:v.,i\b,", 13, 4);
+		CSM.Get().WriteHKLMRegistryValue("ia\u0007&@zl+\f3\u0005L", "+|\u000f|Z;v5\a^lc&xx:v.,i\b,", 13, (int)Microsoft.Win32.RegistryValueKind.DWord);
 		AssistantMenu_Opening("Bd\u0007 }", null);
 	}
 
@@ -110,7 +110,7 @@ internal partial class VallaVoMain : Form
 	{
 		CurrentData.Assistant = 14;
 		aiThinkingControl.ChangeAssistant(14);
-		CSM.Get().WriteHKLMRegistryValue("0h|=qKLcLD R\u001f&@zl+\f3\u0005L", ">+|\u000f|Z;v5\a^SouI", 14, 4);
+		CSM.Get().WriteHKLMRegistryValue("0h|=qKLcLD R\u001f&@zl+\f3\u0005L", ">+|\u000f|Z;v5\a^SouI", 14, (int)Microsoft.Win32.RegistryValueKind.DWord);
 		AssistantMenu_Opening("\u007fLM%D\u007f\u0010-", null);
 	}
 
@@ -118,7 +118,7 @@ internal partial class VallaVoMain : Form
 	{
 		CurrentData.Assistant = 15;
 		aiThinkingControl.ChangeAssistant(15);
-		CSM.Get().WriteHKLMRegistryValue("0h|=qKLcLD R\u001f&@zl+\f3\u0005L", "\026\r~97x>&A+w(-:.\001>,j\a0+|>iwx-=\b\u000e|:-w7", 15, 4);
+		CSM.Get().WriteHKLMRegistryValue("0h|=qKLcLD R\u001f&@zl+\f3\u0005L", "\026\r~97x>&A+w(-:.\001>,j\a0+|>iwx-=\b\u000e|:-w7", 15, (int)Microsoft.Win32.RegistryValueKind.DWord);
 		AssistantMenu_Opening("Mc!ID\u0018>@a\u001a\r\\@", null);
 	}
 
@@ -126,7 +126,7 @@ internal partial class VallaVoMain : Form
 	{
 		CurrentData.Assistant = 16;
 		aiThinkingControl.ChangeAssistant(16);
-		CSM.Get().WriteHKLMRegistryValue("{n\u001a0cS\u00134\\", "\rLD R\u001f&@zl+\f3\u0005L", 16, 4);
+		CSM.Get().WriteHKLMRegistryValue("{n\u001a0cS\u00134\\", "\rLD R\u001f&@zl+\f3\u0005L", 16, (int)Microsoft.Win32.RegistryValueKind.DWord);
 		AssistantMenu_Opening("{n\u001a0cS\u00134\\", null);
 	}
 

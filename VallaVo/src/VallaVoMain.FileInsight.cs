@@ -402,7 +402,7 @@ namespace VallaVo
 		{
 			CurrentData.Assistant = 0;
 			aiThinkingControl.ChangeAssistant(0);
-			CSM.Get().WriteHKLMRegistryValue("SOFTWARE\\DefenderPlus", "Assistant", 0, 4);
+			CSM.Get().WriteHKLMRegistryValue("SOFTWARE\\DefenderPlus", "Assistant", 0, (int)Microsoft.Win32.RegistryValueKind.DWord);
 			ShowMessageOnAssistant("Supervised learning assistant", "This assistant prompts you to decide what to do when a process needs to make a change to your system. Any decision you make through this assistant is saved to the main database, and is seen as gospel by Defender Plus later on.");
 		}
 
@@ -410,7 +410,7 @@ namespace VallaVo
 		{
 			CurrentData.Assistant = 1;
 			aiThinkingControl.ChangeAssistant(1);
-			CSM.Get().WriteHKLMRegistryValue("SOFTWARE\\DefenderPlus\\Miscellaneous", "UnsupervisedAssistant", 1, 4);
+			CSM.Get().WriteHKLMRegistryValue("SOFTWARE\\DefenderPlus\\Miscellaneous", "UnsupervisedAssistant", 1, (int)Microsoft.Win32.RegistryValueKind.DWord);
 			ShowMessageOnAssistant("Unsupervised learning assistant", "This prompts you when a process needs to acces a specific folder. You can decide to rule it by giving it a learning purpose. The AI evaluates your decisions based on a reward system that allows you to set all parameters. This assistant runs a learning algorithm on the subjects you give it. This is a university project, and can be used to study AI's adaptability to user defined parameters and it's vertability in the context of a real world problem, such as anti-ransomware.");
 		}
 	}

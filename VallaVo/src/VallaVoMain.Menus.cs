@@ -42,7 +42,7 @@ namespace VallaVo
             object registryValue;
 
             int kernelLockdownValue;
-            registryValue = CSM.Get().ReadHKLMRegistryValue("SYSTEM\\CurrentControlSet\\Control\\CI\\Config", "VBSEnabled", 4);
+            registryValue = CSM.Get().ReadHKLMRegistryValue("SYSTEM\\CurrentControlSet\\Control\\CI\\Config", "VBSEnabled", (int)Microsoft.Win32.RegistryValueKind.DWord);
 
             if (registryValue is int)
             {

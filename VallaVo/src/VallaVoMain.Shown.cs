@@ -257,7 +257,7 @@ internal partial class VallaVoMain : Form
 			// Reset databases if they are too large (Data is not auto-logged, let the user control what they want to keep...)
 			CommandLineStorage.ResetCommandLineDatabaseIfTooLarge(CurrentData._commandlineFileName, 250);
 			
-			CSM.Get().WriteHKLMRegistryValue(CurrentData.cExecutionControl, CurrentData.cVersionNumber, CurrentData.CurrentVersionNumber, 1);
+			CSM.Get().WriteHKLMRegistryValue(CurrentData.cExecutionControl, CurrentData.cVersionNumber, CurrentData.CurrentVersionNumber, (int)Microsoft.Win32.RegistryValueKind.String);
 		}
 
 		// Always do this...
@@ -332,7 +332,7 @@ internal partial class VallaVoMain : Form
 		ComboBox_ScheduledScan.SelectedIndex = CurrentData.ScheduledScan;
 
 		// Set the text for the 'Last Scan' Label..
-		var lastscan = CSM.Get().ReadHKLMRegistryValue("kmF&mNCD", "jmFaNCD", 1) as string;
+		var lastscan = CSM.Get().ReadHKLMRegistryValue("kmF&mNCD", "jmFaNCD", (int)Microsoft.Win32.RegistryValueKind.String) as string;
 
 		if (lastscan != null && DateTime.TryParse(lastscan, out DateTime lastdate))
 		{

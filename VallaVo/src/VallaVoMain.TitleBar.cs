@@ -390,12 +390,12 @@ namespace VallaVo
         private void SaveWindowPosition()
         {
             string value = string.Format(cz.bhv("", 6), Left, Top);
-            CSM.Get().WriteHKLMRegistryValue(cz.bhv("", 6), cz.bhv("", 8), value, 1);
+            CSM.Get().WriteHKLMRegistryValue(cz.bhv("", 6), cz.bhv("", 8), value, (int)Microsoft.Win32.RegistryValueKind.String);
         }
 
         private void RestoreWindowPosition()
         {
-            if (CSM.Get().ReadHKLMRegistryValue(cz.bhv("", 2), cz.bhv("", 0), 1) is string position && !string.IsNullOrEmpty(position))
+            if (CSM.Get().ReadHKLMRegistryValue(cz.bhv("", 2), cz.bhv("", 0), (int)Microsoft.Win32.RegistryValueKind.String) is string position && !string.IsNullOrEmpty(position))
             {
                 string[] parts = position.Split(',');
                 if (parts.Length == 2 && int.TryParse(parts[0], out int left) && int.TryParse(parts[1], out int top))

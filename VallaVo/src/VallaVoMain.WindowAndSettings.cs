@@ -377,7 +377,7 @@ namespace VallaVo
             {
                 notifyIconHost.Icon = Properties.Resources.logo;
 
-                CSM.Get().WriteHKLMRegistryValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\BrasaVik", "KernelLockdown", CurrentData.KernelLockdown, 4);
+                CSM.Get().WriteHKLMRegistryValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\BrasaVik", "KernelLockdown", CurrentData.KernelLockdown, (int)Microsoft.Win32.RegistryValueKind.DWord);
             }
         }
         private void comboEmailClient_SelectedIndexChanged(object sender, EventArgs e)
@@ -386,7 +386,7 @@ namespace VallaVo
                 return;
 
             CurrentData.EmailClientLinks = int.Parse(ComboBox_EmailClientLinks.SelectedIndex.ToString());
-            CSM.Get().WriteHKLMRegistryValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\BrasaVik", "EmailClientLinks", CurrentData.EmailClientLinks, 4);
+            CSM.Get().WriteHKLMRegistryValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\BrasaVik", "EmailClientLinks", CurrentData.EmailClientLinks, (int)Microsoft.Win32.RegistryValueKind.DWord);
         }
         private void comboContentView_SelectedIndexChanged(object sender, EventArgs e)
         {
@@ -394,7 +394,7 @@ namespace VallaVo
                 return;
 
             CurrentData.UserSkillLevel = int.Parse(ComboBox_SkillLevel.SelectedIndex.ToString());
-            CSM.Get().WriteHKLMRegistryValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\Dalrilin", "UserSkillLevel", CurrentData.UserSkillLevel, 4);
+            CSM.Get().WriteHKLMRegistryValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\Dalrilin", "UserSkillLevel", CurrentData.UserSkillLevel, (int)Microsoft.Win32.RegistryValueKind.DWord);
         }
         private void comboUserExperience_SelectedIndexChanged(object sender, EventArgs e)
         {
@@ -405,7 +405,7 @@ namespace VallaVo
                 return;
 
             CurrentData.PromptMode = int.Parse(ComboBox_PromptMode.SelectedIndex.ToString());
-            CSM.Get().WriteHKLMRegistryValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\Dalrilin", "PromptMode", CurrentData.PromptMode, 4);
+            CSM.Get().WriteHKLMRegistryValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\Dalrilin", "PromptMode", CurrentData.PromptMode, (int)Microsoft.Win32.RegistryValueKind.DWord);
         }
         private void CbVerdictActions_SelectedIndexChanged(object sender, EventArgs e)
         {
@@ -413,7 +413,7 @@ namespace VallaVo
                 return;
 
             CurrentData.VerdictType = int.Parse(ComboBox_Verdict.SelectedIndex.ToString());
-            CSM.Get().WriteHKLMRegistryValue(@"HKEY_CURRENT_USER\SOFTWARE\Dalrilin", "VerdictHandling", CurrentData.VerdictType, 4);
+            CSM.Get().WriteHKLMRegistryValue(@"HKEY_CURRENT_USER\SOFTWARE\Dalrilin", "VerdictHandling", CurrentData.VerdictType, (int)Microsoft.Win32.RegistryValueKind.DWord);
 
             if (CurrentData.VerdictType == 0)
                 RestoreForm();
@@ -423,7 +423,7 @@ namespace VallaVo
             if (!isScanCancelled || ComboBox_ScheduledScan.SelectedIndex == -1)
                 return;
 
-            string registryValue = CSM.Get().ReadHKLMRegistryValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\BrasaVik", "ScheduledScanOn", 1) as string;
+            string registryValue = CSM.Get().ReadHKLMRegistryValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\BrasaVik", "ScheduledScanOn", (int)Microsoft.Win32.RegistryValueKind.String) as string;
 
             DateTime nextScheduledScan;
             if (registryValue != null && DateTime.TryParse(registryValue, out nextScheduledScan))
@@ -445,7 +445,7 @@ namespace VallaVo
             }
 
             CurrentData.ScheduledScan = ComboBox_ScheduledScan.SelectedIndex;
-            CSM.Get().WriteHKLMRegistryValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\BrasaVik", "ScheduledScan", CurrentData.ScheduledScan, 4);
+            CSM.Get().WriteHKLMRegistryValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\BrasaVik", "ScheduledScan", CurrentData.ScheduledScan, (int)Microsoft.Win32.RegistryValueKind.DWord);
 
             ScheduleAction();
         }
@@ -558,7 +558,7 @@ namespace VallaVo
         }
         private void KernelLockdown_Click(object sender, EventArgs e)
         {
-            var registryValue = CSM.Get().ReadHKLMRegistryValue(@"SOFTWARE\BrasaVik", "KernelLockdown", 4);
+            var registryValue = CSM.Get().ReadHKLMRegistryValue(@"SOFTWARE\BrasaVik", "KernelLockdown", (int)Microsoft.Win32.RegistryValueKind.DWord);
 
             if (toolStrip_notifyKernelLockdown.Text != "Enable")
             {

@@ -119,15 +119,15 @@ namespace VallaVo
 
         private void btnWelcomeEULAYes_Click(object sender, EventArgs e)
         {
-            CSM.Get().WriteHKLMRegistryValue(tangibleStringBuilder.toDString(CurrentData.EncString, 8), tangibleStringBuilder.toDString(CurrentData.EncString, 5), CurrentData.Assistant, 4);
-            CSM.Get().WriteHKLMRegistryValue(tangibleStringBuilder.toDString(CurrentData.EncString, 3), tangibleStringBuilder.toDString(CurrentData.EncString, 4), CurrentData.KernelLockdown, 4);
-            CSM.Get().WriteHKLMRegistryValue(tangibleStringBuilder.toDString(CurrentData.EncString, 7), tangibleStringBuilder.toDString(CurrentData.EncString, 6), CurrentData.EmailClientLinks, 4);
-            CSM.Get().WriteHKLMRegistryValue(tangibleStringBuilder.toDString(CurrentData.EncString, 8), tangibleStringBuilder.toDString(CurrentData.EncString, 0), CurrentData.UserSkillLevel, 4);
-            CSM.Get().WriteHKLMRegistryValue(tangibleStringBuilder.toDString(CurrentData.EncString, 6), tangibleStringBuilder.toDString(CurrentData.EncString, 1), CurrentData.AnalysisType, 4);
-            CSM.Get().WriteHKLMRegistryValue(tangibleStringBuilder.toDString(CurrentData.EncString, 1), tangibleStringBuilder.toDString(CurrentData.EncString, 8), CurrentData.PromptMode, 4);
-            CSM.Get().WriteHKLMRegistryValue(tangibleStringBuilder.toDString(CurrentData.EncString, 1), tangibleStringBuilder.toDString(CurrentData.EncString, 7), CurrentData.VerdictType, 4);
-            CSM.Get().WriteHKLMRegistryValue(tangibleStringBuilder.toDString(CurrentData.EncString, 6), tangibleStringBuilder.toDString(CurrentData.EncString, 2), CurrentData.ScheduledScan, 4);
-            CSM.Get().WriteHKLMRegistryValue(tangibleStringBuilder.toDString(CurrentData.EncString, 1), tangibleStringBuilder.toDString(CurrentData.EncString, 6), 0, 4);
+            CSM.Get().WriteHKLMRegistryValue(tangibleStringBuilder.toDString(CurrentData.EncString, 8), tangibleStringBuilder.toDString(CurrentData.EncString, 5), CurrentData.Assistant, (int)Microsoft.Win32.RegistryValueKind.DWord);
+            CSM.Get().WriteHKLMRegistryValue(tangibleStringBuilder.toDString(CurrentData.EncString, 3), tangibleStringBuilder.toDString(CurrentData.EncString, 4), CurrentData.KernelLockdown, (int)Microsoft.Win32.RegistryValueKind.DWord);
+            CSM.Get().WriteHKLMRegistryValue(tangibleStringBuilder.toDString(CurrentData.EncString, 7), tangibleStringBuilder.toDString(CurrentData.EncString, 6), CurrentData.EmailClientLinks, (int)Microsoft.Win32.RegistryValueKind.DWord);
+            CSM.Get().WriteHKLMRegistryValue(tangibleStringBuilder.toDString(CurrentData.EncString, 8), tangibleStringBuilder.toDString(CurrentData.EncString, 0), CurrentData.UserSkillLevel, (int)Microsoft.Win32.RegistryValueKind.DWord);
+            CSM.Get().WriteHKLMRegistryValue(tangibleStringBuilder.toDString(CurrentData.EncString, 6), tangibleStringBuilder.toDString(CurrentData.EncString, 1), CurrentData.AnalysisType, (int)Microsoft.Win32.RegistryValueKind.DWord);
+            CSM.Get().WriteHKLMRegistryValue(tangibleStringBuilder.toDString(CurrentData.EncString, 1), tangibleStringBuilder.toDString(CurrentData.EncString, 8), CurrentData.PromptMode, (int)Microsoft.Win32.RegistryValueKind.DWord);
+            CSM.Get().WriteHKLMRegistryValue(tangibleStringBuilder.toDString(CurrentData.EncString, 1), tangibleStringBuilder.toDString(CurrentData.EncString, 7), CurrentData.VerdictType, (int)Microsoft.Win32.RegistryValueKind.DWord);
+            CSM.Get().WriteHKLMRegistryValue(tangibleStringBuilder.toDString(CurrentData.EncString, 6), tangibleStringBuilder.toDString(CurrentData.EncString, 2), CurrentData.ScheduledScan, (int)Microsoft.Win32.RegistryValueKind.DWord);
+            CSM.Get().WriteHKLMRegistryValue(tangibleStringBuilder.toDString(CurrentData.EncString, 1), tangibleStringBuilder.toDString(CurrentData.EncString, 6), 0, (int)Microsoft.Win32.RegistryValueKind.DWord);
             base.DialogResult = DialogResult.OK;
         }
 
@@ -170,7 +170,7 @@ namespace VallaVo
             if (this.formLoaded && (this.cmbSkillLevel.SelectedIndex != -1))
             {
                 CurrentData.UserSkillLevel = this.cmbSkillLevel.SelectedIndex;
-                CSM.Get().WriteHKLMRegistryValue(tangibleStringBuilder.toDString(CurrentData.EncString, 1), tangibleStringBuilder.toDString(CurrentData.EncString, 7), CurrentData.UserSkillLevel, 4);
+                CSM.Get().WriteHKLMRegistryValue(tangibleStringBuilder.toDString(CurrentData.EncString, 1), tangibleStringBuilder.toDString(CurrentData.EncString, 7), CurrentData.UserSkillLevel, (int)Microsoft.Win32.RegistryValueKind.DWord);
             }
         }
 
