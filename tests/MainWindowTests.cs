@@ -22,7 +22,7 @@ namespace VallaVo.Tests
                 int before = CurrentData.KernelLockdownValue();
                 using (var window = new VallaVoMain())
                 {
-                    typeof(VallaVoMain).GetField("isScanCancelled", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(window, true); // settings loaded
+                    typeof(VallaVoMain).GetField("isFormLoaded", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(window, true);
                     var combo = (Features.Core.UI.Controls.RJComboBox)Member(window, "ComboBox_KernelLockdown");
                     combo.SelectedIndex = before == 2 ? 1 : 2;
                     Assert.Equal(combo.SelectedIndex, CurrentData.KernelLockdown);
@@ -114,7 +114,7 @@ namespace VallaVo.Tests
             ExpectOfflineScanMessage(main =>
             {
                 window = main;
-                schedule = (System.Timers.Timer)typeof(VallaVoMain).GetField("rateLimitTimer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(main);
+                schedule = (System.Timers.Timer)typeof(VallaVoMain).GetField("automaticScanTimer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(main);
                 schedule.AutoReset = false;
                 schedule.Interval = 100;
                 schedule.Start();

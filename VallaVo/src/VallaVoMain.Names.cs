@@ -135,11 +135,9 @@ namespace VallaVo
         #endregion
 
         #region Other names of the same fields
-        private ref bool FormIsLoaded => ref isScanCancelled;
         private ref bool isScanning => ref isScanRunning;
         private ref int InitHeight => ref collapsedHeight;
         private ref ProgressCircle _progressBar => ref progressCircle;
-        private ref System.Timers.Timer automaticScanTimer => ref rateLimitTimer;
         private ref CancellationTokenSource activeScanCancellationTokenSource => ref cancellationTokenSource;
         private ref DateTime NistTime => ref startTime;
         private string CommandLine_Parameter => initialFileToScan;
@@ -189,7 +187,7 @@ namespace VallaVo
         private double oldTransparency = 1d;
         private readonly ConcurrentQueue<LogItem> CollectLogQueue = new ConcurrentQueue<LogItem>();
         private string currentUser => CurrentData.CurrentUser;
-        private bool isAutoScanning => rateLimitTimer != null && rateLimitTimer.Enabled;
+        private bool isAutoScanning => automaticScanTimer != null && automaticScanTimer.Enabled;
         private bool isAdministrator => new System.Security.Principal.WindowsPrincipal(System.Security.Principal.WindowsIdentity.GetCurrent()).IsInRole(System.Security.Principal.WindowsBuiltInRole.Administrator);
 
         /// <summary>The window's setup after the designer's: the controls no designer creates, its saved position.</summary>
@@ -268,7 +266,7 @@ namespace VallaVo
 
         private void RefreshAutomaticScanTimer()
         {
-            if (rateLimitTimer != null)
+            if (automaticScanTimer != null)
                 ConfigureScheduledScanTimer();
         }
 
@@ -290,7 +288,7 @@ namespace VallaVo
         /// <summary>Closes the window for good (not just into the tray).</summary>
         private void CloseMyself()
         {
-            isAnalyzing = false;
+            hideOnClose = false;
             Close();
         }
 
@@ -308,7 +306,7 @@ namespace VallaVo
 
         private void UpdateTransparency(Form form, double opacity)
         {
-            scaleFactor = opacity;
+            targetOpacity = opacity;
         }
 
         /// <summary>Reads the token balance the AI analysis draws on.</summary>

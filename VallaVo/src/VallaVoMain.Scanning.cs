@@ -22,23 +22,23 @@ namespace VallaVo
         private void VallaVoMain_FormClosing(object sender, FormClosingEventArgs e)
         {
             // Hidden, not closed: the timer, the cancellation source and the handlers stay.
-            if (isAnalyzing)
+            if (hideOnClose)
             {
                 e.Cancel = true;
                 Visible = false;
                 Opacity = 0;
-                isAnalyzing = false;
+                hideOnClose = false;
                 return;
             }
 
             CancelAllOperations();
 
-            if (rateLimitTimer != null)
+            if (automaticScanTimer != null)
             {
-                rateLimitTimer.Stop();
-                rateLimitTimer.Elapsed -= ScheduledScanTimer_Elapsed;
-                rateLimitTimer.Dispose();
-                rateLimitTimer = null;
+                automaticScanTimer.Stop();
+                automaticScanTimer.Elapsed -= ScheduledScanTimer_Elapsed;
+                automaticScanTimer.Dispose();
+                automaticScanTimer = null;
             }
 
             try
@@ -123,10 +123,10 @@ namespace VallaVo
 
         private void InitializeScheduledScan()
         {
-            rateLimitTimer = new TimersTimer();
-            rateLimitTimer.AutoReset = true;
-            rateLimitTimer.Elapsed += ScheduledScanTimer_Elapsed;
-            rateLimitTimer.Elapsed += AutomaticScanTimer_Tick;
+            automaticScanTimer = new TimersTimer();
+            automaticScanTimer.AutoReset = true;
+            automaticScanTimer.Elapsed += ScheduledScanTimer_Elapsed;
+            automaticScanTimer.Elapsed += AutomaticScanTimer_Tick;
 
             EnsureCancellationSource();
             ConfigureScheduledScanTimer();
@@ -148,25 +148,25 @@ namespace VallaVo
 
         private void ConfigureScheduledScanTimer()
         {
-            rateLimitTimer.Stop();
+            automaticScanTimer.Stop();
             switch (CurrentData.ScheduledScan)
             {
                 case 1:
-                    rateLimitTimer.Interval = TimeSpan.FromHours(1).TotalMilliseconds;
+                    automaticScanTimer.Interval = TimeSpan.FromHours(1).TotalMilliseconds;
                     break;
                 case 2:
-                    rateLimitTimer.Interval = TimeSpan.FromHours(4).TotalMilliseconds;
+                    automaticScanTimer.Interval = TimeSpan.FromHours(4).TotalMilliseconds;
                     break;
                 case 3:
-                    rateLimitTimer.Interval = TimeSpan.FromHours(12).TotalMilliseconds;
+                    automaticScanTimer.Interval = TimeSpan.FromHours(12).TotalMilliseconds;
                     break;
                 case 4:
-                    rateLimitTimer.Interval = TimeSpan.FromHours(24).TotalMilliseconds; // one day
+                    automaticScanTimer.Interval = TimeSpan.FromHours(24).TotalMilliseconds; // one day
                     break;
                 default:
                     return;
             }
-            rateLimitTimer.Start();
+            automaticScanTimer.Start();
         }
 
         private async System.Threading.Tasks.Task RunScheduledTaskAsync()
@@ -430,21 +430,21 @@ namespace VallaVo
             rtbLogs.DetectUrls = false;
             rtbLogs.AppendText(Environment.NewLine);
             rtbLogs.AppendText("VirusTotal Detections: ");
-            cleanFilesCount = rtbLogs.TextLength;
+            detectionsLinkStart = rtbLogs.TextLength;
             rtbLogs.AppendText(detections);
-            suspiciousFilesCount = rtbLogs.TextLength;
-            rtbLogs.Select(cleanFilesCount, suspiciousFilesCount - cleanFilesCount);
+            detectionsLinkEnd = rtbLogs.TextLength;
+            rtbLogs.Select(detectionsLinkStart, detectionsLinkEnd - detectionsLinkStart);
             rtbLogs.SelectionFont = new Font(rtbLogs.Font, FontStyle.Underline);
             rtbLogs.SelectionColor = Colors.LabelColor;
             rtbLogs.Select(rtbLogs.TextLength, 0);
             rtbLogs.AppendText(Environment.NewLine);
-            currentFileHash = filePath;
-            currentFilePath = "https://www.virustotal.com/#/file/" + sha256 + cz.bhv("", 5);
+            linkedFilePath = filePath;
+            virusTotalUrl = "https://www.virustotal.com/#/file/" + sha256 + cz.bhv("", 5);
             rtbLogs.AppendText("VirusTotal SHA256 Hash: ");
-            scannedFilesCount = rtbLogs.TextLength;
+            hashLinkStart = rtbLogs.TextLength;
             rtbLogs.AppendText(sha256);
-            threatsFoundCount = rtbLogs.TextLength;
-            rtbLogs.Select(scannedFilesCount, threatsFoundCount - scannedFilesCount);
+            hashLinkEnd = rtbLogs.TextLength;
+            rtbLogs.Select(hashLinkStart, hashLinkEnd - hashLinkStart);
             rtbLogs.SelectionFont = new Font(rtbLogs.Font, FontStyle.Underline);
             rtbLogs.SelectionColor = Colors.LabelColor;
             rtbLogs.Select(rtbLogs.TextLength, 0);
@@ -456,13 +456,13 @@ namespace VallaVo
             int charIndex = rtbLogs.GetCharIndexFromPosition(e.Location);
             try
             {
-                if (charIndex >= cleanFilesCount && charIndex < suspiciousFilesCount)
+                if (charIndex >= detectionsLinkStart && charIndex < detectionsLinkEnd)
                 {
-                    Utilities.OpenContainingFolder(currentFileHash);
+                    Utilities.OpenContainingFolder(linkedFilePath);
                 }
-                else if (charIndex >= scannedFilesCount && charIndex < threatsFoundCount)
+                else if (charIndex >= hashLinkStart && charIndex < hashLinkEnd)
                 {
-                    Process.Start(currentFilePath);
+                    Process.Start(virusTotalUrl);
                 }
             }
             catch (Exception ex)

@@ -462,6 +462,6 @@ internal partial class VallaVoMain : Form
 			Environment.Exit(-1);
 		}
 
-		FormIsLoaded = true;
+		isFormLoaded = true;
 	}
 }

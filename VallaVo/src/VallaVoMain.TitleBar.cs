@@ -157,7 +157,7 @@ namespace VallaVo
             {
                 return;
             }
-            settingsLoaded = !visible;
+            feedbackSent = !visible;
             btnScanWhitelist.Visible = visible;
             btnScanCopyright.Visible = visible;
             btnScanDateTime.Visible = visible;
@@ -178,7 +178,7 @@ namespace VallaVo
         {
             if (isClosing)
             {
-                isAnalyzing = true;
+                hideOnClose = true;
                 Opacity = 0d;
                 WindowState = FormWindowState.Minimized;
             }
@@ -230,7 +230,7 @@ namespace VallaVo
 
         private void SetThumbsUpIconLight(object sender, EventArgs e)
         {
-            if (settingsLoaded)
+            if (feedbackSent)
             {
                 return;
             }
@@ -239,11 +239,11 @@ namespace VallaVo
 
         private void ThumbsUpButton_Click(object sender, EventArgs e)
         {
-            if (settingsLoaded)
+            if (feedbackSent)
             {
                 return;
             }
-            settingsLoaded = true;
+            feedbackSent = true;
             btnScanCopyright.Image = Resources.thumbsupgrey;
             btnScanDateTime.Image = Resources.thumbsdowngrey;
             string name = txtUniversalPath.Text.Trim();
@@ -260,7 +260,7 @@ namespace VallaVo
 
         private void SetThumbsDownIconLight(object sender, EventArgs e)
         {
-            if (settingsLoaded)
+            if (feedbackSent)
             {
                 return;
             }
@@ -269,11 +269,11 @@ namespace VallaVo
 
         private void ThumbsDownButton_Click(object sender, EventArgs e)
         {
-            if (settingsLoaded)
+            if (feedbackSent)
             {
                 return;
             }
-            settingsLoaded = true;
+            feedbackSent = true;
             btnScanCopyright.Image = Resources.thumbsupgrey;
             btnScanDateTime.Image = Resources.thumbsdowngrey;
             string name = txtUniversalPath.Text.Trim();

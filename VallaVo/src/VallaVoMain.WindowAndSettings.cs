@@ -37,7 +37,7 @@ namespace VallaVo
         }
         internal void ShowWindow()
         {
-            if (!Visible || Opacity < scaleFactor - 0.01)
+            if (!Visible || Opacity < targetOpacity - 0.01)
             {
                 ShowInTaskbar = true;
                 Visible = true;
@@ -56,7 +56,7 @@ namespace VallaVo
         {
             if (isClosing)
             {
-                isAnalyzing = true;
+                hideOnClose = true;
 
                 Opacity = 0;
                 WindowState = FormWindowState.Minimized;
@@ -70,7 +70,7 @@ namespace VallaVo
                 return;
             }
 
-            Opacity = scaleFactor;
+            Opacity = targetOpacity;
 
             if (pnFileInsight != null)
                 pnFileInsight.SendToBack();
@@ -82,14 +82,14 @@ namespace VallaVo
         }
         private void FadeIn(object sender, EventArgs e)
         {
-            if (Opacity >= scaleFactor - 0.01)
+            if (Opacity >= targetOpacity - 0.01)
             {
-                Opacity = scaleFactor;
+                Opacity = targetOpacity;
                 timerAlphaIn.Stop();
                 return;
             }
             else
-                Opacity = Math.Min(scaleFactor, Opacity + 0.1);
+                Opacity = Math.Min(targetOpacity, Opacity + 0.1);
         }
         private void FadeOut(object sender, EventArgs e)
         {
@@ -363,7 +363,7 @@ namespace VallaVo
         }
         private void comboKernelLockdown_SelectedIndexChanged(object sender, EventArgs e)
         {
-            if (!isScanCancelled || ComboBox_KernelLockdown.SelectedIndex == -1)
+            if (!isFormLoaded || ComboBox_KernelLockdown.SelectedIndex == -1)
                 return;
 
             CurrentData.KernelLockdown = int.Parse(ComboBox_KernelLockdown.SelectedIndex.ToString());
@@ -382,7 +382,7 @@ namespace VallaVo
         }
         private void comboEmailClient_SelectedIndexChanged(object sender, EventArgs e)
         {
-            if (!isScanCancelled || ComboBox_EmailClientLinks.SelectedIndex == -1)
+            if (!isFormLoaded || ComboBox_EmailClientLinks.SelectedIndex == -1)
                 return;
 
             CurrentData.EmailClientLinks = int.Parse(ComboBox_EmailClientLinks.SelectedIndex.ToString());
@@ -390,7 +390,7 @@ namespace VallaVo
         }
         private void comboContentView_SelectedIndexChanged(object sender, EventArgs e)
         {
-            if (!isScanCancelled || ComboBox_SkillLevel.SelectedIndex == -1)
+            if (!isFormLoaded || ComboBox_SkillLevel.SelectedIndex == -1)
                 return;
 
             CurrentData.UserSkillLevel = int.Parse(ComboBox_SkillLevel.SelectedIndex.ToString());
@@ -401,7 +401,7 @@ namespace VallaVo
         }
         private void comboPromptMode_SelectedIndexChanged(object sender, EventArgs e)
         {
-            if (!isScanCancelled || ComboBox_PromptMode.SelectedIndex == -1)
+            if (!isFormLoaded || ComboBox_PromptMode.SelectedIndex == -1)
                 return;
 
             CurrentData.PromptMode = int.Parse(ComboBox_PromptMode.SelectedIndex.ToString());
@@ -409,7 +409,7 @@ namespace VallaVo
         }
         private void CbVerdictActions_SelectedIndexChanged(object sender, EventArgs e)
         {
-            if (!isScanCancelled || ComboBox_Verdict.SelectedIndex == -1)
+            if (!isFormLoaded || ComboBox_Verdict.SelectedIndex == -1)
                 return;
 
             CurrentData.VerdictType = int.Parse(ComboBox_Verdict.SelectedIndex.ToString());
@@ -420,7 +420,7 @@ namespace VallaVo
         }
         private void comboScheduledScan_SelectedIndexChanged(object sender, EventArgs e)
         {
-            if (!isScanCancelled || ComboBox_ScheduledScan.SelectedIndex == -1)
+            if (!isFormLoaded || ComboBox_ScheduledScan.SelectedIndex == -1)
                 return;
 
             string registryValue = CSM.Get().ReadHKLMRegistryValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\BrasaVik", "ScheduledScanOn", (int)Microsoft.Win32.RegistryValueKind.String) as string;
